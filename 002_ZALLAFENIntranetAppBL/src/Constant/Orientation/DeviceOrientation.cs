@@ -1,0 +1,8 @@
+namespace ZALLAFEN.Intranet.App.BL.Constant.Orientation
+{
+    public enum DeviceOrientation
+    {
+        Landscape,
+        Portrait
+    }
+}

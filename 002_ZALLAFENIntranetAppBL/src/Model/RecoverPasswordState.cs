@@ -1,0 +1,9 @@
+namespace ZALLAFEN.Intranet.App.BL.Model
+{
+    enum RecoverPasswordState
+    {
+        Initial,
+        Pin,
+        Password
+    }
+}

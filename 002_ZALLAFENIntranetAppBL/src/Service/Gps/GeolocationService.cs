@@ -1,0 +1,27 @@
+using System;
+using System.Threading.Tasks;
+
+using ZALLAFEN.Intranet.App.BL.Service.Gps;
+
+using Plugin.Geolocator;
+using Plugin.Geolocator.Abstractions;
+
+namespace ZALLAFEN.Intranet.App.BL.Service.Gps
+{
+    public class GeolocationService : IGeolocationService
+    {
+        /// <summary>
+        /// Asks for a fix with a desired accuracy of 50 within a five-second timeout; a failure or
+        /// timeout surfaces as an exception from the plugin call.
+        /// </summary>
+        public async Task<Location> GetLocationAsync()
+        {
+            IGeolocator locator = CrossGeolocator.Current;
+            locator.DesiredAccuracy = 50;
+
+            Position position = await locator.GetPositionAsync(TimeSpan.FromSeconds(5));
+
+            return new Location(position.Latitude, position.Longitude);
+        }
+    }
+}

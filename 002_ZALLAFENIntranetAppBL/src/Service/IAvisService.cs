@@ -1,0 +1,8 @@
+namespace ZALLAFEN.Intranet.App.BL.Service
+{
+    public interface IAvisService
+    {
+        void AvisRead();
+        void UpdateAvisCount(int count);
+    }
+}
