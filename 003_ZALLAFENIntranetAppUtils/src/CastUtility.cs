@@ -1,8 +1,8 @@
 namespace ZALLAFEN.Intranet.App.Utils
 {
-    public class CastUtility
+    public static class CastUtility
     {
-        public static T SafeCast<T>(object obj)
+        public static T SafeCast<T>(this object obj)
         {
             // A failed cast, including null unboxed to a value type, is caught and yields
             // default(T), so callers cannot tell a failed cast from a real default value.

@@ -3,7 +3,7 @@ using ZALLAFEN.Intranet.App.Models.Tramits;
 
 namespace ZALLAFEN.Intranet.App.Utils
 {
-    public class TramitsUtility
+    public static class TramitsUtility
     {
         public static string GetName(TipusTramit tipus)
         {
@@ -11,32 +11,30 @@ namespace ZALLAFEN.Intranet.App.Utils
             // name.
             switch (tipus)
             {
-                case TipusTramit.SolicitudCertificat:
+                case TipusTramit.Certificat:
                     return "Sol·licitud de certificats o documentació";
-                case TipusTramit.Carnet:
+                case TipusTramit.PassiEmpleatOFamiliar:
                     return "Passi empleat o familiar, o actualització de fotografies";
-                case TipusTramit.PermisAllatament:
-                    return "Permís per alletament";
-                case TipusTramit.Forfets:
+                case TipusTramit.Forfaits:
                     return "Forfets de temporada";
-                case TipusTramit.Ulleres:
+                case TipusTramit.PeticioUlleres:
                     return "Petició d'ulleres";
                 case TipusTramit.AvancamentNomina:
                     return "Avançament de nòmina";
                 case TipusTramit.PermisMatrimonial:
                     return "Permís matrimonial";
-                case TipusTramit.EnviarJustificant:
+                case TipusTramit.EnviamentJustificants:
                     return "Enviament de justificants";
-                case TipusTramit.ConciliacioLaboral:
+                case TipusTramit.Conciliacio:
                     return "Sol·licitud de tràmit de conciliació";
                 default:
                     // Enum.GetName returns null for a value with no defined member.
                     var name = Enum.GetName(typeof (TipusTramit), tipus);
 
-                    // An undefined value is shown under the AmpliacioConsulta member name, so this
+                    // An undefined value is shown under the Varis member name, so this
                     // overload never returns null.
                     if (string.IsNullOrWhiteSpace(name))
-                        name = Enum.GetName(typeof (TipusTramit), TipusTramit.AmpliacioConsulta);
+                        name = Enum.GetName(typeof (TipusTramit), TipusTramit.Varis);
 
                     return name;
             }
@@ -46,29 +44,29 @@ namespace ZALLAFEN.Intranet.App.Utils
         {
             switch (tipus)
             {
-                case TipusJustificant.assistMetge:
+                case TipusJustificant.VisitaMetge:
                     return "Visita al metge";
-                case TipusJustificant.naixFills:
+                case TipusJustificant.NaixementFills:
                     return "Naixement fills";
-                case TipusJustificant.visEspecialista:
+                case TipusJustificant.VisitaEspecialista:
                     return "Visita especialista";
-                case TipusJustificant.trasllatDom:
+                case TipusJustificant.TrasllatDomicili:
                     return "Trasllat domicili";
-                case TipusJustificant.malaltiaFam:
+                case TipusJustificant.MalaltiaFamiliar:
                     return "Malaltia d'un familiar";
-                case TipusJustificant.defuncio:
+                case TipusJustificant.DefuncioFamiliar:
                     return "Defunció d'un familiar";
-                case TipusJustificant.examExtern:
+                case TipusJustificant.ExamenExtern:
                     return "Examen extern";
-                case TipusJustificant.judicis:
+                case TipusJustificant.AssistenciaJudicis:
                     return "Assistència a judicis";
-                case TipusJustificant.deuresInexc:
+                case TipusJustificant.DeuresCaracterPublic:
                     return "Deures inexcusables de caràcter públic";
-                case TipusJustificant.faltaNoAbonable:
+                case TipusJustificant.FaltaJustificada:
                     return "Falta justificada no abonable";
-                case TipusJustificant.parteOriginal:
+                case TipusJustificant.PartesBaixaMalaltiaOAccident:
                     return "Parte de baixa i alta per malaltia o accident (l'original també s'ha de rebre)";
-                case TipusJustificant.confirmacioParteBaixa:
+                case TipusJustificant.PartesConfirmacioBaixaMalaltia:
                     return "Partes de confirmació de baixa per malaltia";
                 default:
                     // Unlike the TipusTramit overload, an undefined value returns null here.
@@ -80,11 +78,11 @@ namespace ZALLAFEN.Intranet.App.Utils
         {
             switch (motiu)
             {
-                case MotiuSolicitud.perdua:
+                case MotiuSolicitud.Perdua:
                     return "Pérdua";
-                case MotiuSolicitud.furtRobatori:
+                case MotiuSolicitud.FurtORobatori:
                     return "Furt o robatori";
-                case MotiuSolicitud.actualitzacio:
+                case MotiuSolicitud.ActualitzacioFotografia:
                     return "Actualització fotografia";
                 default:
                     // An undefined value returns null.
@@ -96,11 +94,11 @@ namespace ZALLAFEN.Intranet.App.Utils
         {
             switch (estat)
             {
-                case EstatTramit.denegat:
+                case EstatTramit.Cancelat:
                     return "Denegat";
-                case EstatTramit.pendentEnviar:
+                case EstatTramit.Guardat:
                     return "Pendent d'enviar";
-                case EstatTramit.pendentAprobacio:
+                case EstatTramit.PendentAprovacio:
                     return "Pendent d'aprovació";
                 default:
                     // An undefined value returns null.
@@ -126,10 +124,10 @@ namespace ZALLAFEN.Intranet.App.Utils
         {
             // Only requests still pending sending can be edited. Every other status, including
             // pending approval, is read-only.
-            return estat == EstatTramit.pendentEnviar;
+            return estat == EstatTramit.Guardat;
         }
 
-        public static string BytesToBase64String(byte[] bytes)
+        public static string BytesToBase64String(this byte[] bytes)
         {
             // Null passes through as null. An empty array gives an empty string.
             if (bytes == null)

@@ -92,7 +92,7 @@ namespace ZALLAFEN.Intranet.App.Models
     /// <summary>
     /// Enums shared with the server by number, so the numbers must not change.
     /// </summary>
-    public class Tramits
+    namespace Tramits
     {
 
         /// <summary>
@@ -192,6 +192,8 @@ namespace ZALLAFEN.Intranet.App.Models
             Conciliacio = 22
         }
 
+        public static class TramitsDescripcio
+        {
         /// <summary>
         /// Retorna la descripció del tipus del tramit
         /// </summary>
@@ -228,6 +230,7 @@ namespace ZALLAFEN.Intranet.App.Models
                 default:
                     return estatTramit.ToString();
             }
+        }
         }
     }
 }
