@@ -5,7 +5,7 @@ namespace ZALLAFEN.Intranet.App.Utils
 {
     public static class TramitsUtility
     {
-        public static string GetName(TipusTramit tipus)
+        public static string GetName(this TipusTramit tipus)
         {
             // Known types get a fixed Catalan label. Any other value falls back to its enum member
             // name.
@@ -40,7 +40,7 @@ namespace ZALLAFEN.Intranet.App.Utils
             }
         }
 
-        public static string GetName(TipusJustificant tipus)
+        public static string GetName(this TipusJustificant tipus)
         {
             switch (tipus)
             {
@@ -74,7 +74,7 @@ namespace ZALLAFEN.Intranet.App.Utils
             }
         }
 
-        public static string GetName(MotiuSolicitud motiu)
+        public static string GetName(this MotiuSolicitud motiu)
         {
             switch (motiu)
             {
@@ -90,7 +90,7 @@ namespace ZALLAFEN.Intranet.App.Utils
             }
         }
 
-        public static string GetName(EstatTramit estat)
+        public static string GetName(this EstatTramit estat)
         {
             switch (estat)
             {
@@ -106,7 +106,7 @@ namespace ZALLAFEN.Intranet.App.Utils
             }
         }
 
-        public static string GetName(TipusSolicitud tipus)
+        public static string GetName(this TipusSolicitud tipus)
         {
             switch (tipus)
             {

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ZALLAFEN.Intranet.App.Models;
 using Newtonsoft.Json;
-using static ZALLAFEN.Intranet.App.BL.BLUtils;
 using ZALLAFEN.Intranet.App.Models.Tramits;
-using ZALLAFEN.Intranet.App.Models.Calendar;
-using ZALLAFEN.Intranet.App.Models.Admin;
 using ZALLAFEN.Intranet.App.BL.Exceptions;
 using System.Net.Http;
 

@@ -6,7 +6,7 @@ using UnicodeNormalization;
 
 namespace ZALLAFEN.Intranet.App.BL.Utils
 {
-    public class TextUtility
+    public static class TextUtility
     {
         private const int MAX_LENGTH = 30;
 
@@ -21,7 +21,7 @@ namespace ZALLAFEN.Intranet.App.BL.Utils
             return input;
         }
 
-        public static string RemoveAccents(string input)
+        public static string RemoveAccents(this string input)
         {
             // Decomposes to FormD so accents become separate non-spacing marks, drops those marks,
             // then recomposes; "Nòmina" becomes "Nomina".

@@ -7,7 +7,6 @@ using ZALLAFEN.Intranet.App.Models.Tramits;
 using System;
 using System.Diagnostics;
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.Models.Models;
 using ZALLAFEN.Intranet.App.Utils;
 using Plugin.Connectivity;
 

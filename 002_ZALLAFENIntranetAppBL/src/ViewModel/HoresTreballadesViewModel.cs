@@ -182,7 +182,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         protected override void OnAppearing(object obj)
         {
-            TrackPage(App.Page.HoresTreballades);
+            TrackPage(Constant.App.Page.HoresTreballades);
         }
 
         protected override void OnDisappearing(object obj)

@@ -143,7 +143,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                             Dia = AvuiDemaEnabled ? Title(g.First()).ToUpper() : g.First().ToString("dd/MM/yyy").ToUpper(),
                             Data = g.First(),
                             Color = GetColor(g.First()),
-                            Hores = g.OrderBy(m => m).Select((s, i) => new MarcadaHoraViewModel() { Hora = s.ToString("HH:mm:ss"), Color = GetColorCircle(i) }),
+                            Hores = g.OrderBy(m => m).Select((s, i) => new HistoricHoraViewModel() { Hora = s.ToString("HH:mm:ss"), Color = GetColorCircle(i) }),
                             Width = GetWidth(g.First()),
                             Padding = new Thickness(14 - GetWidth(g.First()), 0, 0, 0)
                         }));
@@ -222,7 +222,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         protected override void OnAppearing(object obj)
         {
-            TrackPage(App.Page.Marcades);
+            TrackPage(Constant.App.Page.Marcades);
         }
 
         protected override void OnDisappearing(object obj)

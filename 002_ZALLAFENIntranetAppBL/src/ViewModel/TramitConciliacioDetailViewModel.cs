@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ZALLAFEN.Intranet.App.BL.Constant.App;
-using ZALLAFEN.Intranet.App.BL.Helper;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Utils;
 

@@ -387,13 +387,13 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel{
         /// Opens an existing request. idTramit is passed on to the help page.
         /// </summary>
         public TramitConciliacioFormViewModel(Guid id, string fromPage)
-            : base(id, fromPage, "Sol·licitud de tràmit de conciliació", TipusTramit.TRAMITCONCILIACIO)
+            : base(id, fromPage, "Sol·licitud de tràmit de conciliació", Models.Tramits.TipusTramit.Conciliacio)
         {
             this.idTramit = id;
         }
 
         public TramitConciliacioFormViewModel(string fromPage)
-            : base(fromPage, "Sol·licitud de tràmit de conciliació", TipusTramit.TRAMITCONCILIACIO)
+            : base(fromPage, "Sol·licitud de tràmit de conciliació", Models.Tramits.TipusTramit.Conciliacio)
         {
         }
         /// <summary>
@@ -428,12 +428,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel{
                 // request type in general.
                 if (idSelectedSubtramit != null && idSelectedSubtramit != "")
                 {
-                    this.ServiceFactory.NavigationService.NavigateToPage("Informació sobre el tràmit", this.GetNamePage(), new TipusTramitWithDescription(TipusTramit.TRAMITCONCILIACIO, this.TipusTramit, this.idSelectedSubtramit,this.idTramit), null);
+                    this.ServiceFactory.NavigationService.NavigateToPage("Informació sobre el tràmit", this.GetNamePage(), new TipusTramitWithDescription(Models.Tramits.TipusTramit.Conciliacio, this.TipusTramit, this.idSelectedSubtramit,this.idTramit), null);
 
                 }
                 else
                 {
-                    this.ServiceFactory.NavigationService.NavigateToPage("Informació sobre el tràmit", this.GetNamePage(), new TipusTramitWithDescription(TipusTramit.TRAMITCONCILIACIO, this.TipusTramit), null);
+                    this.ServiceFactory.NavigationService.NavigateToPage("Informació sobre el tràmit", this.GetNamePage(), new TipusTramitWithDescription(Models.Tramits.TipusTramit.Conciliacio, this.TipusTramit), null);
                 }
             }
             catch (Exception ex)

@@ -74,7 +74,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     // The subtype-specific page is used only for ConciliacióLaboral with a
                     // non-empty subtype. Every other case uses the general page for the request
                     // type.
-                    if (TipusTramit == TipusTramit.ConciliacióLaboral && !string.IsNullOrEmpty(Subtipusconciliacio))
+                    if (TipusTramit == TipusTramit.Conciliacio && !string.IsNullOrEmpty(Subtipusconciliacio))
                         WebViewSource.Html = await ManagerFactory.TramitsManager.InformacioConciliacio(Subtipusconciliacio);
                     else
                         WebViewSource.Html = await ManagerFactory.TramitsManager.Informacio(TipusTramit);

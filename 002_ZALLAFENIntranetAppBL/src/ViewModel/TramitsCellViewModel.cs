@@ -36,11 +36,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 // no case here do nothing when tapped.
                 switch (TipusTramit)
                 {
-                    case TipusTramit.PassiEmpleat:
+                    case TipusTramit.PassiEmpleatOFamiliar:
                         ServiceFactory.NavigationService.NavigateToPage("Passi empleat o familiar", "Tràmits", null, null);
                         break;
 
-                    case TipusTramit.Ulleres:
+                    case TipusTramit.PeticioUlleres:
                         ServiceFactory.NavigationService.NavigateToPage("Petició d'ulleres", "Tràmits", null, null);
                         break;
 
@@ -51,13 +51,13 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     case TipusTramit.AvancamentNomina:
                         ServiceFactory.NavigationService.NavigateToPage("Avançament de nòmina", "Tràmits", null, null);
                         break;
-                    case TipusTramit.Certificats:
+                    case TipusTramit.Certificat:
                         ServiceFactory.NavigationService.NavigateToPage("Sol·licitud de certificats o documentació", "Tràmits", null, null);
                         break;
-                    case TipusTramit.Justificants:
+                    case TipusTramit.EnviamentJustificants:
                         ServiceFactory.NavigationService.NavigateToPage("Enviament de justificants", "Tràmits", null, null);
                         break;
-                    case TipusTramit.ConciliacióLaboral:
+                    case TipusTramit.Conciliacio:
                         // The subtype is passed as null, so the conciliation form opens with no
                         // subtype chosen, unlike the back navigation from TramitInfoViewModel.
                         ServiceFactory.NavigationService.NavigateToPage("Sol·licitud de tràmit de conciliació", "Tràmits", null, null);

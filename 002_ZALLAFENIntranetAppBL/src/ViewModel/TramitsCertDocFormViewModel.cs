@@ -1,13 +1,11 @@
 using System;
 using System.Threading.Tasks;
-using ZALLAFEN.Intranet.App.Models.Request;
 using ZALLAFEN.Intranet.App.Utils;
 using ZALLAFEN.Intranet.App.BL.Constant;
 using System.Linq;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Models;
 using System.Collections.Generic;
-using ZALLAFEN.Intranet.App.Services.Tramits;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
@@ -35,12 +33,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         }
 
         public TramitsCertDocFormViewModel(Guid id, string fromPage)
-            : base(id, fromPage, "Sol·licitud de certificats o documentació", TipusTramit.CertificatsDocumentacio)
+            : base(id, fromPage, "Sol·licitud de certificats o documentació", Models.Tramits.TipusTramit.Certificat)
         {
         }
 
         public TramitsCertDocFormViewModel(string fromPage)
-            : base(fromPage, "Sol·licitud de certificats o documentació", TipusTramit.CertificatsDocumentacio)
+            : base(fromPage, "Sol·licitud de certificats o documentació", Models.Tramits.TipusTramit.Certificat)
         {
         }
 
@@ -75,7 +73,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             this.MotiuSolicitud = tramitCertDoc.MotiuSolicitud;
             // A request with no stored type is shown as CertificatAmbDescNums; the display text
             // comes from GetName rather than ToString.
-            this.TipusSolicitud = (tramitCertDoc.TipusSolicitud ?? Models.Tramits.TipusSolicitud.CertificatAmbDescNums).GetName();
+            this.TipusSolicitud = tramitCertDoc.TipusSolicitud?.GetName();
 
             // Null lists yield null here and are replaced by an empty list on the next line.
             var adjunts = tramitCertDoc.DocumentsAdjunts?.Select(adjunt => new AttachmentViewModel(adjunt.NomDocument, adjunt.IdDocument));

@@ -1,13 +1,11 @@
 using System;
 using System.Threading.Tasks;
-using ZALLAFEN.Intranet.App.Models.Request;
 using ZALLAFEN.Intranet.App.Utils;
 using ZALLAFEN.Intranet.App.BL.Constant;
 using System.Linq;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Models;
 using System.Collections.Generic;
-using ZALLAFEN.Intranet.App.Services.Tramits;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
@@ -146,7 +144,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// LoadTramit.
         /// </summary>
         public TramitsPassiEmpFormViewModel(Guid id, string fromPage)
-            : base(id, fromPage, "Passi empleat o familiar", TipusTramit.PassiEmpleat)
+            : base(id, fromPage, "Passi empleat o familiar", Models.Tramits.TipusTramit.PassiEmpleatOFamiliar)
         {
         }
 
@@ -154,7 +152,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// Opens a new request with no stored id.
         /// </summary>
         public TramitsPassiEmpFormViewModel(string fromPage)
-            : base(fromPage, "Passi empleat o familiar", TipusTramit.PassiEmpleat)
+            : base(fromPage, "Passi empleat o familiar", Models.Tramits.TipusTramit.PassiEmpleatOFamiliar)
         {
         }
 
@@ -188,7 +186,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             this.HasMotiuAprovacioDenegacio = !string.IsNullOrWhiteSpace(tramitPassi.MotiuAprovacioDenegacio);
             this.MotiuAprovacioDenegacio = tramitPassi.MotiuAprovacioDenegacio;
             // A request with no stored reason is shown as Alta.
-            this.MotiuSolicitud = (tramitPassi.MotiuSolicitud ?? Models.Tramits.MotiuSolicitud.Alta).GetName();
+            this.MotiuSolicitud = tramitPassi.MotiuSolicitud?.GetName();
             // A request with no stored pass type is shown as Empleat, which also keeps the family
             // fields hidden.
             this.TipusPassi = (tramitPassi.TipusPassi ?? Models.Tramits.TipusPassi.Empleat).ToString();

@@ -1,13 +1,11 @@
 using System;
 using System.Threading.Tasks;
-using ZALLAFEN.Intranet.App.Models.Request;
 using ZALLAFEN.Intranet.App.Utils;
 using ZALLAFEN.Intranet.App.BL.Constant;
 using System.Linq;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Models;
 using System.Collections.Generic;
-using ZALLAFEN.Intranet.App.Services.Tramits;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
@@ -69,12 +67,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         }
 
         public TramitsUlleresFormViewModel(Guid id, string fromPage)
-            : base(id, fromPage, "Petició d'ulleres", TipusTramit.Ulleres)
+            : base(id, fromPage, "Petició d'ulleres", Models.Tramits.TipusTramit.PeticioUlleres)
         {
         }
 
         public TramitsUlleresFormViewModel(string fromPage)
-            : base(fromPage, "Petició d'ulleres", TipusTramit.Ulleres)
+            : base(fromPage, "Petició d'ulleres", Models.Tramits.TipusTramit.PeticioUlleres)
         {
         }
 
@@ -108,7 +106,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             this.MotiuAprovacioDenegacio = tramitUlleres.MotiuAprovacioDenegacio;
             this.MotiuSolicitud = tramitUlleres.MotiuSolicitud;
             // A request with no stored permit type is shown as ConduirAmbVidreRecte.
-            this.TipusPermis = (tramitUlleres.TipusPermis ?? Models.Tramits.TipusPermis.ConduirAmbVidreRecte).ToString();
+            this.TipusPermis = tramitUlleres.TipusPermis?.ToString();
             // With no stored date the form shows the device's current local time, so the shown
             // date can differ between two openings of the same request.
             this.Data = tramitUlleres.Data ?? DateTime.Now;

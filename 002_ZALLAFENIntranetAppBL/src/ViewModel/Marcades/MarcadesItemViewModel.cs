@@ -15,7 +15,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Marcades
 
         public DateTime Data { get; set; }
 
-        public IEnumerable<MarcadaHoraViewModel> Hores { get; set; }
+        public IEnumerable<HistoricHoraViewModel> Hores { get; set; }
 
         public int Width { get; set; }
 

@@ -1,4 +1,3 @@
-using ZALLAFEN.Intranet.App.BL.Interface.Network;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.Models.SeguimentPractiques;
 using Plugin.Connectivity;
@@ -195,10 +194,10 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 
         public bool EstaAnulada { get { return Estat == EstatPractica.Anulada; } }
         /// <summary>
-        /// Cancelling is offered only while the session is in Edicio; every other state, including
-        /// Pendent, hides it.
+        /// Cancelling is offered only while the session is Pendent (not done yet); every other state
+        /// hides it.
         /// </summary>
-        public bool PermetAnular { get { return Estat == EstatPractica.Edicio; } }
+        public bool PermetAnular { get { return Estat == EstatPractica.Pendent; } }
 
         public Command AnularCommand { get; set; }
 

@@ -39,13 +39,13 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                 // A null Estat matches no case and falls through to white.
                 switch (Estat)
                 {
-                    case EstatPractica.Edicio:
-                        return Color.FromHex("#cdd1da");
                     case EstatPractica.Pendent:
                         return Color.FromHex("#cdd1da");
-                    case EstatPractica.Ok:
+                    case EstatPractica.Realitzada:
+                        return Color.FromHex("#cdd1da");
+                    case EstatPractica.Validada:
                         return Color.FromHex("#a0d468");
-                    case EstatPractica.Ko:
+                    case EstatPractica.Rebutjada:
                         return Color.FromHex("#fd5c62");
                     case EstatPractica.Anulada:
                         return Color.White;
@@ -70,13 +70,13 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                 }
                 switch (Estat)
                 {
-                    case EstatPractica.Edicio:
-                        return "ic_estat_edicio.png";
                     case EstatPractica.Pendent:
+                        return "ic_estat_edicio.png";
+                    case EstatPractica.Realitzada:
                         return "ic_proxim.png";
-                    case EstatPractica.Ok:
+                    case EstatPractica.Validada:
                         return "ic_estat_aprobat.png";
-                    case EstatPractica.Ko:
+                    case EstatPractica.Rebutjada:
                         return "ic_estat_rebutjat.png";
                     case EstatPractica.Anulada:
                         return "ic_trash.png";

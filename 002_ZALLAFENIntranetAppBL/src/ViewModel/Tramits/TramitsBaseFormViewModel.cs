@@ -79,7 +79,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Tramits
 			SaveCommand = new Command(OnSave);
 			SaveSendCommand = new Command(OnSaveSend);
 
-            if (tipus == TipusTramit.TERMINIS_MEDICS)
+            if (tipus == Models.Tramits.TipusTramit.Conciliacio)
             {
                 AttachmentsMedic = new RangeEnabledObservableCollection<AttachmentViewModel>(new System.Collections.Generic.List<AttachmentViewModel>());
                 AddAttachmentMedicCommand = new Command(OnAddAttachmentMedic);

@@ -44,7 +44,7 @@ namespace ZALLAFEN.Intranet.App.ViewModels
 
         private void OnTrackPage(object obj)
         {
-            ServiceFactory.GoogleAnalyticsService.TrackPage(Constant.App.Page.DirectoriDetall);
+            ServiceFactory.GoogleAnalyticsService.TrackPage(BL.Constant.App.Page.DirectoriDetall);
         }
 
         private DirectoriManager DirectoriManager => new DirectoriManager(Constants.Url);

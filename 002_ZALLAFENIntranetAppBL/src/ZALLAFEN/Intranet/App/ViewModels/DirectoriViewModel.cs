@@ -8,8 +8,7 @@ namespace ZALLAFEN.Intranet.App.ViewModels
     using System;    
     using Xamarin.Forms;
     using BaseViewModel = ZALLAFEN.Intranet.App.BL.ViewModel.BaseViewModel;
-    using ServiceFactory = ZALLAFEN.Intranet.App.BL.Utils.ServiceFactory;
-    using PageName = ZALLAFEN.Intranet.App.BL.Constant.App.PageName;
+    using ServiceFactory = ZALLAFEN.Intranet.App.BL.Services.ServiceFactory;
     using ZALLAFEN.Intranet.App.BL.Utils;
     using ZALLAFEN.Intranet.App.BL.Constant.App;
     
