@@ -49,7 +49,8 @@ namespace Phone
                         break;
                 }
             }
-            o.SettingsFile ??= Environment.GetEnvironmentVariable("PHONE_SETTINGS_FILE") ?? Path.Combine(o.DataDir, "settings.json");
+            // The settings file: --settings, else PHONE_SETTINGS_FILE, else in --data's folder, else the settings stand-in's own default.
+            o.SettingsFile ??= Environment.GetEnvironmentVariable("PHONE_SETTINGS_FILE") ?? (args.Contains("--data") ? Path.Combine(o.DataDir, "settings.json") : null);
             return o;
         }
     }

@@ -33,7 +33,7 @@ namespace Phone
                 {
                     case "show": break;
                     case "quit": Quit("quit"); break;
-                    case "type": WithName(rest, "entry", (n, text) => Type(n, text)); break;
+                    case "type": WithName(rest, "entry", TypeInto); break;
                     case "tap": Tap(Unquote(rest)); break;
                     case "pick": WithName(rest, "picker", Pick); break;
                     case "item": { var (list, index) = Last(rest); Item(list, Int(index)); break; }
@@ -109,7 +109,7 @@ namespace Phone
             if (!v.IsEnabled) throw new CommandError("'" + what + "' is disabled");
         }
 
-        void Type(Node node, string text)
+        void TypeInto(Node node, string text)
         {
             switch (node.Element)
             {
