@@ -200,6 +200,8 @@ namespace Phone
                     {
                         p.IsPlatformEnabled = true; // a shown page runs its queued alerts
                         p.SendAppearing();
+                        var screen = Device.Info.ScaledScreenSize; // and gets the screen's size
+                        if (p.Bounds.Size != screen) p.Layout(new Rectangle(Point.Zero, screen));
                     }
             }
         }
