@@ -16,7 +16,7 @@ namespace ZALLAFEN.Intranet.App
     /// Builds the side menu as a map from each entry's view model to the page type it opens, with
     /// one list for phones and one for tablets.
     /// </summary>
-    public class Options
+    public partial class Options
     {
         /// <summary>
         /// Any idiom other than Tablet, such as Desktop or TV, falls back to the phone menu, so a
@@ -49,43 +49,43 @@ namespace ZALLAFEN.Intranet.App
             // is added rather than filtered afterwards.
             MenuPagesDictionary builder = new MenuPagesDictionary(hideOptions);
 
-            builder.AddOption<NewsListPage>(MenuOption.News, "Notícies", "ic_noticies.png");
+            builder.AddOption<NewsListPage>(MenuOption.Noticies, "Notícies", "ic_noticies.png");
 
             // Each sub option names its parent by the same text as the group title, so renaming
             // "Les meves dades" here means renaming it on every sub option below, or they lose
             // their parent.
-            builder.AddGroupOption(MenuOption.Group2, "Les meves dades", "ic_mevesdades.png");
+            builder.AddGroupOption(MenuOption.LesMevesDades, "Les meves dades", "ic_mevesdades.png");
             // Entries added without a page type map to no page, so tapping them must be handled by
             // whoever reads the returned dictionary.
-            builder.AddSubOption(MenuOption.DesplacamentCertificat, "Certificat desplaçament", Icons.CERTIFICAT_DESPLACAMENT, "Les meves dades");
-            builder.AddSubOption(MenuOption.CovidResult, "Resultats COVID-19", Icons.RESULTATS_COVID19, "Les meves dades");
-            builder.AddSubOption<DadesPage>(MenuOption.PersonalData, "Dades personals", "ic_dadespersonals.png", "Les meves dades");
-            builder.AddSubOption<NominesPage>(MenuOption.Nominas, "Nòmines i retencions", "ic_nomines.png", "Les meves dades");
-            builder.AddSubOption(MenuOption.ConfirmacioDadesIRPF, "Confirmació dades IRPF", Icons.IRPF, "Les meves dades");
-            builder.AddSubOption<TornsPage>(MenuOption.Shifts, "Torns", "ic_torn.png", "Les meves dades");
+            builder.AddSubOption(MenuOption.CertificatDesplacament, "Certificat desplaçament", Icons.CERTIFICAT_DESPLACAMENT, "Les meves dades");
+            builder.AddSubOption(MenuOption.ResultatsCOVID19, "Resultats COVID-19", Icons.RESULTATS_COVID19, "Les meves dades");
+            builder.AddSubOption<DadesPage>(MenuOption.Dades, "Dades personals", "ic_dadespersonals.png", "Les meves dades");
+            builder.AddSubOption<NominesPage>(MenuOption.Nomines, "Nòmines i retencions", "ic_nomines.png", "Les meves dades");
+            builder.AddSubOption(MenuOption.IRPF, "Confirmació dades IRPF", Icons.IRPF, "Les meves dades");
+            builder.AddSubOption<TornsPage>(MenuOption.Torns, "Torns", "ic_torn.png", "Les meves dades");
 
             builder.AddSubOption<HoresTreballadesPage>(MenuOption.HoresTreballades, "Hores treballades", Icons.HORES_TREBALLADES, "Les meves dades");
-            // This entry shares its icon with the one above and is keyed by a group value rather
-            // than an option of its own, so hiding Group15 hides this page too.
-            builder.AddSubOption<DistribucioHoresPage>(MenuOption.Group15, "Distribució d’hores", Icons.HORES_TREBALLADES, "Les meves dades");
-            builder.AddSubOption(MenuOption.Training, "Formació", "ic_formacio_menu.png", "Les meves dades");
+            // This entry shares its icon with the one above and is keyed by its own option,
+            // DistribucioHores.
+            builder.AddSubOption<DistribucioHoresPage>(MenuOption.DistribucioHores, "Distribució d’hores", Icons.HORES_TREBALLADES, "Les meves dades");
+            builder.AddSubOption(MenuOption.Formacio, "Formació", "ic_formacio_menu.png", "Les meves dades");
             builder.AddSubOption<MarcadesPage>(MenuOption.Marcades, Constants.Marcades, Icons.MARCADES, "Les meves dades");
             builder.AddSubOption<VacancesPage>(MenuOption.Vacances, Constants.Vacances, Icons.VACANCES, "Les meves dades");
-            builder.AddSubOption(MenuOption.UNIFORMITAT, "Albarà uniformitat", Icons.ALBARA_UNIFORMITAT, "Les meves dades");
+            builder.AddSubOption(MenuOption.AlbaraUniformitat, "Albarà uniformitat", Icons.ALBARA_UNIFORMITAT, "Les meves dades");
 
-            builder.AddGroupOption(MenuOption.Group3, "Les meves eines", "ic_eines.png");
+            builder.AddGroupOption(MenuOption.LesMevesEines, "Les meves eines", "ic_eines.png");
             // Both this entry and the next share MenuOption.Teempo, so hiding that option removes
             // both of them together.
             builder.AddSubOption<TeempoPage>(MenuOption.Teempo, "Temps", Icons.TEEMPO, "Les meves eines");
             builder.AddSubOption<TreballNoPresencialPage>(MenuOption.Teempo, "Seg. treball no presencial", Icons.TEEMPO, "Les meves eines");
-            builder.AddSubOption<GuardiesListPage>(MenuOption.Guards, "Guàrdies", "ic_guardies.png", "Les meves eines");
+            builder.AddSubOption<GuardiesListPage>(MenuOption.Guardies, "Guàrdies", "ic_guardies.png", "Les meves eines");
             // This line is the only difference from the tablet list, which uses
             // TabletRelatorListPage, so any other change made here must also be made in
             // ItemsTablet.
             builder.AddSubOption<PhoneRelatorListPage>(MenuOption.Relator, "Relator", "ic_relator.png", "Les meves eines");
             builder.AddSubOption<DocumentacioPage>(MenuOption.Documentacio, "Documentació", "ic_cliporange.png", "Les meves eines");
             builder.AddSubOption(MenuOption.PlaAccessos, "Pla d'Accessos", Icons.PLAACCES, "Les meves eines");
-            builder.AddSubOption(MenuOption.FirmaDigital, "Signatura digital", "ic_browser.png", "Les meves eines");
+            builder.AddSubOption(MenuOption.SignaturaDigital, "Signatura digital", "ic_browser.png", "Les meves eines");
             builder.AddSubOption(MenuOption.SapFiori, "SAP Fiori", "ic_browser.png", "Les meves eines");
             builder.AddSubOption<CursosTabbedPage>(MenuOption.SeguimentPractiques, "Seguiment pràctiques", Icons.SEGUIMENT_PRACTIQUES, "Les meves eines");
             // This entry is added at the top level and not under "Les meves eines", even though it
@@ -93,16 +93,16 @@ namespace ZALLAFEN.Intranet.App
             builder.AddOption(MenuOption.CorreuCorporatiu, "Correu corporatiu", Icons.CORREU);
 
             // Several entries reuse "ic_browser.png", so the icon alone does not tell them apart.
-            builder.AddOption(MenuOption.FGCFLEX, "ZALLAFEN FLEX", "ic_browser.png");
-            builder.AddOption<DirectoriListPage>(MenuOption.Directory, "Directori telefònic", "ic_directori.png");
-            builder.AddOption<TramitsPage>(MenuOption.Paperwork, "Tràmits", "ic_tramits.png");
-            builder.AddOption<NotificacionsPage>(MenuOption.Notifications, "Notificacions", "ic_notificacions.png");
+            builder.AddOption(MenuOption.RetribucioFlexible, "ZALLAFEN FLEX", "ic_browser.png");
+            builder.AddOption<DirectoriListPage>(MenuOption.Directori, "Directori telefònic", "ic_directori.png");
+            builder.AddOption<TramitsPage>(MenuOption.Tramits, "Tràmits", "ic_tramits.png");
+            builder.AddOption<NotificacionsPage>(MenuOption.Notificacions, "Notificacions", "ic_notificacions.png");
             builder.AddOption<AvisosPage>(MenuOption.Avisos, Constants.Avisos, Icons.AVISOS);
             builder.AddOption<EnquestesPage>(MenuOption.Enquestes, "Participa", Icons.ENQUESTA);
             builder.AddOption(MenuOption.TiMnnova, "TiMnnova", "ic_browser.png");
-            builder.AddOption(MenuOption.QuestionarisAbsentisme, "Enquesta Absentisme", "ic_browser.png");
-            builder.AddOption<ConfigurationPage>(MenuOption.Configuracion, "Configuració", "ic_config.png");
-            builder.AddOption(MenuOption.Disconnect, "Desconnectar", "ic_sortir.png");
+            builder.AddOption(MenuOption.EnquestaAbsentisme, "Enquesta Absentisme", "ic_browser.png");
+            builder.AddOption<ConfigurationPage>(MenuOption.Configuracio, "Configuració", "ic_config.png");
+            builder.AddOption(MenuOption.Sortir, "Desconnectar", "ic_sortir.png");
 
             return builder.Items;
         }
@@ -115,45 +115,45 @@ namespace ZALLAFEN.Intranet.App
         {
             MenuPagesDictionary builder = new MenuPagesDictionary(hideOptions);
 
-            builder.AddOption<NewsListPage>(MenuOption.News, "Notícies", "ic_noticies.png");
+            builder.AddOption<NewsListPage>(MenuOption.Noticies, "Notícies", "ic_noticies.png");
 
-            builder.AddGroupOption(MenuOption.Group2, "Les meves dades", "ic_mevesdades.png");
-            builder.AddSubOption(MenuOption.DesplacamentCertificat, "Certificat desplaçament", Icons.CERTIFICAT_DESPLACAMENT, "Les meves dades");
-            builder.AddSubOption(MenuOption.CovidResult, "Resultats COVID-19", Icons.RESULTATS_COVID19, "Les meves dades");
-            builder.AddSubOption<DadesPage>(MenuOption.PersonalData, "Dades personals", "ic_dadespersonals.png", "Les meves dades");
-            builder.AddSubOption<NominesPage>(MenuOption.Nominas, "Nòmines i retencions", "ic_nomines.png", "Les meves dades");
-            builder.AddSubOption(MenuOption.ConfirmacioDadesIRPF, "Confirmació dades IRPF", Icons.IRPF, "Les meves dades");
-            builder.AddSubOption<TornsPage>(MenuOption.Shifts, "Torns", "ic_torn.png", "Les meves dades");
+            builder.AddGroupOption(MenuOption.LesMevesDades, "Les meves dades", "ic_mevesdades.png");
+            builder.AddSubOption(MenuOption.CertificatDesplacament, "Certificat desplaçament", Icons.CERTIFICAT_DESPLACAMENT, "Les meves dades");
+            builder.AddSubOption(MenuOption.ResultatsCOVID19, "Resultats COVID-19", Icons.RESULTATS_COVID19, "Les meves dades");
+            builder.AddSubOption<DadesPage>(MenuOption.Dades, "Dades personals", "ic_dadespersonals.png", "Les meves dades");
+            builder.AddSubOption<NominesPage>(MenuOption.Nomines, "Nòmines i retencions", "ic_nomines.png", "Les meves dades");
+            builder.AddSubOption(MenuOption.IRPF, "Confirmació dades IRPF", Icons.IRPF, "Les meves dades");
+            builder.AddSubOption<TornsPage>(MenuOption.Torns, "Torns", "ic_torn.png", "Les meves dades");
 
             builder.AddSubOption<HoresTreballadesPage>(MenuOption.HoresTreballades, "Hores treballades", Icons.HORES_TREBALLADES, "Les meves dades");
-            builder.AddSubOption<DistribucioHoresPage>(MenuOption.Group15, "Distribució d’hores", Icons.HORES_TREBALLADES, "Les meves dades");
-            builder.AddSubOption(MenuOption.Training, "Formació", "ic_formacio_menu.png", "Les meves dades");
+            builder.AddSubOption<DistribucioHoresPage>(MenuOption.DistribucioHores, "Distribució d’hores", Icons.HORES_TREBALLADES, "Les meves dades");
+            builder.AddSubOption(MenuOption.Formacio, "Formació", "ic_formacio_menu.png", "Les meves dades");
             builder.AddSubOption<MarcadesPage>(MenuOption.Marcades, Constants.Marcades, Icons.MARCADES, "Les meves dades");
             builder.AddSubOption<VacancesPage>(MenuOption.Vacances, Constants.Vacances, Icons.VACANCES, "Les meves dades");
-            builder.AddSubOption(MenuOption.UNIFORMITAT, "Albarà uniformitat", Icons.ALBARA_UNIFORMITAT, "Les meves dades");
+            builder.AddSubOption(MenuOption.AlbaraUniformitat, "Albarà uniformitat", Icons.ALBARA_UNIFORMITAT, "Les meves dades");
 
-            builder.AddGroupOption(MenuOption.Group3, "Les meves eines", "ic_eines.png");
+            builder.AddGroupOption(MenuOption.LesMevesEines, "Les meves eines", "ic_eines.png");
             builder.AddSubOption<TeempoPage>(MenuOption.Teempo, "Temps", Icons.TEEMPO, "Les meves eines");
             builder.AddSubOption<TreballNoPresencialPage>(MenuOption.Teempo, "Seg. treball no presencial", Icons.TEEMPO, "Les meves eines");
-            builder.AddSubOption<GuardiesListPage>(MenuOption.Guards, "Guàrdies", "ic_guardies.png", "Les meves eines");
+            builder.AddSubOption<GuardiesListPage>(MenuOption.Guardies, "Guàrdies", "ic_guardies.png", "Les meves eines");
             builder.AddSubOption<TabletRelatorListPage>(MenuOption.Relator, "Relator", "ic_relator.png", "Les meves eines");
             builder.AddSubOption<DocumentacioPage>(MenuOption.Documentacio, "Documentació", "ic_cliporange.png", "Les meves eines");
             builder.AddSubOption(MenuOption.PlaAccessos, "Pla d'Accessos", Icons.PLAACCES, "Les meves eines");
-            builder.AddSubOption(MenuOption.FirmaDigital, "Signatura digital", "ic_browser.png", "Les meves eines");
+            builder.AddSubOption(MenuOption.SignaturaDigital, "Signatura digital", "ic_browser.png", "Les meves eines");
             builder.AddSubOption(MenuOption.SapFiori, "SAP Fiori", "ic_browser.png", "Les meves eines");
             builder.AddSubOption<CursosTabbedPage>(MenuOption.SeguimentPractiques, "Seguiment pràctiques", Icons.SEGUIMENT_PRACTIQUES, "Les meves eines");
             builder.AddOption(MenuOption.CorreuCorporatiu, "Correu corporatiu", Icons.CORREU);
 
-            builder.AddOption(MenuOption.FGCFLEX, "ZALLAFEN FLEX", "ic_browser.png");
-            builder.AddOption<DirectoriListPage>(MenuOption.Directory, "Directori telefònic", "ic_directori.png");
-            builder.AddOption<TramitsPage>(MenuOption.Paperwork, "Tràmits", "ic_tramits.png");
-            builder.AddOption<NotificacionsPage>(MenuOption.Notifications, "Notificacions", "ic_notificacions.png");
+            builder.AddOption(MenuOption.RetribucioFlexible, "ZALLAFEN FLEX", "ic_browser.png");
+            builder.AddOption<DirectoriListPage>(MenuOption.Directori, "Directori telefònic", "ic_directori.png");
+            builder.AddOption<TramitsPage>(MenuOption.Tramits, "Tràmits", "ic_tramits.png");
+            builder.AddOption<NotificacionsPage>(MenuOption.Notificacions, "Notificacions", "ic_notificacions.png");
             builder.AddOption<AvisosPage>(MenuOption.Avisos, Constants.Avisos, Icons.AVISOS);
             builder.AddOption<EnquestesPage>(MenuOption.Enquestes, "Participa", Icons.ENQUESTA);
             builder.AddOption(MenuOption.TiMnnova, "TiMnnova", "ic_browser.png");
-            builder.AddOption(MenuOption.QuestionarisAbsentisme, "Enquesta Absentisme", "ic_browser.png");
-            builder.AddOption<ConfigurationPage>(MenuOption.Configuracion, "Configuració", "ic_config.png");
-            builder.AddOption(MenuOption.Disconnect, "Desconnectar", "ic_sortir.png");
+            builder.AddOption(MenuOption.EnquestaAbsentisme, "Enquesta Absentisme", "ic_browser.png");
+            builder.AddOption<ConfigurationPage>(MenuOption.Configuracio, "Configuració", "ic_config.png");
+            builder.AddOption(MenuOption.Sortir, "Desconnectar", "ic_sortir.png");
 
             return builder.Items;
         }
