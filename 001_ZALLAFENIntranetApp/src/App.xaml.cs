@@ -18,6 +18,7 @@ namespace ZALLAFEN.Intranet.App {
         }
 
         public App(PushOrigin origin) {
+            InitializeComponent();
             this.ServiceFactory = new ServiceFactory();
             // A non-empty saved access token counts as signed in and skips the login screen.
             if (!string.IsNullOrEmpty(Store.AccessToken)) {

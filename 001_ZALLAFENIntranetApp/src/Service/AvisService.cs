@@ -1,6 +1,7 @@
 using ZALLAFEN.Intranet.App.BL.Service;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.Service.AvisService))]
 namespace ZALLAFEN.Intranet.App.Service
 {
     /// <summary>

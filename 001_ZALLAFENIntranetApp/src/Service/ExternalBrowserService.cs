@@ -1,5 +1,6 @@
 using ZALLAFEN.Intranet.App.BL.Service;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.Service.ExternalBrowserService))]
 namespace ZALLAFEN.Intranet.App.Service
 {
     public class ExternalBrowserService : IExternalBrowserService

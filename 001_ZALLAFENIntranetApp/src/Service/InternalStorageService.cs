@@ -4,6 +4,7 @@ using ZALLAFEN.Intranet.App.BL.Service;
 using ZALLAFEN.Intranet.App.Models.Menu;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.Service.InternalStorageService))]
 namespace ZALLAFEN.Intranet.App.Service
 {
     /// <summary>

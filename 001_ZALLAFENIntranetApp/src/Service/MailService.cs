@@ -1,6 +1,7 @@
 using ZALLAFEN.Intranet.App.BL.Service;
 using Plugin.Messaging;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.Service.MailService))]
 namespace ZALLAFEN.Intranet.App.Service
 {
     public class MailService : IMailService

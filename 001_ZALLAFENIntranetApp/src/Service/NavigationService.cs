@@ -10,6 +10,7 @@ using ZALLAFEN.Intranet.App.Pages.SeguimentPractiques;
 using ZALLAFEN.Intranet.App.Pages.Tablet;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.Service.NavigationService))]
 namespace ZALLAFEN.Intranet.App.Service
 {
     public class NavigationService : INavigationService

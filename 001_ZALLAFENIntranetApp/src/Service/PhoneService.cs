@@ -2,6 +2,7 @@ using ZALLAFEN.Intranet.App.BL.Service;
 using Plugin.Messaging;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.Service.PhoneService))]
 namespace ZALLAFEN.Intranet.App.Service
 {
     public class PhoneService : IPhoneService

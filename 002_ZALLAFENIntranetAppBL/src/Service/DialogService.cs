@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.BL.Service.DialogService))]
 namespace ZALLAFEN.Intranet.App.BL.Service
 {
     /// <summary>

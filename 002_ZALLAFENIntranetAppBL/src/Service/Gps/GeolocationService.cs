@@ -6,6 +6,7 @@ using ZALLAFEN.Intranet.App.BL.Service.Gps;
 using Plugin.Geolocator;
 using Plugin.Geolocator.Abstractions;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.BL.Service.Gps.GeolocationService))]
 namespace ZALLAFEN.Intranet.App.BL.Service.Gps
 {
     public class GeolocationService : IGeolocationService

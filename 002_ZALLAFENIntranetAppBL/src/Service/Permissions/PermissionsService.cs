@@ -9,6 +9,7 @@ using ZALLAFEN.Intranet.App.BL.Service.Permissions;
 
 using Plugin.Permissions;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ZALLAFEN.Intranet.App.BL.Service.Permissions.PermissionsService))]
 namespace ZALLAFEN.Intranet.App.BL.Service.Permissions
 {
     /// <summary>
