@@ -188,7 +188,8 @@ public sealed partial class Server
         var pin = RandomNumberGenerator.GetInt32(0, (int)Math.Pow(10, I(Data["PinDigits"]))).ToString("D" + I(Data["PinDigits"]), Inv);
         u["Pin"] = pin;
         Console.WriteLine($"[IntranetWS] PIN for {S(u["Domain"])}\\{Login(u)} sent to {to}: {pin}");
-        var masked = to.Length > 4 ? new string('*', to.Length - 4) + to[^4..] : to;
+        int at = to.IndexOf('@');
+        var masked = at > 2 ? to[..2] + new string('*', at - 2) + to[at..] : to.Length > 3 ? new string('*', to.Length - 3) + to[^3..] : to;
         return new JsonObject { ["Success"] = true, ["Message"] = M("PinEnviat", masked) };
     }
 
