@@ -45,8 +45,9 @@ namespace ZALLAFEN.Intranet.App.BL
                 var task = DependencyService.Get<ISimpleHttpClient>().SendPostRequest(Url, requestUri, body);
                 task.Wait();
 
-                // Any status other than 200 counts as a connection failure, even other 2xx codes.
-                if (task == null || task.Result == null || !task.Result.IsSuccessStatusCode || (int)task.Result.StatusCode != 200)
+                // No reply counts as a connection failure; an error reply is read below for the
+                // service's error_description.
+                if (task == null || task.Result == null)
                 {
                     // This exception is caught by the general catch below, so the method returns
                     // null instead of throwing.
