@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.ViewModels;
@@ -8,6 +9,7 @@ using ZALLAFEN.Intranet.App.BL.Services;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NominesPage : ContentPage
     {
         /// <summary>

@@ -1,20 +1,20 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.BL.Model;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TornsPage : ContentPage
     {
         /// <summary>
         /// Null until LoadLines sets the binding context; OnAppearing guards against that.
         /// </summary>
         public TornsViewModel TornsViewModel => (TornsViewModel)BindingContext;
-
-        public GenericMasterDetailPage MainPage => (GenericMasterDetailPage)Application.Current.MainPage;
 
         /// <summary>
         /// Null while nothing is selected, which OnSelectedIndexChanged uses to skip fetching.

@@ -151,21 +151,19 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     // ShowMessage is set even when no punches come back; NoMarcades is not changed
                     // here.
                     ShowMessage = true;
-                    IsBusy = false;
 
                 }
-                catch (ExceptionUnauthorized exp)
+                catch (ExceptionUnauthorized)
                 {
-                    // Rethrown so the Execute wrapper can deal with unauthorized responses; "throw
-                    // exp" resets the stack trace.
-                    throw exp;
+                    // Signed out here: thrown after an await, it would not reach Execute's catch.
+                    ServiceFactory.NavigationService.SignOut();
                 }
                 catch (Exception exp)
                 {
-                    // On other failures IsBusy is not reset here.
                     ShowMessage = false;
                     await Notify("No s'ha pogut recuperar les dades");
                 }
+                IsBusy = false;
             });
         }
 

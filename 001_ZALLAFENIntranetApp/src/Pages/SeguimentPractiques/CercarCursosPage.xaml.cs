@@ -1,11 +1,10 @@
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.Models.Models;
-using ImageCircle.Forms.Plugin.Abstractions;
-using ZALLAFEN.Intranet.App.Utils.Helpers;
+using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques;
 
 namespace ZALLAFEN.Intranet.App.Pages.SeguimentPractiques
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CercarCursosPage: BaseContentPage<CercarCursosViewModel>
     {
         /// <summary>

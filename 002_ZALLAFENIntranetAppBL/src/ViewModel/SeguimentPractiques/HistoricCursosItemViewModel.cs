@@ -1,4 +1,5 @@
 using ZALLAFEN.Intranet.App.Models.SeguimentPractiques;
+using System;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 {
@@ -8,12 +9,14 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
     /// </summary>
     public class HistoricCursosItemViewModel
     {
+        public Guid Id { get; set; }
         public string Name { get; set; }
         public string InformacioExtra1 { get; set; }
         public string InformacioExtra2 { get; set; }
         public string Icon { get; set; }
         public HistoricCursosItemViewModel(CursSummary curs)
         {
+            Id = curs.Id;
             Name = curs.Tipus;
             if (curs.SocInstructor)
             {

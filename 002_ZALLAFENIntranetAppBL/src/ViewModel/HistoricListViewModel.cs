@@ -1,0 +1,193 @@
+using ZALLAFEN.Intranet.App.BL.Constant;
+using ZALLAFEN.Intranet.App.BL.Exceptions;
+using ZALLAFEN.Intranet.App.BL.ViewModel.Marcades;
+using ZALLAFEN.Intranet.App.Models.Teempo;
+using Plugin.Connectivity;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace ZALLAFEN.Intranet.App.BL.ViewModel
+{
+    /// <summary>
+    /// The clock-in history of the Temps tab: today and yesterday, or a chosen day, grouped per
+    /// working day, each punch coloured as an entry or an exit.
+    /// </summary>
+    public class HistoricListViewModel : FilteredContentPageViewModel
+    {
+        private ObservableCollection<HistoricItemViewModel> Marcades_;
+        public ObservableCollection<HistoricItemViewModel> Marcades
+        {
+            get { return Marcades_; }
+            set
+            {
+                if (Marcades_ != value)
+                {
+                    Marcades_ = value;
+                    NotifyPropertyChanged("Marcades");
+                }
+            }
+        }
+
+        private bool ShowMessage_ { get; set; }
+        /// <summary>
+        /// Shows "No hi ha dades per mostrar" when a load brings no punches.
+        /// </summary>
+        public bool ShowMessage
+        {
+            get { return ShowMessage_; }
+            set
+            {
+                if (ShowMessage_ != value)
+                {
+                    ShowMessage_ = value;
+                    NotifyPropertyChanged("ShowMessage");
+                }
+            }
+        }
+
+        public string AvuiDemaText
+        {
+            get { return AvuiDemaEnabled ? "Avui i ahir".ToUpper() : "Selecció de dia".ToUpper(); }
+        }
+
+        public bool AvuiDemaDisabled
+        {
+            get { return !AvuiDemaEnabled; }
+        }
+
+        private bool AvuiDemaEnabled_ { get; set; }
+        public bool AvuiDemaEnabled
+        {
+            get { return AvuiDemaEnabled_; }
+            set
+            {
+                if (AvuiDemaEnabled_ != value)
+                {
+                    AvuiDemaEnabled_ = value;
+                    NotifyPropertyChanged("AvuiDemaEnabled");
+                    NotifyPropertyChanged("AvuiDemaDisabled");
+                    NotifyPropertyChanged("AvuiDemaText");
+                }
+            }
+        }
+
+        public Command LoadCommand { get; set; }
+
+        public HistoricListViewModel()
+        {
+            AvuiDemaEnabled = true;
+            LoadCommand = new Command(Load);
+        }
+
+        /// <summary>
+        /// The parameter is the boxed DateTime of the day picker, used only in day mode.
+        /// </summary>
+        private async void Load(object obj)
+        {
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                DateTime date = (DateTime)obj;
+                IsBusy = true;
+                try
+                {
+                    IEnumerable<Marcatge> list = AvuiDemaEnabled
+                        ? await ManagerFactory.TeempoManager.GetMarcadesToday()
+                        : await ManagerFactory.TeempoManager.GetMarcadesDay(date);
+
+                    Marcades = new ObservableCollection<HistoricItemViewModel>((list ?? new List<Marcatge>())
+                        .GroupBy(m => m.DiaReal.Date)
+                        .OrderByDescending(g => g.Key)
+                        .Select(g => new HistoricItemViewModel()
+                        {
+                            Dia = Title(g.Key).ToUpper(),
+                            Data = g.Key,
+                            Color = GetColor(g.Key),
+                            Hores = g.OrderBy(m => m.Temps).Select(m => new HistoricHoraViewModel() { Hora = Hora(m), Color = GetColorCircle(m.TipusMarcatge) }).ToList(),
+                            Width = GetWidth(g.Key),
+                            Padding = new Thickness(14 - GetWidth(g.Key), 0, 0, 0)
+                        }));
+
+                    ShowMessage = Marcades.Count == 0;
+                }
+                catch (ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    ShowMessage = false;
+                    await Notify(Messages.ERROR_RECUPERAR_DADES);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await NotifyNoConnection();
+            }
+        }
+
+        /// <summary>
+        /// For example "Entrada 08:00:00", or "Sortida 14:00:00 (Dinar)" with the exit reason.
+        /// </summary>
+        private string Hora(Marcatge marcatge)
+        {
+            string hora = $"{marcatge.TipusMarcatge} {marcatge.Temps:HH:mm:ss}";
+            return string.IsNullOrEmpty(marcatge.Motiu) ? hora : $"{hora} ({marcatge.Motiu})";
+        }
+
+        private Color GetColorCircle(TipusMarcatge tipus)
+        {
+            return tipus == TipusMarcatge.Entrada ? Color.FromHex("#a0d468") : Color.FromHex("#fd5c62");
+        }
+
+        private int GetWidth(DateTime dateTime)
+        {
+            return IsAvui(dateTime) || IsAhir(dateTime) ? 4 : 0;
+        }
+
+        private Color GetColor(DateTime dateTime)
+        {
+            if (IsAvui(dateTime)) return Color.FromHex("#00a9e0");
+            if (IsAhir(dateTime)) return Color.FromHex("#ffce54");
+            return Color.Transparent;
+        }
+
+        private string Title(DateTime dateTime)
+        {
+            if (IsAvui(dateTime)) return "Avui";
+            if (IsAhir(dateTime)) return "Ahir";
+            return dateTime.ToString("dd/MM/yyyy");
+        }
+
+        private bool IsAvui(DateTime dateTime)
+        {
+            return dateTime.Date == DateTime.Now.Date;
+        }
+
+        private bool IsAhir(DateTime dateTime)
+        {
+            return dateTime.Date == DateTime.Now.Date.AddDays(-1);
+        }
+
+        protected override void OnAppearing(object obj)
+        {
+            TrackPage(Constant.App.Page.TempsLlista);
+        }
+
+        protected override void OnDisappearing(object obj)
+        {
+        }
+
+        protected override void OnDeviceRotated(object obj)
+        {
+        }
+
+        protected override void OnBack(object obj)
+        {
+            ServiceFactory.NavigationService.NavigateToMainPage("Notícies");
+        }
+    }
+}

@@ -1,0 +1,276 @@
+using ZALLAFEN.Intranet.App.BL.Constant;
+using ZALLAFEN.Intranet.App.BL.Contants;
+using ZALLAFEN.Intranet.App.BL.Model;
+using ZALLAFEN.Intranet.App.Models.SeguimentPractiques;
+using Plugin.Connectivity;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
+{
+    /// <summary>
+    /// The trainee's form for a planned practice: the instructor, the real times, the tasks done
+    /// and observations, sent to the instructor for validation. A practice still to come can only
+    /// be cancelled.
+    /// </summary>
+    public class EvaluaPracticaViewModel : ContentPageViewModel
+    {
+        SeguimentPractiquesFilter Filter { get; set; }
+
+        Guid Id { get { return Filter.PractidaId; } }
+
+        Guid CursId { get; set; }
+
+        DateTime Dia { get; set; }
+
+        List<InstructorItemViewModel> Instructors_;
+        public List<InstructorItemViewModel> Instructors
+        {
+            get { return Instructors_; }
+            set { Instructors_ = value; NotifyPropertyChanged("Instructors"); }
+        }
+
+        InstructorItemViewModel Instructor_;
+        public InstructorItemViewModel Instructor
+        {
+            get { return Instructor_; }
+            set
+            {
+                if (Instructor_ != value)
+                {
+                    Instructor_ = value;
+                    NotifyPropertyChanged("Instructor");
+                }
+            }
+        }
+
+        string Data_;
+        public string Data
+        {
+            get { return Data_; }
+            set
+            {
+                if (Data_ != value)
+                {
+                    Data_ = value;
+                    NotifyPropertyChanged("Data");
+                }
+            }
+        }
+
+        TimeSpan HoraInici_;
+        public TimeSpan HoraInici
+        {
+            get { return HoraInici_; }
+            set
+            {
+                if (HoraInici_ != value)
+                {
+                    HoraInici_ = value;
+                    NotifyPropertyChanged("HoraInici");
+                }
+            }
+        }
+
+        TimeSpan HoraFi_;
+        public TimeSpan HoraFi
+        {
+            get { return HoraFi_; }
+            set
+            {
+                if (HoraFi_ != value)
+                {
+                    HoraFi_ = value;
+                    NotifyPropertyChanged("HoraFi");
+                }
+            }
+        }
+
+        string Tasques_;
+        public string Tasques
+        {
+            get { return Tasques_; }
+            set
+            {
+                if (Tasques_ != value)
+                {
+                    Tasques_ = value;
+                    NotifyPropertyChanged("Tasques");
+                }
+            }
+        }
+
+        string Observacions_;
+        public string Observacions
+        {
+            get { return Observacions_; }
+            set
+            {
+                if (Observacions_ != value)
+                {
+                    Observacions_ = value;
+                    NotifyPropertyChanged("Observacions");
+                }
+            }
+        }
+
+        bool NoEsFutura_;
+        /// <summary>
+        /// A practice that has not started yet cannot be filled in or sent.
+        /// </summary>
+        public bool NoEsFutura
+        {
+            get { return NoEsFutura_; }
+            set
+            {
+                if (NoEsFutura_ != value)
+                {
+                    NoEsFutura_ = value;
+                    NotifyPropertyChanged("NoEsFutura");
+                    NotifyPropertyChanged("ColorEnviarButton");
+                    NotifyPropertyChanged("ColorEnviarButtonTitle");
+                }
+            }
+        }
+
+        public string ColorEnviarButton { get { return NoEsFutura ? Colors.ColorButtonEnabled : Colors.ColorButtonDisabled; } }
+        public string ColorEnviarButtonTitle { get { return NoEsFutura ? Colors.ColorButtonTitleEnabled : Colors.ColorButtonTitleDisabled; } }
+
+        public Command AnularCommand { get; set; }
+        public Command EnviarCommand { get; set; }
+        public Command InitCommand { get; set; }
+
+        public EvaluaPracticaViewModel(SeguimentPractiquesFilter filter)
+        {
+            Filter = filter;
+
+            AnularCommand = new Command(Anular);
+            EnviarCommand = new Command(Enviar);
+            InitCommand = new Command(Init);
+
+            InitCommand.Execute(null);
+        }
+
+        async void Init(object obj)
+        {
+            await Init();
+        }
+
+        /// <summary>
+        /// The times start from the planned ones, since the real ones are not set until the
+        /// practice is sent.
+        /// </summary>
+        async Task Init()
+        {
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    PracticaEntry practica = await ManagerFactory.SeguimentPractiquesManager.GetPractica(Id);
+
+                    CursId = practica.CursId;
+                    Dia = practica.DataIniciPrevista.Date;
+                    Data = Dia.ToString("dd/MM/yyyy");
+                    HoraInici = practica.DataIniciPrevista.TimeOfDay;
+                    HoraFi = practica.DataFiPrevista.TimeOfDay;
+                    Tasques = practica.Tasques;
+                    Observacions = practica.Observacions;
+                    NoEsFutura = practica.DataIniciPrevista <= DateTime.Now;
+
+                    var instructors = await ManagerFactory.SeguimentPractiquesManager.GetInstructorList(CursId, Dia);
+                    Instructors = instructors.Select(instructor => new InstructorItemViewModel(instructor)).ToList();
+                    Instructor = Instructors.FirstOrDefault(instructor => instructor.Id == practica.AgentInstructorId);
+                }
+                catch (Exceptions.ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_RECUPERAR_DADES);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
+            }
+        }
+
+        void Anular(object obj)
+        {
+            ServiceFactory.NavigationService.NavigateToPage(Constants.AnularPractica, Constants.EvaluaPractica, Filter, null);
+        }
+
+        async void Enviar(object obj)
+        {
+            if (Instructor == null)
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_SENSE_INSTRUCTOR);
+            }
+            else if (HoraInici >= HoraFi)
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INICI_MENOR_FI);
+            }
+            else if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    var manager = ManagerFactory.SeguimentPractiquesManager;
+                    DateTime inici = Dia + HoraInici, fi = Dia + HoraFi;
+                    if (await manager.CheckInstructorLliure(CursId, Instructor.Id, inici, fi, Id, Instructor.Torn) != true)
+                    {
+                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INSTRUCTOR_NO_LLIURE);
+                    }
+                    else if (await manager.CheckHoraPracticaNoRepetidaCurs(CursId, Instructor.Id, inici, fi, Id) != true)
+                    {
+                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_HORA_REPETIDA);
+                    }
+                    else if (await manager.EnviarPractica(Id, Instructor.Id, inici, fi, Tasques, Observacions))
+                    {
+                        ServiceFactory.NavigationService.Back();
+                    }
+                    else
+                    {
+                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
+                    }
+                }
+                catch (Exceptions.ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
+            }
+        }
+
+        protected override void OnAppearing(object obj)
+        {
+        }
+
+        protected override void OnDisappearing(object obj)
+        {
+        }
+
+        protected override void OnDeviceRotated(object obj)
+        {
+        }
+
+        protected override void OnBack(object obj)
+        {
+            ServiceFactory.NavigationService.Back();
+        }
+    }
+}

@@ -1,0 +1,250 @@
+using ZALLAFEN.Intranet.App.BL.Constant;
+using Plugin.Connectivity;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
+{
+    /// <summary>
+    /// Plans a new practice of a course: a day, an instructor with a shift that day, and the start
+    /// and end hours inside that shift.
+    /// </summary>
+    public class NovaPracticaViewModel : ContentPageViewModel
+    {
+        Guid CursId { get; set; }
+
+        DateTime Data_;
+        public DateTime Data
+        {
+            get { return Data_; }
+            set
+            {
+                if (Data_ != value)
+                {
+                    Data_ = value;
+                    NotifyPropertyChanged("Data");
+                }
+            }
+        }
+
+        List<InstructorItemViewModel> Instructors_;
+        /// <summary>
+        /// The instructors with a shift on Data; the instructor fields show only when there is one.
+        /// </summary>
+        public List<InstructorItemViewModel> Instructors
+        {
+            get { return Instructors_; }
+            set
+            {
+                Instructors_ = value;
+                NotifyPropertyChanged("Instructors");
+                NotifyPropertyChanged("InstructorVisible");
+                NotifyPropertyChanged("InstructorNoVisible");
+            }
+        }
+
+        public bool InstructorVisible { get { return Instructors != null && Instructors.Count > 0; } }
+        public bool InstructorNoVisible { get { return !InstructorVisible; } }
+
+        InstructorItemViewModel Instructor_;
+        public InstructorItemViewModel Instructor
+        {
+            get { return Instructor_; }
+            set
+            {
+                if (Instructor_ != value)
+                {
+                    Instructor_ = value;
+                    NotifyPropertyChanged("Instructor");
+                }
+            }
+        }
+
+        string Torn_;
+        public string Torn
+        {
+            get { return Torn_; }
+            set
+            {
+                if (Torn_ != value)
+                {
+                    Torn_ = value;
+                    NotifyPropertyChanged("Torn");
+                }
+            }
+        }
+
+        TimeSpan HoraInici_;
+        public TimeSpan HoraInici
+        {
+            get { return HoraInici_; }
+            set
+            {
+                if (HoraInici_ != value)
+                {
+                    HoraInici_ = value;
+                    NotifyPropertyChanged("HoraInici");
+                }
+            }
+        }
+
+        TimeSpan HoraFi_;
+        public TimeSpan HoraFi
+        {
+            get { return HoraFi_; }
+            set
+            {
+                if (HoraFi_ != value)
+                {
+                    HoraFi_ = value;
+                    NotifyPropertyChanged("HoraFi");
+                }
+            }
+        }
+
+        public Command EnviarCommand { get; set; }
+        public Command InitCommand { get; set; }
+
+        public NovaPracticaViewModel(Guid cursId)
+        {
+            CursId = cursId;
+            Data = DateTime.Today;
+
+            EnviarCommand = new Command(Enviar);
+            InitCommand = new Command(Init);
+
+            InitCommand.Execute(null);
+        }
+
+        async void Init(object obj)
+        {
+            await LoadInstructors();
+        }
+
+        async Task LoadInstructors()
+        {
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    var instructors = await ManagerFactory.SeguimentPractiquesManager.GetInstructorList(CursId, Data);
+                    Instructor = null;
+                    Instructors = instructors.Select(instructor => new InstructorItemViewModel(instructor)).ToList();
+                }
+                catch (Exceptions.ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_RECUPERAR_DADES);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
+            }
+        }
+
+        /// <summary>
+        /// The page hands on every change of the instructor picker; a new selection fills in its
+        /// shift and proposes the shift's hours.
+        /// </summary>
+        public Task Instructor_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == Picker.SelectedItemProperty.PropertyName && (sender as Picker)?.SelectedItem is InstructorItemViewModel instructor)
+            {
+                Torn = instructor.Torn;
+                HoraInici = TimeSpan.FromHours(instructor.HoraIni);
+                HoraFi = TimeSpan.FromHours(instructor.HoraFi);
+            }
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Another day has other shifts, so the instructors are loaded again.
+        /// </summary>
+        public async Task OnDateSelected(object sender, DateChangedEventArgs e)
+        {
+            Data = e.NewDate;
+            await LoadInstructors();
+        }
+
+        async void Enviar(object obj)
+        {
+            if (Instructor == null)
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_SENSE_INSTRUCTOR);
+            }
+            else if (HoraInici >= HoraFi)
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INICI_MENOR_FI);
+            }
+            else if (!Instructor.DinsTorn(HoraInici) || !Instructor.DinsTorn(HoraFi))
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_FORA_TORN);
+            }
+            else if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    var manager = ManagerFactory.SeguimentPractiquesManager;
+                    DateTime inici = Data.Date + HoraInici, fi = Data.Date + HoraFi;
+                    if (await manager.CheckInstructorLliure(CursId, Instructor.Id, inici, fi, null, Instructor.Torn) != true)
+                    {
+                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INSTRUCTOR_NO_LLIURE);
+                    }
+                    else if (await manager.CheckHoraPracticaNoRepetidaCurs(CursId, Instructor.Id, inici, fi, null) != true)
+                    {
+                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_HORA_REPETIDA);
+                    }
+                    else if (await manager.NovaPractica(CursId, Instructor.Id, inici, fi))
+                    {
+                        ServiceFactory.NavigationService.Back();
+                    }
+                    else
+                    {
+                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
+                    }
+                }
+                catch (Exceptions.ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
+            }
+        }
+
+        protected override void OnAppearing(object obj)
+        {
+        }
+
+        protected override void OnDisappearing(object obj)
+        {
+        }
+
+        protected override void OnDeviceRotated(object obj)
+        {
+        }
+
+        protected override void OnBack(object obj)
+        {
+            ServiceFactory.NavigationService.Back();
+        }
+    }
+}
