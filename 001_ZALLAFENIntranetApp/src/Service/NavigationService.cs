@@ -324,19 +324,19 @@ namespace ZALLAFEN.Intranet.App.Service
             }
             else if (option == "Certificat desplaçament")
             {
-                return new DadesPage(TipusDadesViewModel.Certificat);
+                return new DadesPage(TipusDadesViewModel.CertificatDesplacament);
             }
             else if (option == "Resultats COVID-19")
             {
-                return new DadesPage(TipusDadesViewModel.Covid);
+                return new DadesPage(TipusDadesViewModel.ResultatsCOVID19);
             }
             else if (option == "Albarà uniformitat")
             {
-                return new DadesPage(TipusDadesViewModel.Uniformitat);
+                return new DadesPage(TipusDadesViewModel.AlbaraUniformitat);
             }
             else if (option == "Confirmació dades IRPF")
             {
-                return new DadesPage(TipusDadesViewModel.IFPR);
+                return new DadesPage(TipusDadesViewModel.IRPF);
             }
             else if (option == "Tràmits històric")
             {
