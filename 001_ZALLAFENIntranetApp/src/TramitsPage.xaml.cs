@@ -1,11 +1,12 @@
 using ZALLAFEN.Intranet.App.BL.ViewModel;
-using ZALLAFEN.Intranet.App.Models.Additional;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitsPage : ContentPage
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace ZALLAFEN.Intranet.App.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitAvaNomFormPage : TramitFormBaseContentPage<TramitAvaNomFormViewModel>
     {
-        private const ZALLAFEN.Intranet.App.Models.Tramits.TipusTramit TipusTramit = ZALLAFEN.Intranet.App.Models.Tramits.TipusTramit.SolicitudUs;
+        private const ZALLAFEN.Intranet.App.Models.Tramits.TipusTramit TipusTramit = ZALLAFEN.Intranet.App.Models.Tramits.TipusTramit.AvancamentNomina;
 
         private ServiceFactory ServiceFactory { get; set; }
 
@@ -67,13 +67,13 @@ namespace ZALLAFEN.Intranet.App.Pages
         private async void OnSaveButtonClicked(object sender, EventArgs e)
         {
             // Saving keeps the request as a draft the employee can still edit.
-            await OnSave(EstatTramit.BorradorSolicitant);
+            await OnSave(EstatTramit.Guardat);
         }
 
         private async void OnSaveSendButtonClicked(object sender, EventArgs e)
         {
-            // Saving and sending submits the request with the state that marks it as processed.
-            await OnSave(EstatTramit.Tramitat);
+            // Saving and sending submits the request for approval.
+            await OnSave(EstatTramit.PendentAprovacio);
         }
 
         protected override async Task<bool> IsValid()
@@ -114,7 +114,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             {
                 TramitIDValue = TramitIdValue,
                 ComentarisAprovador = string.Empty,
-                TipusTramit = ZALLAFEN.Intranet.App.Models.Tramits.TipusTramit.SolicitudUs,
+                TipusTramit = ZALLAFEN.Intranet.App.Models.Tramits.TipusTramit.AvancamentNomina,
                 Observacions = this.Observacions.Text,
                 EstatTramit = estat,
                 Quantitat = Decimal.Parse(this.Quantitat.Text, FormatUtility.NumberFormatInfo),

@@ -3,7 +3,6 @@ using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
-using Plugin.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +18,7 @@ namespace ZALLAFEN.Intranet.App.Pages
         /// <summary>
         /// Page-level constant; CreateTramit sets the same enum value directly.
         /// </summary>
-        const TipusTramit TipusTramit = Models.Tramits.TipusTramit.CertificatsDocumentacio;
+        const TipusTramit TipusTramit = Models.Tramits.TipusTramit.Certificat;
 
         private Dictionary<string, TipusSolicitud> Tipus_ { get; set; }
         private ServiceFactory ServiceFactory { get; set; }
@@ -94,12 +93,12 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         async void OnSaveButtonClicked(object sender, EventArgs e)
         {
-            await OnSave(EstatTramit.Esborrany);
+            await OnSave(EstatTramit.Guardat);
         }
 
         async void OnSaveSendButtonClicked(object sender, EventArgs e)
         {
-            await OnSave(EstatTramit.EnviarAprovacio);
+            await OnSave(EstatTramit.PendentAprovacio);
         }
 
         protected async override Task<bool> IsValid()
@@ -129,7 +128,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                 TramitIDValue = TramitIdValue,
                 ComentarisAprovador = string.Empty,
                 TipusSolicitud = Tipus[TipusSolicitud.Items[TipusSolicitud.SelectedIndex]],
-                TipusTramit = Models.Tramits.TipusTramit.CertificatsDocumentacio,
+                TipusTramit = Models.Tramits.TipusTramit.Certificat,
                 Observacions = Observacions.Text,
                 EstatTramit = estat,
                 DocumentsAdjunts = GetDocuments()

@@ -1,12 +1,25 @@
+using System;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Control;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
     public partial class TramitConciliacioDetailPage : TramitDetailBaseContentPage<TramitConciliacioDetailViewModel>
     {
+        private TramitConciliacioDetailPage Page;
+        private StackLayout StackAttachmentsListView;
+        private StackLayout StackAttachmentsMedicListView;
+        private StackLayout overlay;
+        private RepeaterView AttachmentsRepeaterView;
+        private RepeaterView AttachmentsMedicListView;
+        private RepeaterView ValidacionsListView;
+
+        public TramitConciliacioDetailPage(Guid id, string fromPage) : base(new TramitConciliacioDetailViewModel(id, fromPage))
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Builds the whole page in code; each section's visibility and text come from bindings.
         /// </summary>
@@ -335,12 +348,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             AttachmentsRepeaterView.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             AttachmentsRepeaterView.SetBinding(VisualElement.IsVisibleProperty, "ShowAttachments");
             AttachmentsRepeaterView.SetValue(StackLayout.SpacingProperty, 10d);
-            var attachmentsTemplate = new DataTemplate();
-            ((IDataTemplate)attachmentsTemplate).LoadTemplate = new AttachmentItemTemplateLoader
-            {
-                parentValues = new object[] { attachmentsTemplate, AttachmentsRepeaterView, StackAttachmentsListView, contentStack, absolute, scroll, rootStack, this },
-                root = this
-            }.LoadDataTemplate;
+            var attachmentsTemplate = CreateAttachmentItemTemplate();
             AttachmentsRepeaterView.SetValue(RepeaterView.ItemTemplateProperty, attachmentsTemplate);
             StackAttachmentsListView.Children.Add(AttachmentsRepeaterView);
             contentStack.Children.Add(StackAttachmentsListView);
@@ -370,12 +378,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             AttachmentsMedicListView.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             AttachmentsMedicListView.SetBinding(VisualElement.IsVisibleProperty, "ShowAttachmentsMedic");
             AttachmentsMedicListView.SetValue(StackLayout.SpacingProperty, 10d);
-            var attachmentsMedicTemplate = new DataTemplate();
-            ((IDataTemplate)attachmentsMedicTemplate).LoadTemplate = new AttachmentMedicItemTemplateLoader
-            {
-                parentValues = new object[] { attachmentsMedicTemplate, AttachmentsMedicListView, StackAttachmentsMedicListView, contentStack, absolute, scroll, rootStack, this },
-                root = this
-            }.LoadDataTemplate;
+            var attachmentsMedicTemplate = CreateAttachmentTemplate();
             AttachmentsMedicListView.SetValue(RepeaterView.ItemTemplateProperty, attachmentsMedicTemplate);
             StackAttachmentsMedicListView.Children.Add(AttachmentsMedicListView);
             contentStack.Children.Add(StackAttachmentsMedicListView);
@@ -393,12 +396,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             ValidacionsListView.SetBinding(RepeaterView.ItemsSourceProperty, "Validacions");
             ValidacionsListView.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             ValidacionsListView.SetValue(StackLayout.SpacingProperty, 10d);
-            var validacionsTemplate = new DataTemplate();
-            ((IDataTemplate)validacionsTemplate).LoadTemplate = new ValidacioItemTemplateLoader
-            {
-                parentValues = new object[] { validacionsTemplate, ValidacionsListView, validacionsStack, contentStack, absolute, scroll, rootStack, this },
-                root = this
-            }.LoadDataTemplate;
+            var validacionsTemplate = CreateValidacioTemplate();
             ValidacionsListView.SetValue(RepeaterView.ItemTemplateProperty, validacionsTemplate);
             validacionsStack.Children.Add(ValidacionsListView);
             contentStack.Children.Add(validacionsStack);
@@ -433,5 +431,328 @@ namespace ZALLAFEN.Intranet.App.Pages
             rootStack.Children.Add(scroll);
             Content = rootStack;
         }
+
+        /// <summary>
+        /// Builds one row per attachment, a 60-unit square icon column beside a star-width file
+        /// name column.
+        /// </summary>
+        private DataTemplate CreateAttachmentItemTemplate()
+        {
+            // The factory runs once per row, so each row gets its own grid and gesture recognizer.
+            return new DataTemplate(() =>
+            {
+                var grid = new Grid
+                {
+                    RowSpacing = 0,
+                    ColumnSpacing = 0
+                };
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(60) });
+                // The 1-unit second row holds no child and only reserves space below each 60-unit
+                // entry.
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(60) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+
+                var tapGesture = new TapGestureRecognizer();
+                // The row's BindingContext is the attachment item, so the command is reached
+                // through the page (source: this) and its BindingContext, the view model; the name
+                // must match the view model property exactly or the tap silently does nothing.
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.DiplayAttachmentCommand", source: this));
+                // "." passes the whole attachment item as the command parameter.
+                tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                grid.GestureRecognizers.Add(tapGesture);
+
+                var documentImage = new Image
+                {
+                    Source = "ic_document_gris.png",
+                    BackgroundColor = Color.White,
+                    Aspect = Aspect.AspectFit
+                };
+                Grid.SetColumn(documentImage, 0);
+                grid.Children.Add(documentImage);
+
+                var fileNameLabel = new Label
+                {
+                    TextColor = Color.Black,
+                    Font = (Font)new FontTypeConverter().ConvertFromInvariantString("Big"),
+                    YAlign = TextAlignment.Center
+                };
+                fileNameLabel.SetBinding(Label.TextProperty, "FileName");
+
+                var fileNameContainer = new ContentView
+                {
+                    Padding = new Thickness(10, 0, 10, 0),
+                    BackgroundColor = Color.White,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    Content = fileNameLabel
+                };
+                Grid.SetColumn(fileNameContainer, 1);
+                grid.Children.Add(fileNameContainer);
+
+                return grid;
+            });
+        }
+
+		private DataTemplate CreateAttachmentTemplate ()
+		{
+			return new DataTemplate (() => {
+				var grid = new Grid {
+					RowSpacing = 0.0,
+					ColumnSpacing = 0.0
+				};
+				// Each row is 61 units tall: 60 for content plus a 1-unit separator row.
+				grid.RowDefinitions.Add (new RowDefinition { Height = new GridLength (60) });
+				grid.RowDefinitions.Add (new RowDefinition { Height = new GridLength (1) });
+				grid.ColumnDefinitions.Add (new ColumnDefinition { Width = new GridLength (60) });
+				grid.ColumnDefinitions.Add (new ColumnDefinition { Width = GridLength.Star });
+
+				var tap = new TapGestureRecognizer ();
+				// The source is the page, not the row: inside the template the binding context is
+				// the attachment item, so the command must be looked up on the page's own
+				// BindingContext (the view model). The path must match the view model property
+				// name exactly, as a wrong name only fails silently.
+				tap.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.DiplayAttachmentMedicCommand", source: this));
+				// "." passes the whole attachment item as the command parameter.
+				tap.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("."));
+				grid.GestureRecognizers.Add (tap);
+
+				var icon = new Image {
+					Source = "ic_document_gris.png",
+					BackgroundColor = Color.White,
+					Aspect = Aspect.AspectFit
+				};
+				Grid.SetColumn (icon, 0);
+				grid.Children.Add (icon);
+
+				var fileName = new Label {
+					TextColor = Color.Black,
+					Font = (Font)new FontTypeConverter ().ConvertFromInvariantString ("Big"),
+					YAlign = TextAlignment.Center
+				};
+				fileName.SetBinding (Label.TextProperty, new Binding ("FileName"));
+
+				var content = new ContentView {
+					Padding = new Thickness (10.0, 0.0, 10.0, 0.0),
+					BackgroundColor = Color.White,
+					HorizontalOptions = LayoutOptions.FillAndExpand,
+					Content = fileName
+				};
+				Grid.SetColumn (content, 1);
+				grid.Children.Add (content);
+
+				var separator = new StackLayout {
+					Padding = new Thickness (0.0, 0.0, 0.0, 1.0),
+					BackgroundColor = new Color (0.800000011920929, 0.800000011920929, 0.800000011920929, 1.0)
+				};
+				// Spanning both columns makes the separator run under the icon as well.
+				Grid.SetColumnSpan (separator, 2);
+				Grid.SetRow (separator, 1);
+				grid.Children.Add (separator);
+
+				return grid;
+			});
+		}
+
+        /// <summary>
+        /// One approval step per area. A fresh set of views is built for each step, bound to its
+        /// TramitValidacioEntry.
+        /// </summary>
+        private DataTemplate CreateValidacioTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var responseValidation = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.White,
+                    Padding = 15
+                };
+
+                // Static heading with no binding; it reads the same for every request.
+                var requestSection = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.White,
+                    Padding = 15
+                };
+                requestSection.Children.Add(new Label
+                {
+                    TextColor = Color.FromHex("#82858A"),
+                    HorizontalOptions = LayoutOptions.Center,
+                    Text = "PETICIÓ D'APROVACIÓ",
+                    FontSize = 15
+                });
+                responseValidation.Children.Add(requestSection);
+
+                var areaSection = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.White,
+                    Padding = 15
+                };
+                areaSection.Children.Add(new Label
+                {
+                    TextColor = Color.FromHex("#82858A"),
+                    Text = "ÀREA",
+                    FontSize = 12
+                });
+                var area = new Label { FontAttributes = FontAttributes.Bold };
+                area.SetBinding(Label.TextProperty, nameof(TramitValidacioEntry.AreaName));
+                areaSection.Children.Add(area);
+                responseValidation.Children.Add(areaSection);
+
+                var statusSection = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.White,
+                    Padding = 15
+                };
+                statusSection.Children.Add(new Label
+                {
+                    TextColor = Color.FromHex("#82858A"),
+                    Text = "ESTAT",
+                    FontSize = 12
+                });
+                // Colour and text are bound separately; EstatColorValidacio must yield a value the
+                // binding can apply as a Color, and the two should change together so the colour
+                // matches the status.
+                var status = new Label { FontAttributes = FontAttributes.Bold };
+                status.SetBinding(Label.TextColorProperty, nameof(TramitValidacioEntry.EstatColorValidacio));
+                status.SetBinding(Label.TextProperty, nameof(TramitValidacioEntry.EstatTramit));
+                statusSection.Children.Add(status);
+                responseValidation.Children.Add(statusSection);
+
+                // The reason block is bound to ShowMotiuValidacio, so an empty reason still shows its
+                // heading unless the view model clears that flag.
+                var motiuSection = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.White,
+                    Padding = 15
+                };
+                motiuSection.SetBinding(VisualElement.IsVisibleProperty, nameof(TramitValidacioEntry.ShowMotiuValidacio));
+                motiuSection.Children.Add(new Label
+                {
+                    TextColor = Color.FromHex("#82858A"),
+                    Text = "MOTIU",
+                    FontSize = 12
+                });
+                var motiu = new Label { FontAttributes = FontAttributes.Bold };
+                motiu.SetBinding(Label.TextProperty, nameof(TramitValidacioEntry.MotiuValidacio));
+                motiuSection.Children.Add(motiu);
+                responseValidation.Children.Add(motiuSection);
+
+                // The whole documents block, heading included, hides when ShowDocumentsValidacio is
+                // false, independent of the two attachment flags inside it.
+                var attachmentsSection = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    BackgroundColor = Color.White,
+                    Padding = 15
+                };
+                attachmentsSection.SetBinding(VisualElement.IsVisibleProperty, nameof(TramitValidacioEntry.ShowDocumentsValidacio));
+                attachmentsSection.Children.Add(new Label
+                {
+                    TextColor = Color.FromHex("#82858A"),
+                    Text = "DOCUMENTS ADJUNTS",
+                    FontSize = 12
+                });
+
+                // Fixed empty-state text; it appears only through the HideAttachmentsValidacions
+                // binding, so it never checks the item count itself.
+                var document = new Label
+                {
+                    FontAttributes = FontAttributes.Bold,
+                    TextColor = Color.Black,
+                    Text = "No hi ha cap document adjunt"
+                };
+                document.SetBinding(VisualElement.IsVisibleProperty, nameof(TramitValidacioEntry.HideAttachmentsValidacions));
+                attachmentsSection.Children.Add(document);
+
+                // Visibility comes from ShowAttachmentsValidacions while the empty-state label
+                // above uses HideAttachmentsValidacions, so the two flags must stay opposite or
+                // both or neither will show. Each row opens the approver's document.
+                var table = new RepeaterView
+                {
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    Spacing = 10,
+                    ItemTemplate = new DataTemplate(LoadDataTemplate)
+                };
+                table.SetBinding(RepeaterView.ItemsSourceProperty, nameof(TramitValidacioEntry.AttachmentsValidacions));
+                table.SetBinding(VisualElement.IsVisibleProperty, nameof(TramitValidacioEntry.ShowAttachmentsValidacions));
+                attachmentsSection.Children.Add(table);
+                responseValidation.Children.Add(attachmentsSection);
+
+                return responseValidation;
+            });
+        }
+
+		View LoadDataTemplate()
+		{
+			Grid mainGrid = new Grid(){ RowSpacing = 0, ColumnSpacing = 0 };
+			// The 40-unit first row holds the icon and file name. The 1-unit second row is the
+			// separator.
+			RowDefinition row1 = new RowDefinition() { Height = new GridLength(40, GridUnitType.Absolute) };
+			RowDefinition row2 = new RowDefinition() { Height = new GridLength(1, GridUnitType.Absolute) };
+			mainGrid.RowDefinitions.Add(row1);
+			mainGrid.RowDefinitions.Add(row2);
+			ColumnDefinition cdImage = new ColumnDefinition() { Width = new GridLength(40, GridUnitType.Absolute) };
+			ColumnDefinition cdLabel = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
+
+			mainGrid.ColumnDefinitions.Add(cdImage);
+			mainGrid.ColumnDefinitions.Add(cdLabel);
+
+			//GestureRecognizer
+			var tapGestureRecognizer = new TapGestureRecognizer ();
+			// Each row's binding context is its attachment item, so the command is looked up on
+			// the page's view model through the page rather than on the item.
+			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding{ Source = Page, Path="BindingContext.DiplayAttachmentAprovadorConciliacioCommand" });
+			// The path "." passes the row's own item, so the tapped attachment reaches the
+			// command.
+			tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding{ Path="." });
+
+			// The recognizer sits on the whole grid, so a tap anywhere on the row opens the
+			// attachment.
+			mainGrid.GestureRecognizers.Add (tapGestureRecognizer);
+			//IMAGE
+			var image = new Image();
+			image.Source="ic_document_gris.png";
+			image.BackgroundColor = Color.White;
+			image.Aspect = Aspect.AspectFit;
+			Grid.SetColumn(image, 0);
+
+			mainGrid.Children.Add(image);
+
+			var label = new Label {
+				BackgroundColor = Color.White,
+				HorizontalOptions=LayoutOptions.FillAndExpand,
+				TextColor = Color.Black,
+				Font = (Font)(new FontTypeConverter().ConvertFromInvariantString("Big")),
+				YAlign = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center")
+			};
+			label.SetBinding(Label.TextProperty, new Binding {Path="FileName" });
+
+			ContentView conten = new ContentView(){ 
+				Padding =  new Thickness(10,0,10,0),
+				BackgroundColor = Color.White,
+				HorizontalOptions=LayoutOptions.FillAndExpand,
+				Content = label
+			}; 
+			Grid.SetColumn(conten, 1);
+			mainGrid.Children.Add(conten);
+
+			var separaLine = new StackLayout(){ 
+				BackgroundColor= new Color(.8,.8,.8,1),
+				Padding = new Thickness( 0, 0, 0, 1 )
+			};
+			// The separator spans both columns so the grey line runs under the icon as well as the
+			// text.
+			Grid.SetColumnSpan(separaLine, 2);
+			Grid.SetRow(separaLine, 1);
+			mainGrid.Children.Add(separaLine);
+			return mainGrid;
+
+		}
     }
 }

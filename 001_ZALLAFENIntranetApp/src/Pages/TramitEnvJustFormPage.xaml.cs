@@ -1,6 +1,5 @@
 using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
-using ZALLAFEN.Intranet.App.BL.ViewModel.Base;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
@@ -17,7 +16,7 @@ namespace ZALLAFEN.Intranet.App.Pages
     public partial class TramitEnvJustFormPage : TramitFormBaseContentPage<TramitEnvJustFormViewModel>
     {
         
-        private const TipusTramit TipusTramit = TipusTramit.EnviamentJustificant;
+        private const TipusTramit TipusTramit = TipusTramit.EnviamentJustificants;
 
         private Dictionary<string, TipusJustificant> Tipus_
         {
@@ -114,11 +113,11 @@ namespace ZALLAFEN.Intranet.App.Pages
         }
 
         /// <summary>
-        /// Saving with Enviat sends the request, while Guardat keeps it as a draft.
+        /// Saving with PendentAprovacio sends the request, while Guardat keeps it as a draft.
         /// </summary>
         private async void OnSaveSendButtonClicked(object sender, EventArgs e)
         {
-            await OnSave(EstatTramit.Enviat);
+            await OnSave(EstatTramit.PendentAprovacio);
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitPassiEmpFormPage : TramitFormBaseContentPage<TramitsPassiEmpFormViewModel>
     {
         private Dictionary<string, TipusPassi> TipusPassi_ { get; set; }
@@ -41,7 +42,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             Initialize();
         }
 
-        private const TipusTramit TipusTramit = Models.Tramits.TipusTramit.PassiEmpresa;
+        private const TipusTramit TipusTramit = Models.Tramits.TipusTramit.PassiEmpleatOFamiliar;
 
         // edit
         public TramitPassiEmpFormPage(System.Guid id, string fromPage) : base(id, new TramitsPassiEmpFormViewModel(id, fromPage))
@@ -100,14 +101,14 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         private async void OnSaveButtonClicked(object sender, System.EventArgs e)
         {
-            // Esborrany saves a draft. Guardat, used by the send button, saves and sends the
-            // request.
-            await OnSave(EstatTramit.Esborrany);
+            // Guardat saves a draft. PendentAprovacio, used by the send button, saves and sends
+            // the request.
+            await OnSave(EstatTramit.Guardat);
         }
 
         private async void OnSaveSendButtonClicked(object sender, System.EventArgs e)
         {
-            await OnSave(EstatTramit.Guardat);
+            await OnSave(EstatTramit.PendentAprovacio);
         }
 
         protected override async Task<bool> IsValid()

@@ -1,6 +1,4 @@
-using ZALLAFEN.Intranet.App.BL.Constants;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
-using ZALLAFEN.Intranet.App.Helpers;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using System;
@@ -8,7 +6,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ZALLAFEN.Intranet.App.Extensions;
 using ZALLAFEN.Intranet.App.BL.Services;
 
 namespace ZALLAFEN.Intranet.App.Pages
@@ -20,7 +17,7 @@ namespace ZALLAFEN.Intranet.App.Pages
         /// Sent as the request type by CreateTramit, which names the enum member directly because
         /// this constant shadows the enum type name inside the class.
         /// </summary>
-        private const TipusTramit TipusTramit = Models.Tramits.TipusTramit.PERM_MATRIMONI;
+        private const TipusTramit TipusTramit = Models.Tramits.TipusTramit.PermisMatrimonial;
 
         private ServiceFactory ServiceFactory { get; set; }
         public TramitPermMatFormPage(string fromPage) : base(new TramitPermMatFormViewModel(fromPage))
@@ -73,11 +70,11 @@ namespace ZALLAFEN.Intranet.App.Pages
         }
         async void OnSaveButtonClicked(object sender, System.EventArgs e)
         {
-            await OnSave(EstatTramit.DRAFT);
+            await OnSave(EstatTramit.Guardat);
         }
         async void OnSaveSendButtonClicked(object sender, System.EventArgs e)
         {
-            await OnSave(EstatTramit.PENDING_APPROVAL);
+            await OnSave(EstatTramit.PendentAprovacio);
         }
 
         protected override async Task<bool> IsValid()
@@ -99,7 +96,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             {
                 TramitIDValue = TramitIdValue,
                 ComentarisAprovador = string.Empty,
-                TipusTramit = TipusTramit.PERM_MATRIMONI,
+                TipusTramit = TipusTramit.PermisMatrimonial,
                 Observacions = Observacions.Text,
                 EstatTramit = estat,
                 Data = DataPicker.Date,

@@ -16,7 +16,7 @@ namespace ZALLAFEN.Intranet.App.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitUlleresFormPage : TramitFormBaseContentPage<TramitsUlleresFormViewModel>
     {
-        const TipusTramit TipusTramit = TipusTramit.UllerasAlterades;
+        const TipusTramit TipusTramit = TipusTramit.PeticioUlleres;
 
         public Dictionary<string, TipusPermis> Tipus
         {
@@ -99,7 +99,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         async void OnSaveSendButtonClicked(object sender, EventArgs e)
         {
-            await OnSave(EstatTramit.Enviat);
+            await OnSave(EstatTramit.PendentAprovacio);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                 TipusPermis = this.Tipus[TipusPermis.Items[TipusPermis.SelectedIndex]],
                 Data = DataPicker.Date,
                 Telefon = Mobil.Text,
-                TipusTramit = TipusTramit.UllerasAlterades,
+                TipusTramit = TipusTramit.PeticioUlleres,
                 Observacions = MotiuSolicitud.Text,
                 EstatTramit = estat,
                 DocumentsAdjunts = GetDocuments()

@@ -4,13 +4,13 @@ using Xamarin.Forms;
 
 namespace ZALLAFEN.Intranet.App.Utils
 {
-    public class PickerUtility
+    public static class PickerUtility
     {
         /// <summary>
         /// Appends keys in dictionary enumeration order without clearing existing items, so calling
         /// twice duplicates entries.
         /// </summary>
-        public static void InitializePicker<T>(Picker picker, Dictionary<string, T> values)
+        public static void InitializePicker<T>(this Picker picker, Dictionary<string, T> values)
         {
             foreach (var option in values.Select(value => value.Key))
             {
@@ -22,7 +22,7 @@ namespace ZALLAFEN.Intranet.App.Utils
         /// Leaves the selection unchanged when no item matches; with duplicates the last match
         /// wins.
         /// </summary>
-        public static void SelectInPicker(Picker picker, string option)
+        public static void SelectInPicker(this Picker picker, string option)
         {
             for (int i = 0; i < picker.Items.Count; i++)
             {

@@ -331,7 +331,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// Status code to hex colour. Null and any unknown code get the same colour as code 1. The
         /// same mapping is reused for the per-area approval statuses.
         /// </summary>
-        private string GetEstatColor(int? estat)
+        internal static string GetEstatColor(int? estat)
         {
             if (estat == null)
                 return "#f4ba41";
@@ -365,7 +365,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// Status code to icon file name. Unlike the colour, null and unknown codes fall back to
         /// the generic request icon, not the code 1 icon.
         /// </summary>
-        private string GetEstatIcon(int? estat)
+        internal static string GetEstatIcon(int? estat)
         {
             if (estat == null)
                 return "ic_tramit.png";
