@@ -218,10 +218,9 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         protected async override System.Threading.Tasks.Task<bool> IsValid()
         {
-            // The start date must fall strictly later than now plus MinimAbansTramitacioDies days,
-            // and the time of day counts. For example, with a minimum of 15 and now at 1 March
-            // 10:00, a start of 16 March 10:00 is rejected and 16 March 10:01 passes.
-            if (ViewModel.DataInici <= DateTime.Now.AddDays(ViewModel.MinimAbansTramitacioDies))
+            // The start date must fall at least MinimAbansTramitacioDies days after today; the time
+            // of day does not count. For example, with a minimum of 15 on 1 March, 16 March passes.
+            if (ViewModel.DataInici.Date < DateTime.Today.AddDays(ViewModel.MinimAbansTramitacioDies))
             {
                 // Mostrem l'error i aturem
                 await ServiceFactory.DialogService.DisplayAlert("Notificació",

@@ -89,9 +89,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             MotiuAprovacioDenegacio = tramitEntry.MotiuAprovacioDenegacio;
             MotiuSolicitud = tramitEntry.MotiuSolicitud;
             Telefon = tramitEntry.Mobil;
-            // Formats with two decimals using the app's number format, so 1234.5 becomes
-            // "1,234.50" or "1.234,50" depending on that format.
-            Quantitat = tramitEntry.Quantitat.ToString("n2", FormatUtility.NumberFormatInfo);   
+            // Two decimals and no group separator in the app's number format, so 1234.5 becomes
+            // "1234,50", which the form parses back when it is saved.
+            Quantitat = tramitEntry.Quantitat.ToString("F2", FormatUtility.NumberFormatInfo);   
             // A missing document list yields an empty collection, never null.
             Attachments = new RangeEnabledObservableCollection<AttachmentViewModel>(tramitEntry.DocumentsAdjunts?.Select(adjunt => new AttachmentViewModel(adjunt.NomDocument, adjunt.IdDocument))
                     ?? new List<AttachmentViewModel>());
