@@ -752,10 +752,10 @@ namespace ZALLAFEN.Intranet.App.Pages
             return label;
         }
 
-			// Row template for the general attachments list: a 60-unit icon column, a star-sized
-			// name column and a 60-unit remove column, plus a 1-unit bottom row for the separator.
-			// A fresh set of views is built on every call, so no view instance is shared between
-			// cells.
+		// Row template for the general attachments list: a 60-unit icon column, a star-sized
+		// name column and a 60-unit remove column, plus a 1-unit bottom row for the separator.
+		// A fresh set of views is built on every call, so no view instance is shared between
+		// cells.
 		private DataTemplate CreateAttachmentTemplate()
 		{
 			return new DataTemplate(() =>
