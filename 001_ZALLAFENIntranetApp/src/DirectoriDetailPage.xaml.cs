@@ -1,9 +1,11 @@
 using Plugin.Connectivity;
 using ZALLAFEN.Intranet.App.ViewModels;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DirectoriDetailPage : ContentPage
 	{
 		public DirectoriDetailViewModel DirectoriDetailViewModel

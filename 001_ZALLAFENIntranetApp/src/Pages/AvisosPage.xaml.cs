@@ -1,10 +1,11 @@
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Avisos;
-using ZALLAFEN.Intranet.App.Models.Entity;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AvisosPage : ContentPage
 	{
         public AvisosListViewModel AvisosListViewModel

@@ -1,17 +1,16 @@
-using ZALLAFEN.Intranet.App.BL.Common;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Models;
-using ZALLAFEN.Intranet.App.Control.Common;
-using ZALLAFEN.Intranet.App.Control.Event;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.BL.Model;
 using Plugin.Connectivity;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GuardiesListPage : BaseContentPage<GuardiesListViewModel>
     {
         private string Area

@@ -5,6 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotificationDetailPage : ContentPage
     {
         public NotificationDetailViewModel NotificationDetailViewModel

@@ -238,22 +238,22 @@ namespace ZALLAFEN.Intranet.App.BL.Constant {
         /// <summary>
         /// Missatge de marcar les notificacions com a llegides
         /// </summary>
-        public const string ERROR_ESBORRAR_NOTIFICACIONS = "No s'ha pogut marcar les notificacions com a llegides";
+        public const string ERROR_LLEGIR_NOTIFICACIONS = "No s'ha pogut marcar les notificacions com a llegides";
 
         /// <summary>
         /// Missatge d'esborrar les notificacions
         /// </summary>
-        public const string ERROR_LLEGIR_NOTIFICACIONS = "No s'ha pogut esborrar les notificacions";
+        public const string ERROR_ESBORRAR_NOTIFICACIONS = "No s'ha pogut esborrar les notificacions";
 
         /// <summary>
         /// Missatge de marcar els avisos com a llegits
         /// </summary>
-        public const string ERROR_ESBORRAR_AVISOS = "No s'ha pogut marcar els avisos com a llegits";
+        public const string ERROR_LLEGIR_AVISOS = "No s'ha pogut marcar els avisos com a llegits";
 
         /// <summary>
         /// Missatge d'esborrar els avisos
         /// </summary>
-        public const string ERROR_LLEGIR_AVISOS = "No s'ha pogut esborrar els avisos";
+        public const string ERROR_ESBORRAR_AVISOS = "No s'ha pogut esborrar els avisos";
 
         /// <summary>
         /// Missatge acceptar l'avís

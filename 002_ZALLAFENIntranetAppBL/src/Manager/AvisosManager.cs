@@ -55,10 +55,7 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
             return await GetFile(string.Format("{0}?id={1}", requestUriFitxer, id));
         }
 
-        /// <summary>
-        /// This takes an int id, unlike the Guid ids used by the other notice calls.
-        /// </summary>
-        public async Task<string> GetMetadata(int id)
+        public async Task<string> GetMetadata(Guid id)
         {
             return await GetSingle<string>(string.Format("{0}?id={1}", requestUriMetadata, id));
         }

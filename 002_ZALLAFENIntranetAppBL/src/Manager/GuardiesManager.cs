@@ -35,8 +35,6 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
                 Data = date
             };
 
-            Post<GuardiesFilter, List<GuardiaEntrySummary>>(requestUriGuardiesList, "filter", filter);
-
             return await Post<GuardiesFilter, List<GuardiaEntrySummary>>(requestUriGuardiesList, "filter", filter);
         }
 

@@ -1,15 +1,16 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.Models.Relator;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Relator;
 using ZALLAFEN.Intranet.App.BL.Services;
 using System.Collections.Generic;
 using Plugin.Connectivity;
-using ZALLAFEN.Intranet.App.Pages.CustomRenderers;
 
 namespace ZALLAFEN.Intranet.App.Pages.Tablet
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TabletRelatorListPage : ContentPage
     {
         public RelatorListViewModel RelatorListViewModel

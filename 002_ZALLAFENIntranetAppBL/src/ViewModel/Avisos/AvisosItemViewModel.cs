@@ -1,0 +1,21 @@
+using System;
+using Xamarin.Forms;
+
+namespace ZALLAFEN.Intranet.App.BL.ViewModel.Avisos
+{
+    /// <summary>
+    /// One row of the notices list; the circle is blue with a closed envelope until the notice is
+    /// read.
+    /// </summary>
+    public class AvisosItemViewModel
+    {
+        public Guid Id { get; set; }
+        public string Title { get; set; }
+        public string Data { get; set; }
+        public bool Read { get; set; }
+        public bool Accepted { get; set; }
+
+        public Color EstatColor => Read ? Color.FromHex("#CDD1DA") : Color.FromHex("#00A9E0");
+        public string EstatIcon => Read ? "ic_sobre_obert_blanc.png" : "ic_sobre_tancat_blanc.png";
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Plugin.Connectivity;
+using Xamarin.Forms;
+using ZALLAFEN.Intranet.App.BL.Constant;
+using ZALLAFEN.Intranet.App.BL.Exceptions;
+using ZALLAFEN.Intranet.App.BL.Utils;
+using ZALLAFEN.Intranet.App.ViewModels;
+
+namespace ZALLAFEN.Intranet.App.BL.ViewModel
+{
+    /// <summary>
+    /// The surveys open to the signed-in user, filtered by Search on every read of Enquestes;
+    /// tapping one opens its link in the browser.
+    /// </summary>
+    public class EnquestesListViewModel : ContentPageViewModel
+    {
+        private List<EnquestesItemViewModel> Enquestes_ = new List<EnquestesItemViewModel>();
+        public ObservableCollection<EnquestesItemViewModel> Enquestes =>
+            new ObservableCollection<EnquestesItemViewModel>(Enquestes_.Where(enquesta => Normalize(enquesta.Title).Contains(Normalize(Search))));
+
+        private string Search_ = string.Empty;
+        public string Search
+        {
+            get { return Search_; }
+            set
+            {
+                if (Search_ != value)
+                {
+                    Search_ = value;
+                    NotifyPropertyChanged(nameof(Search));
+                    NotifyPropertyChanged(nameof(Enquestes));
+                }
+            }
+        }
+
+        public Command ReloadCommand { get; set; }
+        public Command SelectedCommand { get; set; }
+        public Command OnTrackPageCommand => AppearingCommand;
+
+        public EnquestesListViewModel()
+        {
+            ReloadCommand = new Command(Load);
+            SelectedCommand = new Command(obj => ServiceFactory.ExternalBrowserService.OpenLink(((EnquestesItemViewModel)obj).Link));
+            Load();
+        }
+
+        private static string Normalize(string text) => (text ?? string.Empty).ToLower().RemoveAccents();
+
+        private async void Load()
+        {
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    var storage = ServiceFactory.InternalStorageService;
+                    var enquestes = await ManagerFactory.EnquestesManager.GetList(storage.Domain, storage.UserName);
+                    Enquestes_ = enquestes.Select(enquesta => new EnquestesItemViewModel(enquesta)).ToList();
+                    NotifyPropertyChanged(nameof(Enquestes));
+                }
+                catch (ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await Notify(Messages.ERROR_RECUPERAR_DADES);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await NotifyNoConnection();
+            }
+        }
+
+        protected override void OnAppearing(object obj)
+        {
+            TrackPage(Constant.App.Page.Enquestes);
+        }
+
+        protected override void OnDisappearing(object obj)
+        {
+        }
+
+        protected override void OnDeviceRotated(object obj)
+        {
+        }
+
+        protected override void OnBack(object obj)
+        {
+            ServiceFactory.NavigationService.NavigateToMainPage(Constants.Noticies);
+        }
+    }
+}
