@@ -142,7 +142,8 @@ namespace ZALLAFEN.Intranet.App.Pages
                     {
                         // This message sits at index 0, so Filter treats it like "Tots" and does
                         // not filter by team.
-                        EquipoPicker.Items.Add("No hi a equips disponibles");
+                        EquipoPicker.Items.Clear();
+                        EquipoPicker.Items.Add("No hi ha equips disponibles");
                         EquipoPicker.SelectedIndex = 0;
                     }
 

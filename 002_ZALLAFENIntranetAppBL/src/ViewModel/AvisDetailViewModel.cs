@@ -85,16 +85,16 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             // this does not accept it again.
             EnableAccept = !avis.Accepted;
             Accepted = avis.Accepted;
+            var metadata = await ManagerFactory.AvisosManager.GetMetadata(Options.Id);
+            var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
+            AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
+            NotifyPropertyChanged(null);
             // Only a notice still unread when it was opened lowers the menu's count, once.
             if (!Options.Read)
             {
                 Options.Read = true;
                 ServiceFactory.AvisService.AvisRead();
             }
-            var metadata = await ManagerFactory.AvisosManager.GetMetadata(Options.Id);
-            var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
-            AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
-            NotifyPropertyChanged(null);
         }
 
         private async Task Run(Func<Task> action, string error)

@@ -276,7 +276,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 }
                 catch (Exception e)
                 {
-                    await ServiceFactory.DialogService.DisplayAlert("Notifiació", "No s'ha pogut recuperar les dades");
+                    await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha pogut recuperar les dades");
                 }
 
                 // Cleared after the success path and after both catch paths. IsBusy is never set

@@ -47,6 +47,10 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     Data = TextUtility.DateToString(notification.Data);
                     Title = notification.Title;
                     Message = notification.Message;
+                    var metadata = await ManagerFactory.NotificationsManager.GetMetadata(Options.Id);
+                    var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
+                    AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
+                    NotifyPropertyChanged(null);
                     // Only a notification still unread when it was opened lowers the menu's count,
                     // once.
                     if (!Options.Read)
@@ -54,10 +58,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                         Options.Read = true;
                         ServiceFactory.NotificationService.NotificationRead();
                     }
-                    var metadata = await ManagerFactory.NotificationsManager.GetMetadata(Options.Id);
-                    var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
-                    AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
-                    NotifyPropertyChanged(null);
                 }
                 catch (ExceptionUnauthorized)
                 {

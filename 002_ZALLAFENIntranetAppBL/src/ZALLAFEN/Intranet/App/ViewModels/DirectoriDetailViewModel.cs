@@ -247,7 +247,7 @@ namespace ZALLAFEN.Intranet.App.ViewModels
                     }
                     catch (Exception)
                     {
-                        await ServiceFactory.DialogService.DisplayAlert("Notifiació", "No s'ha pogut recuperar les dades");
+                        await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha pogut recuperar les dades");
                     }
 
                     // Reached after both catch blocks, so the busy indicator is cleared even when
