@@ -1,8 +1,8 @@
 namespace ZALLAFEN.Intranet.App.ViewModels
 {
     using System.ComponentModel;
-    using System.Globalization;
     using Xamarin.Forms;
+    using ZALLAFEN.Intranet.App.BL.Utils;
     using ZALLAFEN.Intranet.App.Models;
 
     /// <summary>
@@ -11,8 +11,6 @@ namespace ZALLAFEN.Intranet.App.ViewModels
     /// </summary>
     public class NewsItemViewModel : INotifyPropertyChanged
     {
-        public static CultureInfo Culture = new CultureInfo("ca-ES");
-
         public event PropertyChangedEventHandler PropertyChanged;
 
         private News News { get; set; }
@@ -26,7 +24,7 @@ namespace ZALLAFEN.Intranet.App.ViewModels
             News = news;
             // The service sends the age of the item as text ("Avui", "Ahir"...); the date stands in
             // when it does not.
-            Data = string.IsNullOrEmpty(news.Days) ? news.PublicationDate.ToString("dd/MM/yyyy", Culture) : news.Days;
+            Data = string.IsNullOrEmpty(news.Days) ? TextUtility.DateToString(news.PublicationDate) : news.Days;
             OnMoreInfoCommand = new Command(OnMoreInfo);
         }
 
