@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 namespace ZALLAFEN.Intranet.App {
     using ZALLAFEN.Intranet.App.BL.Services;
     using ZALLAFEN.Intranet.App.Models;
