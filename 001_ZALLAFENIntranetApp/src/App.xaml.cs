@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 namespace ZALLAFEN.Intranet.App {
     using ZALLAFEN.Intranet.App.BL.Services;
     using ZALLAFEN.Intranet.App.Models;
@@ -18,6 +19,7 @@ namespace ZALLAFEN.Intranet.App {
         }
 
         public App(PushOrigin origin) {
+            InitializeComponent();
             this.ServiceFactory = new ServiceFactory();
             // A non-empty saved access token counts as signed in and skips the login screen.
             if (!string.IsNullOrEmpty(Store.AccessToken)) {
