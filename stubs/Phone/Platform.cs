@@ -46,32 +46,22 @@ namespace Phone
         public string GetMD5Hash(string input) =>
             string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
 
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
         {
-            switch (size)
-            {
-                case NamedSize.Micro: return 10;
-                case NamedSize.Small: case NamedSize.Caption: return 12;
-                case NamedSize.Medium: case NamedSize.Subtitle: return 16;
-                case NamedSize.Large: case NamedSize.Title: return 20;
-                case NamedSize.Header: return 24;
-                default: return 14;
-            }
-        }
+            NamedSize.Micro => 10,
+            NamedSize.Small or NamedSize.Caption => 12,
+            NamedSize.Medium or NamedSize.Subtitle => 16,
+            NamedSize.Large or NamedSize.Title => 20,
+            NamedSize.Header => 24,
+            _ => 14,
+        };
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
-        {
-            using (var client = new HttpClient())
-            {
-                var response = await client.GetAsync(uri, cancellationToken);
-                response.EnsureSuccessStatusCode();
-                return new MemoryStream(await response.Content.ReadAsByteArrayAsync());
-            }
-        }
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new HttpClient().GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore(Path.Combine(host.Options.DataDir, "isolated"));
+        // Asked for by native image renderers only, which this phone has not.
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
         public void OpenUriAction(Uri uri)
         {
@@ -136,22 +126,5 @@ namespace Phone
                 dictionary[key] = new Style(typeof(Label));
             return dictionary;
         }
-    }
-
-    /// <summary>The app's private storage that Xamarin.Forms asks for, as a folder.</summary>
-    sealed class FolderStore : IIsolatedStorageFile
-    {
-        readonly string root;
-        public FolderStore(string root) { this.root = root; Directory.CreateDirectory(root); }
-        string P(string path) => Path.Combine(root, path.TrimStart('/', '\\'));
-
-        public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(P(path)); return Task.CompletedTask; }
-        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(P(path)));
-        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(P(path)));
-        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(P(path))));
-        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
-            Task.FromResult<Stream>(new FileStream(P(path), mode, access));
-        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
-            Task.FromResult<Stream>(new FileStream(P(path), mode, access, share));
     }
 }

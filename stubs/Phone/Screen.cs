@@ -24,6 +24,8 @@ namespace Phone
         public int Group, InGroup; // a ListView row's place
         public bool InRow;         // printed as part of its row's line
         public Node Row;           // the row that holds it
+
+        internal void Place(int group, int inGroup) { Group = group; InGroup = inGroup; }
     }
 
     public partial class PhoneHost
@@ -60,37 +62,36 @@ namespace Phone
             }
         }
 
+        List<Node> nodes;          // the walk's output so far
+        List<Action> shownRows;    // rows to announce once the walk is done
+        Page page;                 // the page being walked
+
         /// <summary>Everything on the screen. With <paramref name="appear"/> the lists are told which
         /// rows appeared; the returned flag says whether any new row did.</summary>
         internal List<Node> Walk(bool appear, out bool newRows)
         {
-            var nodes = new List<Node>();
-            var shownRows = new List<Action>();
+            var all = nodes = new List<Node>();
+            var shown = shownRows = new List<Action>();
             xNames.Clear();
-            foreach (var page in VisiblePages())
+            foreach (var p in VisiblePages())
             {
-                if (page is NavigationPage || page is FlyoutPage || page is MultiPage<Page>) continue;
-                var title = string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title;
-                Collect(page);
-                nodes.Add(new Node { Element = page, Page = page, Kind = "page", Text = title, Line = "== " + title + (page.IsBusy ? " [busy]" : "") + " ==" });
+                if (p is NavigationPage || p is FlyoutPage || p is MultiPage<Page>) continue;
+                page = p;
+                var title = Empty(p.Title) ? p.GetType().Name : p.Title;
+                Collect(p);
+                Add(p, "page", null, title, "== " + title + (p.IsBusy ? " [busy]" : "") + " ==");
                 var toolbar = new List<Node>();
-                for (Element p = page; p != null; p = p.Parent)
-                    if (p is Page owner)
-                        foreach (var item in owner.ToolbarItems)
-                            toolbar.Add(new Node { Element = item, Page = page, Kind = "toolbar", Name = NameOf(item), Text = item.Text, InRow = true,
-                                Line = (item.Text ?? NameOf(item) ?? Source(item.IconImageSource)) + (item.IsEnabled ? "" : " (disabled)") });
-                if (toolbar.Count > 0)
-                {
-                    nodes.Add(new Node { Page = page, Kind = "toolbarline", Line = "[toolbar " + string.Join(" | ", toolbar.Select(t => t.Line)) + "]" });
-                    nodes.AddRange(toolbar);
-                }
-                var content = (page as ContentPage)?.Content ?? (Element)(page as TemplatedPage);
-                if (content != null && content != page) Visit(content, page, nodes, null, shownRows);
-                else foreach (var child in ((IElementController)page).LogicalChildren) Visit(child, page, nodes, null, shownRows);
+                for (Element e = p; e != null; e = e.Parent)
+                    foreach (var item in (e as Page)?.ToolbarItems ?? Enumerable.Empty<ToolbarItem>())
+                        toolbar.Add(new Node { Element = item, Page = p, Kind = "toolbar", Name = NameOf(item), Text = item.Text, InRow = true,
+                            Line = (item.Text ?? NameOf(item) ?? Source(item.IconImageSource)) + (item.IsEnabled ? "" : " (disabled)") });
+                if (toolbar.Count > 0) Add(null, "toolbarline", null, null, "[toolbar " + string.Join(" | ", toolbar.Select(t => t.Line)) + "]");
+                nodes.AddRange(toolbar);
+                foreach (var child in ((IElementController)p).LogicalChildren.ToList()) Visit(child, null);
             }
-            newRows = shownRows.Count > 0;
-            if (appear) foreach (var show in shownRows) show();
-            return nodes;
+            newRows = shown.Count > 0;
+            if (appear) foreach (var show in shown) show();
+            return all;
         }
 
         internal string Render(List<Node> nodes) =>
@@ -102,12 +103,8 @@ namespace Phone
                 foreach (var kv in names) xNames.TryAdd(kv.Value, kv.Key);
         }
 
-        internal string NameOf(Element e)
-        {
-            if (!string.IsNullOrEmpty(e.AutomationId)) return e.AutomationId;
-            if (xNames.TryGetValue(e, out var name)) return name;
-            return string.IsNullOrEmpty(e.StyleId) ? null : e.StyleId;
-        }
+        internal string NameOf(Element e) =>
+            !Empty(e.AutomationId) ? e.AutomationId : xNames.TryGetValue(e, out var name) ? name : Empty(e.StyleId) ? null : e.StyleId;
 
         static string Source(ImageSource source) => source switch
         {
@@ -118,172 +115,143 @@ namespace Phone
             _ => source.GetType().Name,
         };
 
+        static bool Empty(string s) => string.IsNullOrEmpty(s);
+
         static string Quote(string s) => s == null ? "" : s.Replace("\r", "").Replace("\n", " / ");
 
-        void Visit(Element e, Page page, List<Node> nodes, Node row, List<Action> shownRows)
+        Node Add(Element e, string kind, string name, string text, string line, Node row = null)
+        {
+            var n = new Node { Element = e, Page = page, Kind = kind, Name = name, Text = text, Line = line, List = row?.List, Row = row, InRow = row != null };
+            nodes.Add(n);
+            return n;
+        }
+
+        void Visit(Element e, Node row)
         {
             if (e == null || e is VisualElement ve && !ve.IsVisible) return;
             Collect(e);
             var name = NameOf(e);
-            Node Add(string kind, string text, string line)
-            {
-                var n = new Node { Element = e, Page = page, Kind = kind, Name = name, Text = text, Line = line, List = row?.List, Row = row, InRow = row != null };
-                nodes.Add(n);
-                return n;
-            }
+            Node Put(string kind, string text, string line) => Add(e, kind, name, text, line, row);
             string off = e is VisualElement v && !v.IsEnabled ? " (disabled)" : "";
+            string Named(string what) => "[" + what + (name == null ? "" : " " + name) + ": ";
             switch (e)
             {
                 case Label label:
                     var text = label.FormattedText?.ToString() ?? label.Text;
-                    if (!string.IsNullOrWhiteSpace(text)) Add("label", text, Quote(text));
+                    if (!string.IsNullOrWhiteSpace(text)) Put("label", text, Quote(text));
                     return;
                 case Button button:
-                    Add("button", button.Text, "[button " + (button.Text ?? name ?? Source(button.ImageSource)) + "]" + off);
+                    Put("button", button.Text, "[button " + (Empty(button.Text) ? name ?? Source(button.ImageSource) : button.Text) + "]" + off);
                     return;
                 case ImageButton imageButton:
-                    Add("button", null, "[button " + (name ?? Source(imageButton.Source)) + "]" + off);
+                    Put("button", null, "[button " + (name ?? Source(imageButton.Source)) + "]" + off);
                     return;
-                case Entry _: case Editor _: case SearchBar _:
-                    var input = (InputView)e;
+                case InputView input when e is Entry || e is Editor || e is SearchBar:
                     var value = input.Text ?? "";
                     if (e is Entry entry && entry.IsPassword) value = new string('*', value.Length);
-                    var placeholder = (e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder ?? (e as SearchBar)?.Placeholder;
-                    var label2 = name != null && !string.IsNullOrEmpty(placeholder) ? name + " \"" + placeholder + "\"" : name ?? placeholder ?? "";
-                    Add("entry", input.Text, "[" + (e is Editor ? "editor" : "entry") + " " + label2 + ": " + Quote(value) + "]" + (input.IsReadOnly ? " (read-only)" : "") + off).Text = placeholder;
+                    var hint = (e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder ?? (e as SearchBar)?.Placeholder;
+                    var label2 = name != null && !Empty(hint) ? name + " \"" + hint + "\"" : name ?? hint ?? "";
+                    Put("entry", hint, "[" + (e is Editor ? "editor" : "entry") + " " + label2 + ": " + Quote(value) + "]" + (input.IsReadOnly ? " (read-only)" : "") + off);
                     return;
                 case Picker picker:
                     var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
-                    Add("picker", picker.Title, "[picker " + (name ?? picker.Title) + ": " + selected + " | " + string.Join(", ", picker.Items) + "]" + off);
+                    Put("picker", picker.Title, "[picker " + (name ?? picker.Title) + ": " + selected + " | " + string.Join(", ", picker.Items) + "]" + off);
                     return;
-                case DatePicker date:
-                    Add("date", null, "[date " + name + ": " + date.Date.ToString("yyyy-MM-dd") + "]" + off);
-                    return;
-                case TimePicker time:
-                    Add("time", null, "[time " + name + ": " + time.Time.ToString(@"hh\:mm") + "]" + off);
-                    return;
-                case Switch sw:
-                    Add("switch", null, "[switch " + name + ": " + (sw.IsToggled ? "on" : "off") + "]" + off);
-                    return;
-                case CheckBox check:
-                    Add("switch", null, "[check " + name + ": " + (check.IsChecked ? "on" : "off") + "]" + off);
+                case DatePicker date: Put("date", null, Named("date") + date.Date.ToString("yyyy-MM-dd") + "]" + off); return;
+                case TimePicker time: Put("time", null, Named("time") + time.Time.ToString(@"hh\:mm") + "]" + off); return;
+                case Switch _: case CheckBox _: // a nameless one answers to the text shown before it
+                    bool on = (e as Switch)?.IsToggled ?? ((CheckBox)e).IsChecked;
+                    Put("switch", nodes.LastOrDefault(n => n.Kind == "label")?.Text, Named(e is Switch ? "switch" : "check") + (on ? "on" : "off") + "]" + off);
                     return;
                 case Image image:
                     var src = Source(image.Source);
-                    if (src != null) Add("image", src, "[image " + src + "]");
+                    if (src != null) Put("image", src, "[image " + src + "]");
                     return;
                 case ActivityIndicator busy:
-                    if (busy.IsRunning) Add("busy", null, "[busy]");
+                    if (busy.IsRunning) Put("busy", null, "[busy]");
                     return;
                 case WebView web:
                     var ws = web.Source is UrlWebViewSource u ? u.Url : web.Source is HtmlWebViewSource h ? "html: " + Quote(h.Html) : "";
-                    Add("web", ws, "[web " + ws + "]");
+                    Put("web", ws, "[web " + ws + "]");
                     return;
-                case TextCell textCell:
-                    Add("label", textCell.Text, Quote(string.Join(" | ", new[] { textCell.Text, textCell.Detail }.Where(s => !string.IsNullOrEmpty(s)))));
-                    return;
-                case SwitchCell switchCell:
-                    Add("switch", switchCell.Text, "[switch " + (name ?? switchCell.Text) + ": " + (switchCell.On ? "on" : "off") + "]");
-                    return;
-                case EntryCell entryCell:
-                    Add("entry", entryCell.Label, "[entry " + (name ?? entryCell.Label ?? entryCell.Placeholder) + ": " + Quote(entryCell.Text) + "]");
-                    return;
-                case ViewCell viewCell:
-                    Visit(viewCell.View, page, nodes, row, shownRows);
-                    return;
-                case ListView list:
-                    VisitListView(list, name, page, nodes, shownRows);
-                    return;
-                case ItemsView items:
-                    VisitItemsView(items, name, page, nodes, shownRows);
-                    return;
+                case TextCell cell: Put("label", cell.Text, Quote(string.Join(" | ", new[] { cell.Text, cell.Detail }.Where(t => !Empty(t))))); return;
+                case SwitchCell cell: Put("switch", cell.Text, "[switch " + (name ?? cell.Text) + ": " + (cell.On ? "on" : "off") + "]"); return;
+                case EntryCell cell: Put("entry", cell.Label, "[entry " + (name ?? cell.Label ?? cell.Placeholder) + ": " + Quote(cell.Text) + "]"); return;
+                case ViewCell cell: Visit(cell.View, row); return;
+                case ListView list: VisitList(list, name); return;
+                case ItemsView items: VisitItems(items, name); return;
                 case Layout layout when BindableLayout.GetItemsSource(layout) != null || e.GetType().GetProperty("ItemsSource") != null:
-                    var rep = Add("list", null, "[list" + (name == null ? "" : " " + name) + "]");
+                    var repeater = Put("list", null, "[list" + (name == null ? "" : " " + name) + "]");
                     int i = 0;
-                    foreach (var child in ((IElementController)layout).LogicalChildren)
-                        if (!(child is VisualElement cv && !cv.IsVisible))
-                            VisitRow(rep, i++, child.BindingContext, child, page, nodes, shownRows, null);
+                    foreach (var child in ((IElementController)layout).LogicalChildren.ToList())
+                        if (!(child is VisualElement cv && !cv.IsVisible)) VisitRow(repeater, i++, child.BindingContext, child);
                     return;
             }
-            foreach (var child in ((IElementController)e).LogicalChildren.ToList()) Visit(child, page, nodes, row, shownRows);
+            foreach (var child in ((IElementController)e).LogicalChildren.ToList()) Visit(child, row);
         }
 
-        void VisitListView(ListView list, string name, Page page, List<Node> nodes, List<Action> shownRows)
+        /// <summary>A ListView's rows are the cells that the ListView itself makes from its templates, as a phone's list asks for them.</summary>
+        void VisitList(ListView list, string name)
         {
-            var head = new Node { Element = list, Page = page, Kind = "list", Name = name, Line = "[list" + (name == null ? "" : " " + name) + "]" + (list.IsRefreshing ? " [refreshing]" : "") };
-            nodes.Add(head);
-            if (list.Header is View header) Visit(header, page, nodes, null, shownRows);
-            else if (list.Header is string headerText) nodes.Add(new Node { Page = page, Kind = "label", Text = headerText, Line = headerText });
+            var head = Add(list, "list", name, null, "[list" + (name == null ? "" : " " + name) + "]" + (list.IsRefreshing ? " [refreshing]" : ""));
+            if (list.Header is View header) Visit(header, null);
+            else if (list.Header is string headerText) Add(null, "label", null, headerText, headerText);
             var items = list.TemplatedItems;
             int index = 0;
-            void Row(Cell cell, int group, int inGroup)
-            {
-                VisitRow(head, index++, cell.BindingContext, cell, page, nodes, shownRows, row => { row.Group = group; row.InGroup = inGroup; }, () =>
-                {
-                    cell.SendAppearing();
-                    list.SendCellAppearing(cell);
-                });
-            }
-            if (list.IsGroupingEnabled)
+            void Row(Cell cell, int g, int r) =>
+                VisitRow(head, index++, cell.BindingContext, cell, () => { cell.SendAppearing(); list.SendCellAppearing(cell); }).Place(g, r);
+            if (!list.IsGroupingEnabled)
+                for (int r = 0; r < items.Count; r++) Row(items[r], 0, r);
+            else
                 for (int g = 0; g < items.Count; g++)
                 {
                     var group = ((ITemplatedItemsList<Cell>)items).GetGroup(g);
                     if (group.HeaderContent is Cell headerCell)
                     {
-                        var sub = new List<Node>();
-                        Visit(headerCell, page, sub, new Node { List = head }, shownRows);
-                        nodes.Add(new Node { Page = page, Kind = "group", Line = "-- " + string.Join(" | ", sub.Select(s => s.Line)) + " --" });
-                        nodes.AddRange(sub);
+                        var gh = VisitRow(new Node { Element = list }, -1, null, headerCell);
+                        gh.Kind = "group";
+                        gh.Line = "-- " + gh.Line.Substring(3) + " --";
                     }
                     for (int r = 0; r < group.Count; r++) Row(group[r], g, r);
                 }
-            else
-                for (int r = 0; r < items.Count; r++) Row(items[r], 0, r);
-            if (list.Footer is View footer) Visit(footer, page, nodes, null, shownRows);
+            if (list.Footer is View footer) Visit(footer, null);
         }
 
-        void VisitItemsView(ItemsView view, string name, Page page, List<Node> nodes, List<Action> shownRows)
+        /// <summary>A CollectionView's rows: a view from its item template for each item, kept while the item lives.</summary>
+        void VisitItems(ItemsView view, string name)
         {
-            var head = new Node { Element = view, Page = page, Kind = "list", Name = name, Line = "[list" + (name == null ? "" : " " + name) + "]" };
-            nodes.Add(head);
-            var template = (view as StructuredItemsView)?.Header is View header ? header : null;
-            if (template != null) Visit(template, page, nodes, null, shownRows);
+            var head = Add(view, "list", name, null, "[list" + (name == null ? "" : " " + name) + "]");
+            var items = view.ItemsSource?.Cast<object>().Where(x => x != null).ToList() ?? new List<object>();
+            if (items.Count == 0) Visit(view.EmptyView as View ?? (view.EmptyView is string empty ? new Label { Text = empty } : null), null);
             var cache = itemViews.GetOrCreateValue(view);
-            var items = view.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
-            if (items.Count == 0 && view.EmptyView is View empty) Visit(empty, page, nodes, null, shownRows);
-            else if (items.Count == 0 && view.EmptyView is string emptyText) nodes.Add(new Node { Page = page, Kind = "label", Text = emptyText, Line = emptyText });
             for (int i = 0; i < items.Count; i++)
             {
                 var item = items[i];
-                if (item == null) continue;
                 if (!cache.TryGetValue(item, out var itemView))
                 {
                     var dt = view.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, view) : view.ItemTemplate;
-                    itemView = dt?.CreateContent() as View ?? new Label { Text = item.ToString() };
+                    cache[item] = itemView = dt?.CreateContent() as View ?? new Label { Text = item.ToString() };
                     itemView.BindingContext = item;
                     itemView.Parent = view;
-                    cache[item] = itemView;
                 }
-                int at = i;
-                VisitRow(head, i, item, itemView, page, nodes, shownRows, null, () =>
-                {
-                    if (view.RemainingItemsThreshold >= 0 && at >= items.Count - 1 - view.RemainingItemsThreshold)
-                        view.SendRemainingItemsThresholdReached();
-                });
+                bool last = view.RemainingItemsThreshold >= 0 && i >= items.Count - 1 - view.RemainingItemsThreshold;
+                VisitRow(head, i, item, itemView, last ? view.SendRemainingItemsThresholdReached : (Action)(() => { }));
             }
         }
 
-        void VisitRow(Node list, int index, object item, Element content, Page page, List<Node> nodes, List<Action> shownRows, Action<Node> place, Action show = null)
+        Node VisitRow(Node list, int index, object item, Element content, Action show = null)
         {
-            var row = new Node { Element = content, Page = page, Kind = "row", List = list, Index = index, Item = item };
-            place?.Invoke(row);
-            nodes.Add(row);
-            var sub = new List<Node>();
-            Visit(content, page, sub, row, shownRows);
-            row.Line = "#" + index + " " + string.Join(" | ", sub.Where(s => s.Line != null).Select(s => s.Line));
-            row.Text = string.Join(" | ", sub.Where(s => s.Text != null).Select(s => s.Text));
-            nodes.AddRange(sub);
+            var row = Add(content, "row", null, null, null);
+            row.List = list; row.Index = index; row.Item = item;
+            var outer = nodes;
+            nodes = new List<Node>();
+            Visit(content, row);
+            row.Line = "#" + index + " " + string.Join(" | ", nodes.Where(s => s.Line != null).Select(s => s.Line));
+            row.Text = string.Join(" | ", nodes.Where(s => s.Text != null).Select(s => s.Text));
+            outer.AddRange(nodes);
+            nodes = outer;
             if (show != null && item != null && appeared.GetOrCreateValue(list.Element).Add(item)) shownRows.Add(show);
+            return row;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Phone
                     case "type": WithName(rest, "entry", TypeInto); break;
                     case "tap": Tap(Unquote(rest)); break;
                     case "pick": WithName(rest, "picker", Pick); break;
-                    case "item": { var (list, index) = Last(rest); Item(list, Int(index)); break; }
+                    case "item": { var (list, index) = Last(rest); Item(list, (int)Num(index)); break; }
                     case "menu": Menu(Unquote(rest)); break;
                     case "back": Back(); break;
                     case "answer": Answer(Unquote(rest)); break;
@@ -46,12 +46,10 @@ namespace Phone
                     case "offline": Plugin.Connectivity.CrossConnectivity.Current.IsConnected = false; break;
                     case "online": Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true; break;
                     case "position":
-                        {
-                            var (lat, lon) = Last(rest);
-                            Plugin.Geolocator.CrossGeolocator.Current.Position = new Plugin.Geolocator.Abstractions.Position(Num(lat), Num(lon));
-                            break;
-                        }
-                    default: throw new CommandError("unknown command '" + verb + "' (type, tap, pick, item, menu, back, answer, date, toggle, file, offline, online, position, show, quit)");
+                        var (lat, lon) = Last(rest);
+                        Plugin.Geolocator.CrossGeolocator.Current.Position = new Plugin.Geolocator.Abstractions.Position(Num(lat), Num(lon));
+                        break;
+                    default: throw new CommandError("unknown command '" + verb + "'");
                 }
             }
             catch (CommandError e) { Print("! " + e.Message); }
@@ -59,8 +57,6 @@ namespace Phone
         }
 
         static string Unquote(string s) => s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s;
-
-        static int Int(string s) => int.TryParse(s, out var i) ? i : throw new CommandError("'" + s + "' is not a number");
 
         static double Num(string s) => double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : throw new CommandError("'" + s + "' is not a number");
 
@@ -71,18 +67,13 @@ namespace Phone
             return (Unquote(rest.Substring(0, at).Trim()), rest.Substring(at + 1));
         }
 
-        /// <summary>Splits NAME VALUE where the name may be quoted or hold spaces (the longest name on the screen wins).</summary>
+        /// <summary>Splits NAME VALUE where the name may hold spaces (the longest name on the screen wins).</summary>
         void WithName(string rest, string kind, Action<Node, string> act)
         {
-            if (rest.StartsWith("\""))
-            {
-                int end = rest.IndexOf('"', 1);
-                if (end > 0) { act(Find(rest.Substring(1, end - 1), kind), Unquote(rest.Substring(end + 1).Trim())); return; }
-            }
             var words = rest.Split(' ');
             for (int k = words.Length - 1; k >= 1; k--)
             {
-                var node = TryFind(string.Join(" ", words.Take(k)), kind);
+                var node = TryFind(Unquote(string.Join(" ", words.Take(k))), kind);
                 if (node != null) { act(node, Unquote(string.Join(" ", words.Skip(k)))); return; }
             }
             if (words.Length == 1 && TryFind(rest, kind) is Node only) { act(only, ""); return; }
@@ -104,10 +95,7 @@ namespace Phone
         Node Find(string key, params string[] kinds) =>
             TryFind(key, kinds) ?? throw new CommandError("no " + kinds[0] + " named '" + key + "' on the screen");
 
-        static void Enabled(VisualElement v, string what)
-        {
-            if (!v.IsEnabled) throw new CommandError("'" + what + "' is disabled");
-        }
+        static void Enabled(VisualElement v, string what) { if (!v.IsEnabled) throw new CommandError("'" + what + "' is disabled"); }
 
         void TypeInto(Node node, string text)
         {
