@@ -155,7 +155,7 @@ namespace Phone
                     foreach (var d in Dialogs) screen += "\n" + d;
                     return screen;
                 });
-                if (!more) break;
+                if (!more && Ui.Pending == 0) break; // else the walk woke the app (new rows, a lazy list's count): again
             }
             return TakeLog() + text;
         }

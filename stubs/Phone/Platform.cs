@@ -60,8 +60,8 @@ namespace Phone
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new HttpClient().GetStreamAsync(uri, cancellationToken);
 
-        // Asked for by native image renderers only, which this phone has not.
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+        // UriImageSource's static constructor asks for it (its image cache).
+        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStore(Path.Combine(host.Options.DataDir, "store"));
 
         public void OpenUriAction(Uri uri)
         {
@@ -126,5 +126,20 @@ namespace Phone
                 dictionary[key] = new Style(typeof(Label));
             return dictionary;
         }
+    }
+
+    /// <summary>The app's private storage that Xamarin.Forms asks for, as a folder.</summary>
+    sealed class FolderStore : IIsolatedStorageFile
+    {
+        readonly string root;
+        public FolderStore(string root) { this.root = root; }
+        string P(string path) => Path.Combine(root, path.TrimStart('/', '\\'));
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(P(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(P(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(P(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(P(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(P(path), mode, access, share));
     }
 }

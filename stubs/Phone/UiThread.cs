@@ -31,6 +31,9 @@ namespace Phone
 
         public bool IsCurrent => Thread.CurrentThread == thread;
 
+        /// <summary>Work queued and not yet started.</summary>
+        public int Pending => queue.Count;
+
         /// <summary>Async void methods that have started and not finished.</summary>
         public int Operations => Volatile.Read(ref operations);
 
