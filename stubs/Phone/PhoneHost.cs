@@ -37,7 +37,6 @@ namespace Phone
                 {
                     case "--tablet": o.Tablet = true; break;
                     case "--verbose": case "-v": o.Verbose = true; break;
-                    case "--ios": o.Platform = Device.iOS; break;
                     case "--push": o.Push = Next(); break;
                     case "--version": o.Version = Next(); break;
                     case "--data": o.DataDir = Next(); break;

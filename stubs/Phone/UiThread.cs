@@ -39,11 +39,6 @@ namespace Phone
 
         public override void Post(SendOrPostCallback d, object state) => Enqueue(() => d(state));
 
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (IsCurrent) d(state); else Invoke(() => d(state));
-        }
-
         public override SynchronizationContext CreateCopy() => this;
 
         public override void OperationStarted() { Interlocked.Increment(ref operations); Touch(); }
