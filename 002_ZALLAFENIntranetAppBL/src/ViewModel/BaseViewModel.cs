@@ -71,18 +71,18 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// This is the entry point the view models use. The action runs only when the device is
         /// online, and an ExceptionUnauthorized leads to sign-out.
         /// </summary>
-        protected async Task Execute(Action action)
+        protected async Task Execute(Func<Task> action)
         {
             await ExecuteIfConected(action);
         }
 
-        protected async Task ExecuteIfConected(Action action)
+        protected async Task ExecuteIfConected(Func<Task> action)
         {
             // This reads the connectivity plugin directly, not ConnectivityService. When offline,
             // the action never runs and only the alert is shown.
             if (CrossConnectivity.Current.IsConnected)
             {
-                ExecuteIfAuthorized(action);
+                await ExecuteIfAuthorized(action);
             }
             else
             {
@@ -90,13 +90,13 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             }
         }
 
-        private void ExecuteIfAuthorized(Action action)
+        private async Task ExecuteIfAuthorized(Func<Task> action)
         {
             // Only ExceptionUnauthorized is handled here. Any other exception thrown while
             // invoking the action propagates to the caller.
             try
             {
-                action.Invoke();
+                await action();
             }
             catch (ExceptionUnauthorized)
             {
