@@ -21,11 +21,12 @@ namespace ZALLAFEN.Intranet.App.Tests
         {
             Start();
             Assert.Contains("[picker DominiPicker: ZALLAFEN | ZALLAFEN, EXTERN]", Phone.StartScreen);
-            SignInAsJordi();
-            var menu = Run("menu", "menu Les meves eines");
-            Assert.Contains("Jordi Martí Puig\njmarti@intranet.example", menu);
-            Assert.Contains("| Signatura digital", menu);
-            Assert.DoesNotContain("SAP Fiori", menu);
+            Run("pick DominiPicker EXTERN");
+            Assert.Contains("== NOTÍCIES ==", SignIn("agarcia", "Hivern2025"));
+            var menu = Run("menu", "menu Les meves dades");
+            Assert.Contains("E0042\nAnna Garcia López\nagarcia@extern.example", menu);
+            Assert.Contains("| Dades personals", menu);
+            Assert.DoesNotContain("Nòmines", menu);
         }
 
         [Fact]
