@@ -75,6 +75,13 @@ namespace Phone
             xNames.Clear();
             foreach (var p in VisiblePages())
             {
+                if (p is TabbedPage tabbed)
+                {
+                    // The tab bar: a tap on a tab's title opens it.
+                    var tabs = tabbed.Children.Select(c => new Node { Element = c, Page = p, Kind = "tab", Text = c.Title, InRow = true }).ToList();
+                    Add(null, "tabline", null, null, "[tabs " + string.Join(" | ", tabs.Select(t => t.Text + (t.Element == tabbed.CurrentPage ? " (open)" : ""))) + "]");
+                    nodes.AddRange(tabs);
+                }
                 if (p is NavigationPage || p is FlyoutPage || p is MultiPage<Page>) continue;
                 page = p;
                 var title = Empty(p.Title) ? p.GetType().Name : p.Title;

@@ -150,7 +150,9 @@ namespace Phone
         void Tap(string key)
         {
             var nodes = Nodes().Where(n => n.Kind != "page" && n.Kind != "toolbarline" && n.Kind != "list").ToList();
-            var node = nodes.FirstOrDefault(n => n.Name == key) ?? nodes.FirstOrDefault(n => n.Text == key)
+            // Of two images of one name (an icon shown twice), the one that takes a tap.
+            var node = nodes.FirstOrDefault(n => n.Kind == "image" && n.Text == key && n.Element is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                ?? nodes.FirstOrDefault(n => n.Name == key) ?? nodes.FirstOrDefault(n => n.Text == key)
                 ?? nodes.FirstOrDefault(n => Same(n.Text, key) || Same(n.Name, key))
                 ?? nodes.FirstOrDefault(n => n.Kind != "row" && n.Text != null && n.Text.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0)
                 ?? throw new CommandError("nothing named or reading '" + key + "' on the screen");
@@ -165,6 +167,7 @@ namespace Phone
                     if (!menuItem.IsEnabled) throw new CommandError("'" + key + "' is disabled");
                     ((IMenuItemController)menuItem).Activate();
                     return;
+                case Page tab when tab.Parent is TabbedPage tabs: tabs.CurrentPage = tab; return;
                 case Button button: Enabled(button, key); button.SendClicked(); return;
                 case ImageButton imageButton: Enabled(imageButton, key); imageButton.SendClicked(); return;
             }
