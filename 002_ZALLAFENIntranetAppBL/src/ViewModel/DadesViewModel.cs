@@ -254,10 +254,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         {
             Tipus = tipus;
 
-            // Init runs up to its first await before the commands below are assigned. InitAsync
-            // only uses them after awaiting GetMyInfo.
-            Init();
-
             // Reload repeats the full load, including the automatic document opening chosen by
             // Tipus.
             ReloadCommand = new Command(Init);
@@ -266,6 +262,10 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             OnLoadCertificatDesplacamentCommand = new Command(OnLoadCertificatDesplacament);
             OnLoadResultatsCOVID19Command = new Command(OnLoadResultatsCOVID19);
             OnLoadAlbaraUniformitatCommand = new Command(OnLoadAlbaraUniformitat);
+
+            // After the commands: InitAsync runs the document's command once GetMyInfo answers,
+            // which may be before the constructor goes on.
+            Init();
         }
 
         private async void OnLoadConfirmacioIRPF(object obj)

@@ -17,6 +17,8 @@ namespace ZALLAFEN.Intranet.App.Pages.SeguimentPractiques
             // The refresh button reruns the same LoadCommand as the initial load, so the IsBusy
             // overlay covers the list while it reloads.
             this.ToolbarItems.Add(new ToolbarItem("Refresh", "ic_refresh.png", () => { ViewModel.LoadCommand.Execute(null); }));
+            // The way to the form that plans a new practice of the course.
+            this.ToolbarItems.Add(new ToolbarItem(Constants.NovaPractica, "ic_plus.png", () => { ViewModel.NovaPracticaCommand.Execute(null); }));
         }
     }
 }

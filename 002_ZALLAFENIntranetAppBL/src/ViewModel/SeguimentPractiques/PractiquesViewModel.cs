@@ -34,6 +34,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 
         public Command LoadCommand { get; set; }
         public Command PracticaSelectedCommand { get; set; }
+        public Command NovaPracticaCommand { get; set; }
 
         public PractiquesViewModel(SeguimentPractiquesFilter filter)
         {
@@ -41,6 +42,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 
             LoadCommand = new Command(Load);
             PracticaSelectedCommand = new Command(PracticaSelected);
+            NovaPracticaCommand = new Command(() => ServiceFactory.NavigationService.NavigateToPage(Constants.NovaPractica, Constants.Practiques, Filter));
 
             LoadCommand.Execute(null);
         }
