@@ -99,13 +99,15 @@ namespace ZALLAFEN.Intranet.App.Tests
         public void ClockInsOfTodayAndYesterdayThenOfAChosenDay()
         {
             Clocks.Add(new JsonObject { ["TipusMarcatge"] = 1, ["Temps"] = Iso(DateTime.Today) });
-            var screen = Open(Mine, "Marcades");
+            SignInAsJordi();
+            var screen = Run("menu " + Mine, "menu Formació", "menu Marcades");
             Assert.Contains("AVUI | [list HoresRepeaterView] | #0 00:00:00", screen);
             Assert.Contains("AHIR | [list HoresRepeaterView] | #0 08:02:00 | 08:02:00 | #1 11:30:00", screen);
             Assert.Contains("[switch: off]", Run("tap ic_filter.png", "toggle AVUI I AHIR"));
             screen = Run("date DesdePicker " + Day(-2, "yyyy-MM-dd"));
             Assert.Contains(Day(-2) + " | [list HoresRepeaterView] | #0 07:58:00 | 07:58:00 | #1 15:04:00", screen);
             Assert.DoesNotContain("AHIR", screen);
+            Assert.Contains("== NOTÍCIES ==", Run("back"));
         }
 
         [Fact]

@@ -235,7 +235,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         protected override void OnBack(object obj)
         {
-            ServiceFactory.NavigationService.Back();
+            ServiceFactory.NavigationService.NavigateToMainPage("Notícies");
         }
     }
 }
