@@ -167,6 +167,7 @@ namespace Phone
                     if (!menuItem.IsEnabled) throw new CommandError("'" + key + "' is disabled");
                     ((IMenuItemController)menuItem).Activate();
                     return;
+                case Page tab when tab.Parent is TabbedPage tabs: tabs.CurrentPage = tab; return;
                 case Button button: Enabled(button, key); button.SendClicked(); return;
                 case ImageButton imageButton: Enabled(imageButton, key); imageButton.SendClicked(); return;
             }
