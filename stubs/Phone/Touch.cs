@@ -1,7 +1,7 @@
 // Stands in for the phone: its touch screen and buttons. Each command does what a finger (or the
 // back key) would do to the views on the screen, through Xamarin.Forms' own entry points; what
 // follows is up to the app.
-//   type NAME TEXT | tap NAME|TEXT | pick NAME INDEX|TEXT | item LIST INDEX | menu [TEXT] | back
+//   type NAME TEXT | tap NAME|TEXT | pick NAME INDEX|TEXT | item LIST INDEX [TEXT] | menu [TEXT] | back
 //   answer TEXT | date NAME yyyy-mm-dd (or HH:mm) | toggle NAME | file PATH | offline | online
 //   position LAT LON | show | quit
 using System;
@@ -36,7 +36,11 @@ namespace Phone
                     case "type": WithName(rest, "entry", TypeInto); break;
                     case "tap": Tap(Unquote(rest)); break;
                     case "pick": WithName(rest, "picker", Pick); break;
-                    case "item": { var (list, index) = Last(rest); Item(list, (int)Num(index)); break; }
+                    case "item": // item LIST INDEX [TEXT]: the row, or the view reading TEXT in it
+                        var m = System.Text.RegularExpressions.Regex.Match(rest, @"^(.+?) (-?\d+)(?: (.+))?$");
+                        if (!m.Success) { var (list, index) = Last(rest); Item(list, (int)Num(index)); break; }
+                        Item(Unquote(m.Groups[1].Value), int.Parse(m.Groups[2].Value), m.Groups[3].Success ? Unquote(m.Groups[3].Value) : null);
+                        break;
                     case "menu": Menu(Unquote(rest)); break;
                     case "back": Back(); break;
                     case "answer": Answer(Unquote(rest)); break;
@@ -180,10 +184,14 @@ namespace Phone
                             return;
                         }
                 if (e is View view && Tapped(view)) return;
+                // Outside lists, a text beside a lone button (a grid line of text and button) is where the finger finds it.
+                if (node.Row == null && e is Grid grid && Nodes().Where(n => n.Kind == "button" && Inside(n.Element, grid)).ToList() is { Count: 1 } one) { TapNode(one[0], key); return; }
             }
             if (node.Row != null) { TapRow(node.Row); return; }
             throw new CommandError("'" + key + "' does not respond to a tap");
         }
+
+        static bool Inside(Element e, Element parent) { for (; e != null; e = e.Parent) if (e == parent) return true; return false; }
 
         /// <summary>Fires the view's tap gestures; false when it has none.</summary>
         static bool Tapped(View view)
@@ -219,7 +227,7 @@ namespace Phone
             throw new CommandError("the rows of that list do not respond to a tap");
         }
 
-        void Item(string listKey, int index)
+        void Item(string listKey, int index, string inRow = null)
         {
             var nodes = Nodes();
             var lists = nodes.Where(n => n.Kind == "list").ToList();
@@ -227,7 +235,9 @@ namespace Phone
                 ?? (listKey == "list" ? lists.FirstOrDefault() : null)
                 ?? throw new CommandError("no list named '" + listKey + "' on the screen" + (lists.Count > 0 ? " (lists: " + string.Join(", ", lists.Select(l => l.Name ?? "list")) + ")" : ""));
             var rows = nodes.Where(n => n.Kind == "row" && n.List == list).ToList();
-            TapRow(rows.FirstOrDefault(r => r.Index == index) ?? throw new CommandError("list '" + listKey + "' has " + rows.Count + " rows"));
+            var row = rows.FirstOrDefault(r => r.Index == index) ?? throw new CommandError("list '" + listKey + "' has " + rows.Count + " rows");
+            if (inRow == null) { TapRow(row); return; }
+            TapNode(nodes.FirstOrDefault(n => n.Row == row && (Same(n.Text, inRow) || Same(n.Name, inRow))) ?? throw new CommandError("row " + index + " has no '" + inRow + "'"), inRow);
         }
 
         void Menu(string text)
