@@ -15,8 +15,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 		{
 			InitializeComponent();
 
-			// Both attachment lists open files through the same view-model command as the XAML tap
-			// gestures, so a tap may fire it twice.
+			// Both attachment lists open files through the same view-model command.
 			AttachmentsRepeaterView.ItemClickCommand = new Command<AttachmentViewModel>(RepeaterClick);
 			AttachmentsAprovadorRepeaterView.ItemClickCommand = new Command<AttachmentViewModel>(RepeaterClick);
 		}

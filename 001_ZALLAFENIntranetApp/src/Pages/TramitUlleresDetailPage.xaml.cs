@@ -13,8 +13,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 			InitializeComponent();
 
 			// Both lists route taps to the same handler, so employee and approver attachments open
-			// through one view-model command; the item templates also bind taps to that command
-			// directly.
+			// through one view-model command.
 			AttachmentsRepeaterView.ItemClickCommand = new Command<AttachmentViewModel>(RepeaterClick);
 			AttachmentsAprovadorRepeaterView.ItemClickCommand = new Command<AttachmentViewModel>(RepeaterClick);
 		}
