@@ -133,6 +133,7 @@ namespace Phone
             var name = NameOf(e);
             Node Put(string kind, string text, string line) => Add(e, kind, name, text, line, row);
             string off = e is VisualElement v && !v.IsEnabled ? " (disabled)" : "";
+            string Before() => nodes.LastOrDefault(n => n.Kind == "label")?.Text; // a nameless input answers to the text shown before it
             string Named(string what) => "[" + what + (name == null ? "" : " " + name) + ": ";
             switch (e)
             {
@@ -151,17 +152,17 @@ namespace Phone
                     if (e is Entry entry && entry.IsPassword) value = new string('*', value.Length);
                     var hint = (e as Entry)?.Placeholder ?? (e as Editor)?.Placeholder ?? (e as SearchBar)?.Placeholder;
                     var label2 = name != null && !Empty(hint) ? name + " \"" + hint + "\"" : name ?? hint ?? "";
-                    Put("entry", hint, "[" + (e is Editor ? "editor" : "entry") + " " + label2 + ": " + Quote(value) + "]" + (input.IsReadOnly ? " (read-only)" : "") + off);
+                    Put("entry", hint ?? (name == null ? Before() : null), "[" + (e is Editor ? "editor" : "entry") + " " + label2 + ": " + Quote(value) + "]" + (input.IsReadOnly ? " (read-only)" : "") + off);
                     return;
                 case Picker picker:
                     var selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
                     Put("picker", picker.Title, "[picker " + (name ?? picker.Title) + ": " + selected + " | " + string.Join(", ", picker.Items) + "]" + off);
                     return;
-                case DatePicker date: Put("date", null, Named("date") + date.Date.ToString("yyyy-MM-dd") + "]" + off); return;
+                case DatePicker date: Put("date", name == null ? Before() : null, Named("date") + date.Date.ToString("yyyy-MM-dd") + "]" + off); return;
                 case TimePicker time: Put("time", null, Named("time") + time.Time.ToString(@"hh\:mm") + "]" + off); return;
-                case Switch _: case CheckBox _: // a nameless one answers to the text shown before it
+                case Switch _: case CheckBox _:
                     bool on = (e as Switch)?.IsToggled ?? ((CheckBox)e).IsChecked;
-                    Put("switch", nodes.LastOrDefault(n => n.Kind == "label")?.Text, Named(e is Switch ? "switch" : "check") + (on ? "on" : "off") + "]" + off);
+                    Put("switch", Before(), Named(e is Switch ? "switch" : "check") + (on ? "on" : "off") + "]" + off);
                     return;
                 case Image image:
                     var src = Source(image.Source);
