@@ -184,14 +184,16 @@ namespace Phone
                             return;
                         }
                 if (e is View view && Tapped(view)) return;
-                // Outside lists, a text beside a lone button (a grid line of text and button) is where the finger finds it.
-                if (node.Row == null && e is Grid grid && Nodes().Where(n => n.Kind == "button" && Inside(n.Element, grid)).ToList() is { Count: 1 } one) { TapNode(one[0], key); return; }
+                // Outside lists, a text beside a lone button (a grid line of text and button) is where the finger finds it;
+                // an image laid over a button lets the touch through to it.
+                if ((node.Row == null && e is Grid || node.Kind == "image" && e is AbsoluteLayout) && Buttons(e).ToList() is { Count: 1 } one) { Enabled(one[0], key); one[0].SendClicked(); return; }
             }
             if (node.Row != null) { TapRow(node.Row); return; }
             throw new CommandError("'" + key + "' does not respond to a tap");
         }
 
-        static bool Inside(Element e, Element parent) { for (; e != null; e = e.Parent) if (e == parent) return true; return false; }
+        static IEnumerable<Button> Buttons(Element e) => e is VisualElement v && !v.IsVisible ? Enumerable.Empty<Button>()
+            : e is Button b ? new[] { b } : ((IElementController)e).LogicalChildren.SelectMany(Buttons);
 
         /// <summary>Fires the view's tap gestures; false when it has none.</summary>
         static bool Tapped(View view)
