@@ -171,6 +171,8 @@ namespace Phone
                     return;
                 case Button button: Enabled(button, key); button.SendClicked(); return;
                 case ImageButton imageButton: Enabled(imageButton, key); imageButton.SendClicked(); return;
+                case WebView web: // a link of the page, by its address
+                    ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, key)); return;
             }
             if (node.Kind == "row") { TapRow(node); return; }
             for (var e = node.Element; e != null && !(e is Page); e = e.Parent)
