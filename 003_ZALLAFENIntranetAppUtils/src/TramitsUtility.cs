@@ -79,7 +79,7 @@ namespace ZALLAFEN.Intranet.App.Utils
             switch (motiu)
             {
                 case MotiuSolicitud.Perdua:
-                    return "Pérdua";
+                    return "Pèrdua";
                 case MotiuSolicitud.FurtORobatori:
                     return "Furt o robatori";
                 case MotiuSolicitud.ActualitzacioFotografia:

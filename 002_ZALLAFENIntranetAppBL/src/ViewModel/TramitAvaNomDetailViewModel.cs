@@ -15,11 +15,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
     public class TramitAvaNomDetailViewModel : BaseTramitDetailViewModel
     {
         /// <summary>
-        /// Standard numeric format with group separators and exactly two decimals. For example,
-        /// 1234.5 becomes 1234.50, with a group separator after the 1, taken from
-        /// FormatUtility.NumberFormatInfo.
+        /// Exactly two decimals and no group separator (FormatUtility.NumberFormatInfo's decimal
+        /// separator is a comma, so a comma group separator would read as a second decimal one):
+        /// 1234.5 becomes 1234,50.
         /// </summary>
-        private const string TWO_DECIMALS = "n2";
+        private const string TWO_DECIMALS = "F2";
         private string Quantitat_ { get; set; }
         public string Quantitat
         {
