@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Phone;
 using Xunit;
 
@@ -16,11 +17,12 @@ namespace ZALLAFEN.Intranet.App.Tests
     {
         protected readonly IntranetWS.Server Server;
         protected PhoneHost Phone;
-        private readonly string folder = Directory.CreateTempSubdirectory("app-test").FullName;
+        /// <summary>The test's own folder: the data copy, the phone's files and settings.</summary>
+        protected readonly string Folder = Directory.CreateTempSubdirectory("app-test").FullName;
 
         protected AppTest()
         {
-            var data = Path.Combine(folder, "data.json");
+            var data = Path.Combine(Folder, "data.json");
             File.Copy(Path.Combine(AppContext.BaseDirectory, "data.json"), data);
             Server = new IntranetWS.Server(new[] { "--data", data, "--urls", "http://127.0.0.1:0" });
             Server.App.StartAsync().GetAwaiter().GetResult();
@@ -30,7 +32,7 @@ namespace ZALLAFEN.Intranet.App.Tests
         /// <summary>Starts (or restarts) the app; the saved settings stay between starts.</summary>
         protected string Start(params string[] args)
         {
-            Phone = PhoneHost.Start(args.Concat(new[] { "--data", folder, "--settings", Path.Combine(folder, "settings.json") }).ToArray());
+            Phone = PhoneHost.Start(args.Concat(new[] { "--data", Folder, "--settings", Path.Combine(Folder, "settings.json") }).ToArray());
             return Phone.StartScreen;
         }
 
@@ -56,11 +58,16 @@ namespace ZALLAFEN.Intranet.App.Tests
             return Run("toggle HE LLEGIT I ACCEPTO", "answer OK");
         }
 
+        /// <summary>A user of the server stand-in's live data.</summary>
+        protected JsonObject User(string name) => Server.Data["Users"].AsArray().OfType<JsonObject>().First(u => (string)u["User"] == name);
+
+        protected JsonObject Jordi => User("jmarti");
+
         public void Dispose()
         {
             Phone?.Dispose();
             Server.App.StopAsync().GetAwaiter().GetResult();
-            Directory.Delete(folder, true);
+            Directory.Delete(Folder, true);
         }
     }
 }

@@ -8,7 +8,6 @@ namespace ZALLAFEN.Intranet.App.Tests
     /// <summary>Information and communication: news, notifications, avisos, documents, directory, surveys, Relator and on-call duty.</summary>
     public class InfoTests : AppTest
     {
-        JsonObject Jordi => Server.Data["Users"].AsArray().OfType<JsonObject>().First(u => (string)u["User"] == "jmarti");
 
         static string Day(int days) => DateTime.Today.AddDays(days).ToString("yyyy-MM-dd");
 

@@ -128,7 +128,5 @@ namespace ZALLAFEN.Intranet.App.Tests
             Store.AccessToken = Store.RefreshToken = "caducat";
             Assert.Contains("== LoginPage ==", Run("tap Refresh"));
         }
-
-        private JsonNode User(string name) => Server.Data["Users"].AsArray().First(u => u["User"].ToString() == name);
     }
 }

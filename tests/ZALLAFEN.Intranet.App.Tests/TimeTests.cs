@@ -15,7 +15,6 @@ namespace ZALLAFEN.Intranet.App.Tests
     {
         const string Mine = "Les meves dades", Tools = "Les meves eines";
 
-        JsonObject Jordi => Server.Data["Users"].AsArray().OfType<JsonObject>().First(u => (string)u["User"] == "jmarti");
 
         JsonArray Clocks => Jordi["Marcatges"].AsArray();
 

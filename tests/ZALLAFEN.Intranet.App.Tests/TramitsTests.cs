@@ -9,10 +9,12 @@ namespace ZALLAFEN.Intranet.App.Tests
     /// <summary>The Tràmits jobs, from the side menu, against the server stand-in's data for jmarti.</summary>
     public class TramitsTests : AppTest
     {
-        const string Doc = "/tmp/tramits-test-doc.pdf", Photo = "/tmp/tramits-test-foto.jpg";
+        readonly string Doc, Photo;
 
         public TramitsTests()
         {
+            Doc = Path.Combine(Folder, "tramits-test-doc.pdf");
+            Photo = Path.Combine(Folder, "tramits-test-foto.jpg");
             File.WriteAllText(Doc, "%PDF-1.4 justificant");
             File.WriteAllText(Photo, "JPEG foto");
         }
@@ -27,7 +29,6 @@ namespace ZALLAFEN.Intranet.App.Tests
         /// <summary>The user's request most recently saved, as the server keeps it.</summary>
         JsonObject LastSaved() => Jordi["Tramits"].AsArray().OfType<JsonObject>().Last();
 
-        JsonObject Jordi => Server.Data["Users"].AsArray().OfType<JsonObject>().First(u => (string)u["User"] == "jmarti");
 
         static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
