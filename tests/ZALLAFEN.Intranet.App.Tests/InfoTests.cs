@@ -137,9 +137,9 @@ namespace ZALLAFEN.Intranet.App.Tests
         [InlineData(true)]
         public void RelatorShowsCurrentNoticesThePastOnesByLineAndDateAndADetail(bool tablet)
         {
-            Jordi["Avisos"][0]["Accepted"] = true; // no full-screen avís at start (see the report on the tablet's split menu)
             Start(tablet ? new[] { "--tablet" } : new string[0]);
             SignIn("jmarti", "Primavera24");
+            Run("toggle HE LLEGIT I ACCEPTO", "answer OK");
             var current = Eines("Relator");
             Assert.Contains("Servei alternatiu per carretera", current);
             Assert.DoesNotContain("Interrupció del servei", current);

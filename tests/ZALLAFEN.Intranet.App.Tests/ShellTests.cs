@@ -56,6 +56,16 @@ namespace ZALLAFEN.Intranet.App.Tests
         }
 
         [Fact]
+        public void OnATabletTheMenuOpensPagesAfterTheFullScreenAvisOfTheStart()
+        {
+            Start("--tablet");
+            Assert.Contains("== DETALL D'AVÍS ==", SignIn("jmarti", "Primavera24"));
+            var page = Run("toggle HE LLEGIT I ACCEPTO", "answer OK", "menu Directori telefònic");
+            Assert.Contains("== DIRECTORI TELEFÒNIC ==", page);
+            Assert.DoesNotContain("[crash]", page);
+        }
+
+        [Fact]
         public void SigningOutAsksFirstAndEndsTheSession()
         {
             SignInAsJordi();

@@ -106,7 +106,7 @@ namespace ZALLAFEN.Intranet.App.Service
                 {
                     PushNavigationState(option, fromPage, parameter);
                     // Runs after the state is pushed and before PopAsyncIfRequired, which only
-                    // pops when the master is already Split. Setting Split here first means a
+                    // pops when the menu is already a popover. Setting it here first means a
                     // full-screen notice detail opened from another notice detail replaces the
                     // previous one instead of stacking on it.
                     SetPageAsPopOverForDetallAvisInTablets(option, parameter);
@@ -424,9 +424,9 @@ namespace ZALLAFEN.Intranet.App.Service
 
         private void DiscardPopOverIfTablet(string option)
         {
-            // Leaving for the notices list while a tablet shows a notice detail side by side
+            // Leaving for the notices list while a tablet shows a full-screen notice detail
             // restores the default layout and pops that detail, so it does not stay over the list.
-            if (Device.Idiom == TargetIdiom.Tablet && MainPage.MasterBehavior == MasterBehavior.Split && option == Constants.Avisos)
+            if (Device.Idiom == TargetIdiom.Tablet && MainPage.MasterBehavior == MasterBehavior.Popover && option == Constants.Avisos)
             {
                 MainPage.MasterBehavior = MasterBehavior.Default;
                 MainPage.PopAsync();
@@ -435,9 +435,9 @@ namespace ZALLAFEN.Intranet.App.Service
 
         private void PopAsyncIfRequired(string option, string fromPage, object parameter)
         {
-            // Only a full-screen notice detail opened from another notice detail, on a tablet in
-            // Split mode, pops the previous detail before the new one is pushed.
-            if (option == "Detall de avís" && ((AvisDetailOptions)parameter).IsFullScreen && Device.Idiom == TargetIdiom.Tablet && MainPage.MasterBehavior == MasterBehavior.Split && fromPage == "Detall de avís")
+            // Only a full-screen notice detail opened from another notice detail, on a tablet with
+            // the menu as a popover, pops the previous detail before the new one is pushed.
+            if (option == "Detall de avís" && ((AvisDetailOptions)parameter).IsFullScreen && Device.Idiom == TargetIdiom.Tablet && MainPage.MasterBehavior == MasterBehavior.Popover && fromPage == "Detall de avís")
             {
                 MainPage.PopAsync();
             }
@@ -447,7 +447,7 @@ namespace ZALLAFEN.Intranet.App.Service
         {
             if (option == "Detall de avís" && ((AvisDetailOptions)parameter).IsFullScreen && Device.Idiom == TargetIdiom.Tablet)
             {
-                MainPage.MasterBehavior = MasterBehavior.Split;
+                MainPage.MasterBehavior = MasterBehavior.Popover;
             }
         }
     }
