@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Model;
-using ZALLAFEN.Intranet.App.BL.Service.Permissions;
 using ZALLAFEN.Intranet.App.BL.Utils;
 using ZALLAFEN.Intranet.App.Models;
 
@@ -97,53 +94,10 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             }
         }
 
-        private async Task Run(Func<Task> action, string error)
-        {
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                IsBusy = true;
-                try
-                {
-                    await action();
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(error);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
-        }
-
         private async void DisplayFitxer(object obj)
         {
             var document = (AvisDeatailDocViewModel)obj;
-            await Run(async () =>
-            {
-                if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
-                {
-                    // A null answer means the file is gone (HTTP 410).
-                    var fitxer = await ManagerFactory.AvisosManager.GetFitxer(document.Id);
-                    if (fitxer == null)
-                    {
-                        await Notify(Messages.ERROR_RECUPERAR_DADES);
-                        return;
-                    }
-                    ServiceFactory.FileService.Save(document.FileName, fitxer);
-                    ServiceFactory.FileService.Show(document.FileName);
-                }
-                else
-                {
-                    await Notify(Messages.ERROR_ACCES_FITXERS);
-                }
-            }, Messages.ERROR_RECUPERAR_DADES);
+            await Run(() => ShowDocument(document.FileName, () => ManagerFactory.AvisosManager.GetFitxer(document.Id)));
         }
 
         /// <summary>

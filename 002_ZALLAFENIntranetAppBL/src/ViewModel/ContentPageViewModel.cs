@@ -1,6 +1,12 @@
+using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Plugin.Connectivity;
 using Xamarin.Forms;
+using ZALLAFEN.Intranet.App.BL.Constant;
+using ZALLAFEN.Intranet.App.BL.Exceptions;
+using ZALLAFEN.Intranet.App.BL.Service.Permissions;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
@@ -43,6 +49,60 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         protected void NotifyPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Runs work with the busy flag on, only when online (else the no-connection alert): an
+        /// expired session signs out and any other failure shows error. Both alerts bear title.
+        /// </summary>
+        protected async Task Run(Func<Task> work, string error = Messages.ERROR_RECUPERAR_DADES, string title = "Notificació")
+        {
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    await work();
+                }
+                catch (ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert(title, error);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await ServiceFactory.DialogService.DisplayAlert(title, Messages.ERROR_NO_INTERNET);
+            }
+        }
+
+        /// <summary>
+        /// Saves and shows a downloaded file, once storage may be used. A null answer means the
+        /// file is gone (HTTP 410).
+        /// </summary>
+        protected async Task ShowDocument(string fileName, Func<Task<byte[]>> getDocument)
+        {
+            if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
+            {
+                var document = await getDocument();
+                if (document == null)
+                {
+                    await Notify(Messages.ERROR_RECUPERAR_DADES);
+                }
+                else
+                {
+                    ServiceFactory.FileService.Save(fileName, document);
+                    ServiceFactory.FileService.Show(fileName);
+                }
+            }
+            else
+            {
+                await Notify(Messages.ERROR_ACCES_FITXERS);
+            }
         }
 
         protected abstract void OnAppearing(object obj);

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
-using ZALLAFEN.Intranet.App.BL.Service.Permissions;
 using ZALLAFEN.Intranet.App.BL.Utils;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
@@ -60,72 +57,18 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         private async void Load()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var documents = await ManagerFactory.AvisosManager.GetDocuments();
-                    Documents_ = documents.Select(document => new DocumentacioItemViewModel { Id = document.Id, FileName = document.FileName, Date = TextUtility.DateToString(document.Date) }).ToList();
-                    NotifyPropertyChanged(nameof(Documents));
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+                var documents = await ManagerFactory.AvisosManager.GetDocuments();
+                Documents_ = documents.Select(document => new DocumentacioItemViewModel { Id = document.Id, FileName = document.FileName, Date = TextUtility.DateToString(document.Date) }).ToList();
+                NotifyPropertyChanged(nameof(Documents));
+            });
         }
 
         private async void DisplayFitxer(object obj)
         {
             var document = (DocumentacioItemViewModel)obj;
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                IsBusy = true;
-                try
-                {
-                    if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
-                    {
-                        // A null answer means the document is gone (HTTP 410).
-                        var fitxer = await ManagerFactory.DocumentsManager.GetDocument(document.Id.ToString());
-                        if (fitxer == null)
-                        {
-                            await Notify(Messages.ERROR_RECUPERAR_DADES);
-                        }
-                        else
-                        {
-                            ServiceFactory.FileService.Save(document.FileName, fitxer);
-                            ServiceFactory.FileService.Show(document.FileName);
-                        }
-                    }
-                    else
-                    {
-                        await Notify(Messages.ERROR_ACCES_FITXERS);
-                    }
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+            await Run(() => ShowDocument(document.FileName, () => ManagerFactory.DocumentsManager.GetDocument(document.Id.ToString())));
         }
 
         protected override void OnAppearing(object obj)

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Utils;
 using ZALLAFEN.Intranet.App.ViewModels;
 
@@ -51,30 +49,13 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         private async void Load()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var storage = ServiceFactory.InternalStorageService;
-                    var enquestes = await ManagerFactory.EnquestesManager.GetList(storage.Domain, storage.UserName);
-                    Enquestes_ = enquestes.Select(enquesta => new EnquestesItemViewModel(enquesta)).ToList();
-                    NotifyPropertyChanged(nameof(Enquestes));
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+                var storage = ServiceFactory.InternalStorageService;
+                var enquestes = await ManagerFactory.EnquestesManager.GetList(storage.Domain, storage.UserName);
+                Enquestes_ = enquestes.Select(enquesta => new EnquestesItemViewModel(enquesta)).ToList();
+                NotifyPropertyChanged(nameof(Enquestes));
+            });
         }
 
         protected override void OnAppearing(object obj)

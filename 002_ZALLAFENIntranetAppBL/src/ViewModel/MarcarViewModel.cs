@@ -4,7 +4,6 @@ using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Service.Gps;
 using ZALLAFEN.Intranet.App.BL.Service.Permissions;
 using ZALLAFEN.Intranet.App.Models.Teempo;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -205,62 +204,45 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// </summary>
         public async Task MarcarEntradaSortida(int motiuId, int tipusTreballId, bool isNocturn)
         {
-            if (CrossConnectivity.Current.IsConnected)
+            bool sortida = EsDins;
+            await Run(async () =>
             {
-                IsBusy = true;
-                bool sortida = EsDins;
-                try
+                Location location = null;
+                if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Location))
                 {
-                    Location location = null;
-                    if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Location))
+                    try
                     {
-                        try
-                        {
-                            location = await ServiceFactory.GeolocationService.GetLocationAsync();
-                        }
-                        catch (Exception)
-                        {
-                            location = null;
-                        }
+                        location = await ServiceFactory.GeolocationService.GetLocationAsync();
                     }
-
-                    bool result;
-                    if (sortida)
+                    catch (Exception)
                     {
-                        result = location == null
-                            ? await ManagerFactory.TeempoManager.NovaSortida(motiuId)
-                            : await ManagerFactory.TeempoManager.NovaSortida(motiuId, location.Latitude, location.Longitude);
-                    }
-                    else
-                    {
-                        result = location == null
-                            ? await ManagerFactory.TeempoManager.NovaEntrada(tipusTreballId, isNocturn)
-                            : await ManagerFactory.TeempoManager.NovaEntrada(tipusTreballId, location.Latitude, location.Longitude, isNocturn);
-                    }
-
-                    if (result)
-                    {
-                        await OnLoad();
-                    }
-                    else
-                    {
-                        await Notify(sortida ? Messages.ERROR_MARCAR_SORTIDA : Messages.ERROR_MARCAR_ENTRADA);
+                        location = null;
                     }
                 }
-                catch (ExceptionUnauthorized)
+
+                bool result;
+                if (sortida)
                 {
-                    ServiceFactory.NavigationService.SignOut();
+                    result = location == null
+                        ? await ManagerFactory.TeempoManager.NovaSortida(motiuId)
+                        : await ManagerFactory.TeempoManager.NovaSortida(motiuId, location.Latitude, location.Longitude);
                 }
-                catch (Exception)
+                else
+                {
+                    result = location == null
+                        ? await ManagerFactory.TeempoManager.NovaEntrada(tipusTreballId, isNocturn)
+                        : await ManagerFactory.TeempoManager.NovaEntrada(tipusTreballId, location.Latitude, location.Longitude, isNocturn);
+                }
+
+                if (result)
+                {
+                    await OnLoad();
+                }
+                else
                 {
                     await Notify(sortida ? Messages.ERROR_MARCAR_SORTIDA : Messages.ERROR_MARCAR_ENTRADA);
                 }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+            }, sortida ? Messages.ERROR_MARCAR_SORTIDA : Messages.ERROR_MARCAR_ENTRADA);
         }
 
         protected override void OnAppearing(object obj)

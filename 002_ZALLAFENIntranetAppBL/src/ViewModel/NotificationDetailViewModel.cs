@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.Utils;
 using ZALLAFEN.Intranet.App.Models;
@@ -38,41 +36,24 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         private async void Load()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
+                var notification = await ManagerFactory.NotificationsManager.GetNotification(Options.Id);
+                Data = TextUtility.DateToString(notification.Data);
+                Title = notification.Title;
+                Message = notification.Message;
+                var metadata = await ManagerFactory.NotificationsManager.GetMetadata(Options.Id);
+                var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
+                AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
+                NotifyPropertyChanged(null);
+                // Only a notification still unread when it was opened lowers the menu's count,
+                // once.
+                if (!Options.Read)
                 {
-                    var notification = await ManagerFactory.NotificationsManager.GetNotification(Options.Id);
-                    Data = TextUtility.DateToString(notification.Data);
-                    Title = notification.Title;
-                    Message = notification.Message;
-                    var metadata = await ManagerFactory.NotificationsManager.GetMetadata(Options.Id);
-                    var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
-                    AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
-                    NotifyPropertyChanged(null);
-                    // Only a notification still unread when it was opened lowers the menu's count,
-                    // once.
-                    if (!Options.Read)
-                    {
-                        Options.Read = true;
-                        ServiceFactory.NotificationService.NotificationRead();
-                    }
+                    Options.Read = true;
+                    ServiceFactory.NotificationService.NotificationRead();
                 }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+            });
         }
 
         protected override void OnAppearing(object obj)

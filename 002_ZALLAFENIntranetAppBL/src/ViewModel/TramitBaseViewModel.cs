@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Manager;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
@@ -141,27 +139,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         private async void OnLoad(object obj)
         {
-            if (!CrossConnectivity.Current.IsConnected)
-            {
-                await NotifyNoConnection();
-                return;
-            }
-
-            IsBusy = true;
-            try
+            await Run(async () =>
             {
                 await LoadTramit((Guid)obj);
                 OnLoadEventHandler?.Invoke(this, EventArgs.Empty);
-            }
-            catch (ExceptionUnauthorized)
-            {
-                ServiceFactory.NavigationService.SignOut();
-            }
-            catch (Exception)
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha pogut recuperar les dades");
-            }
-            IsBusy = false;
+            });
         }
 
         private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)

@@ -2,10 +2,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
@@ -63,29 +61,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         private async Task LoadTramits()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    TramitsPendents = await ManagerFactory.TramitsManager.Count();
-                    var descripcions = await ManagerFactory.TramitsManager.GetDescripcions();
-                    Tramits = new ObservableCollection<TramitsCellViewModel>(descripcions.Select(descripcio => new TramitsCellViewModel((TipusTramit)descripcio.Key, descripcio.Value)));
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_NO_INTERNET);
-            }
+                TramitsPendents = await ManagerFactory.TramitsManager.Count();
+                var descripcions = await ManagerFactory.TramitsManager.GetDescripcions();
+                Tramits = new ObservableCollection<TramitsCellViewModel>(descripcions.Select(descripcio => new TramitsCellViewModel((TipusTramit)descripcio.Key, descripcio.Value)));
+            });
         }
 
         protected override void OnAppearing(object obj)

@@ -1,6 +1,4 @@
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,33 +81,16 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// </summary>
         private async void Load(object obj)
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var manager = ManagerFactory.VacancesManager;
-                    Vacances = (await manager.ListVacances(CurrentYear, CurrentMonth) ?? new List<DateTime>()).OrderBy(d => d).Select(d => d.ToString("dd/MM/yyyy")).ToList();
-                    AjustosJornada = (await manager.ListAjustosJornada(CurrentYear, CurrentMonth) ?? new List<DateTime>()).OrderBy(d => d).Select(d => d.ToString("dd/MM/yyyy")).ToList();
-                    VacancesDiesRealitzats = await manager.GetVacancesDiesRealitzats(CurrentYear);
-                    VacancesDiesNoRealitzats = await manager.GetVacancesDiesNoRealitzats(CurrentYear);
-                    AjustosJornadaDiesRealitzats = await manager.GetAjustosJornadaDiesRealitzats(CurrentYear);
-                    AjustosJornadaDiesNoRealitzats = await manager.GetAjustosJornadaDiesNoRealitzats(CurrentYear);
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+                var manager = ManagerFactory.VacancesManager;
+                Vacances = (await manager.ListVacances(CurrentYear, CurrentMonth) ?? new List<DateTime>()).OrderBy(d => d).Select(d => d.ToString("dd/MM/yyyy")).ToList();
+                AjustosJornada = (await manager.ListAjustosJornada(CurrentYear, CurrentMonth) ?? new List<DateTime>()).OrderBy(d => d).Select(d => d.ToString("dd/MM/yyyy")).ToList();
+                VacancesDiesRealitzats = await manager.GetVacancesDiesRealitzats(CurrentYear);
+                VacancesDiesNoRealitzats = await manager.GetVacancesDiesNoRealitzats(CurrentYear);
+                AjustosJornadaDiesRealitzats = await manager.GetAjustosJornadaDiesRealitzats(CurrentYear);
+                AjustosJornadaDiesNoRealitzats = await manager.GetAjustosJornadaDiesNoRealitzats(CurrentYear);
+            });
         }
 
         protected override void OnAppearing(object obj)

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.Utils;
 
@@ -68,31 +66,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Avisos
             Avisos_ = avisos.Select(avis => new AvisosItemViewModel { Id = avis.Id, Title = avis.Title, Data = TextUtility.DateToString(avis.Data), Read = avis.Read, Accepted = avis.Accepted }).ToList();
             NotifyPropertyChanged(nameof(Avisos));
             ServiceFactory.AvisService.UpdateAvisCount(await ManagerFactory.AvisosManager.Count());
-        }
-
-        private async Task Run(Func<Task> action, string error)
-        {
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                IsBusy = true;
-                try
-                {
-                    await action();
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(error);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
         }
 
         private void OnSelected(object obj)

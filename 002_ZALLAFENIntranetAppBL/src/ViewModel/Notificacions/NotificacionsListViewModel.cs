@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.Utils;
 
@@ -62,31 +60,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Notificacions
             Notificacions_ = notificacions.Select(notificacio => new NotificacionsItemViewModel { Id = notificacio.Id, Title = notificacio.Title, Data = TextUtility.DateToString(notificacio.Data), Read = notificacio.Read }).ToList();
             NotifyPropertyChanged(nameof(Notificacions));
             ServiceFactory.NotificationService.UpdateNotificationCount(await ManagerFactory.NotificationsManager.Count());
-        }
-
-        private async Task Run(Func<Task> action, string error)
-        {
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                IsBusy = true;
-                try
-                {
-                    await action();
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(error);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
         }
 
         private void OnSelected(object obj)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
 using ZALLAFEN.Intranet.App.BL.Exceptions;
@@ -91,31 +90,14 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Relator
         private async void FilterChanged(object parameter)
         {
             var filter = (AvisosFilter)parameter;
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var avisos = AvisosActualsEnabled
-                        ? await ManagerFactory.RelatorManager.GetAvisosActuals()
-                        : await ManagerFactory.RelatorManager.GetAvisosHistorics(filter);
-                    Relator = new ObservableCollection<RelatorItemViewModel>((avisos ?? Enumerable.Empty<AvisSummary>()).Select(avis => new RelatorItemViewModel(avis)));
-                    NoAvisosActuals = AvisosActualsEnabled && Relator.Count == 0;
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+                var avisos = AvisosActualsEnabled
+                    ? await ManagerFactory.RelatorManager.GetAvisosActuals()
+                    : await ManagerFactory.RelatorManager.GetAvisosHistorics(filter);
+                Relator = new ObservableCollection<RelatorItemViewModel>((avisos ?? Enumerable.Empty<AvisSummary>()).Select(avis => new RelatorItemViewModel(avis)));
+                NoAvisosActuals = AvisosActualsEnabled && Relator.Count == 0;
+            });
         }
 
         protected override void OnAppearing(object obj)

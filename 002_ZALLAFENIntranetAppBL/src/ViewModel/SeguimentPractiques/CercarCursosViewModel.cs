@@ -1,5 +1,5 @@
+using ZALLAFEN.Intranet.App.BL.Constant;
 using ZALLAFEN.Intranet.App.BL.Model;
-using Plugin.Connectivity;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -47,28 +47,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 
         private async Task Load()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var cursos = await ManagerFactory.SeguimentPractiquesManager.GetCursList();
-                    Cursos = new ObservableCollection<CercaCursosItemViewModel>(cursos.Select(curs => new CercaCursosItemViewModel(curs)));
-                }
-                catch (Exceptions.ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", "No s'ha pogut recuperar les dades");
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", "Dispositiu sense connexió a internet");
-            }
+                var cursos = await ManagerFactory.SeguimentPractiquesManager.GetCursList();
+                Cursos = new ObservableCollection<CercaCursosItemViewModel>(cursos.Select(curs => new CercaCursosItemViewModel(curs)));
+            }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
         }
 
         private void CursoSelected(object obj)

@@ -2,7 +2,6 @@ using ZALLAFEN.Intranet.App.BL.Constant;
 using ZALLAFEN.Intranet.App.BL.Contants;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.Models.SeguimentPractiques;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,40 +164,23 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
         /// </summary>
         async Task Init()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    PracticaEntry practica = await ManagerFactory.SeguimentPractiquesManager.GetPractica(Id);
+                PracticaEntry practica = await ManagerFactory.SeguimentPractiquesManager.GetPractica(Id);
 
-                    CursId = practica.CursId;
-                    Dia = practica.DataIniciPrevista.Date;
-                    Data = Dia.ToString("dd/MM/yyyy");
-                    HoraInici = practica.DataIniciPrevista.TimeOfDay;
-                    HoraFi = practica.DataFiPrevista.TimeOfDay;
-                    Tasques = practica.Tasques;
-                    Observacions = practica.Observacions;
-                    NoEsFutura = practica.DataIniciPrevista <= DateTime.Now;
+                CursId = practica.CursId;
+                Dia = practica.DataIniciPrevista.Date;
+                Data = Dia.ToString("dd/MM/yyyy");
+                HoraInici = practica.DataIniciPrevista.TimeOfDay;
+                HoraFi = practica.DataFiPrevista.TimeOfDay;
+                Tasques = practica.Tasques;
+                Observacions = practica.Observacions;
+                NoEsFutura = practica.DataIniciPrevista <= DateTime.Now;
 
-                    var instructors = await ManagerFactory.SeguimentPractiquesManager.GetInstructorList(CursId, Dia);
-                    Instructors = instructors.Select(instructor => new InstructorItemViewModel(instructor)).ToList();
-                    Instructor = Instructors.FirstOrDefault(instructor => instructor.Id == practica.AgentInstructorId);
-                }
-                catch (Exceptions.ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
-            }
+                var instructors = await ManagerFactory.SeguimentPractiquesManager.GetInstructorList(CursId, Dia);
+                Instructors = instructors.Select(instructor => new InstructorItemViewModel(instructor)).ToList();
+                Instructor = Instructors.FirstOrDefault(instructor => instructor.Id == practica.AgentInstructorId);
+            }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
         }
 
         void Anular(object obj)
@@ -216,10 +198,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             {
                 await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INICI_MENOR_FI);
             }
-            else if (CrossConnectivity.Current.IsConnected)
+            else
             {
-                IsBusy = true;
-                try
+                await Run(async () =>
                 {
                     var manager = ManagerFactory.SeguimentPractiquesManager;
                     DateTime inici = Dia + HoraInici, fi = Dia + HoraFi;
@@ -239,20 +220,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                     {
                         await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
                     }
-                }
-                catch (Exceptions.ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
+                }, Messages.ERROR_ENVIAR_PRACTICA, "Pràctica");
             }
         }
 

@@ -1,5 +1,4 @@
 using ZALLAFEN.Intranet.App.BL.Constant;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -127,29 +126,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 
         async Task LoadInstructors()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var instructors = await ManagerFactory.SeguimentPractiquesManager.GetInstructorList(CursId, Data);
-                    Instructor = null;
-                    Instructors = instructors.Select(instructor => new InstructorItemViewModel(instructor)).ToList();
-                }
-                catch (Exceptions.ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
-            }
+                var instructors = await ManagerFactory.SeguimentPractiquesManager.GetInstructorList(CursId, Data);
+                Instructor = null;
+                Instructors = instructors.Select(instructor => new InstructorItemViewModel(instructor)).ToList();
+            }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
         }
 
         /// <summary>
@@ -190,10 +172,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             {
                 await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_FORA_TORN);
             }
-            else if (CrossConnectivity.Current.IsConnected)
+            else
             {
-                IsBusy = true;
-                try
+                await Run(async () =>
                 {
                     var manager = ManagerFactory.SeguimentPractiquesManager;
                     DateTime inici = Data.Date + HoraInici, fi = Data.Date + HoraFi;
@@ -213,20 +194,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                     {
                         await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
                     }
-                }
-                catch (Exceptions.ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_NO_INTERNET);
+                }, Messages.ERROR_ENVIAR_PRACTICA, "Pràctica");
             }
         }
 

@@ -1,6 +1,6 @@
+using ZALLAFEN.Intranet.App.BL.Constant;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.Models.SeguimentPractiques;
-using Plugin.Connectivity;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -54,28 +54,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 
         private async Task Load()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var practiques = await ManagerFactory.SeguimentPractiquesManager.GetPracticaList(Filter.CursId);
-                    Practiques = new ObservableCollection<PractiquesItemViewModel>(practiques.Select(practica => new PractiquesItemViewModel(practica)));
-                }
-                catch (Exceptions.ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Pràctica", "No s'ha pogut recuperar les dades");
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", "Dispositiu sense connexió a internet");
-            }
+                var practiques = await ManagerFactory.SeguimentPractiquesManager.GetPracticaList(Filter.CursId);
+                Practiques = new ObservableCollection<PractiquesItemViewModel>(practiques.Select(practica => new PractiquesItemViewModel(practica)));
+            }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
         }
 
         private void PracticaSelected(object obj)

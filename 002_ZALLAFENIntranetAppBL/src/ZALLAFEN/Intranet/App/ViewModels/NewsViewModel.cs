@@ -8,7 +8,6 @@ namespace ZALLAFEN.Intranet.App.ViewModels
     using ZALLAFEN.Intranet.App.BL.Constant;
     using ZALLAFEN.Intranet.App.BL.Exceptions;
     using ZALLAFEN.Intranet.App.BL.Model;
-    using ZALLAFEN.Intranet.App.BL.Service.Permissions;
     using ZALLAFEN.Intranet.App.BL.ViewModel;
 
     /// <summary>
@@ -122,44 +121,7 @@ namespace ZALLAFEN.Intranet.App.ViewModels
         private async void OpenDocument(object obj)
         {
             var item = (NewsItemViewModel)obj;
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                IsBusy = true;
-                try
-                {
-                    if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
-                    {
-                        // A null answer means the document is gone (HTTP 410).
-                        var document = await ManagerFactory.DocumentsManager.GetDocument(item.Link);
-                        if (document == null)
-                        {
-                            await Notify(Messages.ERROR_RECUPERAR_DADES);
-                        }
-                        else
-                        {
-                            ServiceFactory.FileService.Save(item.DocumentName, document);
-                            ServiceFactory.FileService.Show(item.DocumentName);
-                        }
-                    }
-                    else
-                    {
-                        await Notify(Messages.ERROR_ACCES_FITXERS);
-                    }
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+            await Run(() => ShowDocument(item.DocumentName, () => ManagerFactory.DocumentsManager.GetDocument(item.Link)));
         }
 
         protected override void OnAppearing(object obj)
