@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
 using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Service.Permissions;
+using ZALLAFEN.Intranet.App.BL.Utils;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
@@ -144,5 +145,38 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         {
             ShowFilterCommand = new Command(() => ShowFilter = !ShowFilter);
         }
+    }
+
+    /// <summary>
+    /// A content page whose list, the property named listName, shows only the rows whose text
+    /// holds Search, in lower case and without accents.
+    /// </summary>
+    public abstract class SearchListViewModel : ContentPageViewModel
+    {
+        private readonly string ListName;
+
+        private string Search_ = string.Empty;
+        public string Search
+        {
+            get { return Search_; }
+            set
+            {
+                if (Search_ != value)
+                {
+                    Search_ = value;
+                    NotifyPropertyChanged(nameof(Search));
+                    NotifyPropertyChanged(ListName);
+                }
+            }
+        }
+
+        protected SearchListViewModel(string listName)
+        {
+            ListName = listName;
+        }
+
+        protected bool Matches(string text) => Normalize(text).Contains(Normalize(Search));
+
+        private static string Normalize(string text) => (text ?? string.Empty).ToLower().RemoveAccents();
     }
 }

@@ -22,38 +22,21 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
     /// The shared documents, filtered by Search on every read of Documents; tapping one downloads
     /// and shows it.
     /// </summary>
-    public class DocumentacioListViewModel : ContentPageViewModel
+    public class DocumentacioListViewModel : SearchListViewModel
     {
         private List<DocumentacioItemViewModel> Documents_ = new List<DocumentacioItemViewModel>();
         public ObservableCollection<DocumentacioItemViewModel> Documents =>
-            new ObservableCollection<DocumentacioItemViewModel>(Documents_.Where(document => Normalize(document.FileName).Contains(Normalize(Search))));
-
-        private string Search_ = string.Empty;
-        public string Search
-        {
-            get { return Search_; }
-            set
-            {
-                if (Search_ != value)
-                {
-                    Search_ = value;
-                    NotifyPropertyChanged(nameof(Search));
-                    NotifyPropertyChanged(nameof(Documents));
-                }
-            }
-        }
+            new ObservableCollection<DocumentacioItemViewModel>(Documents_.Where(document => Matches(document.FileName)));
 
         public Command ReloadCommand { get; set; }
         public Command DisplayFitxerCommand { get; set; }
 
-        public DocumentacioListViewModel()
+        public DocumentacioListViewModel() : base(nameof(Documents))
         {
             ReloadCommand = new Command(Load);
             DisplayFitxerCommand = new Command(DisplayFitxer);
             Load();
         }
-
-        private static string Normalize(string text) => (text ?? string.Empty).ToLower().RemoveAccents();
 
         private async void Load()
         {

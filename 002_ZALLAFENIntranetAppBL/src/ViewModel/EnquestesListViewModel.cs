@@ -13,39 +13,22 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
     /// The surveys open to the signed-in user, filtered by Search on every read of Enquestes;
     /// tapping one opens its link in the browser.
     /// </summary>
-    public class EnquestesListViewModel : ContentPageViewModel
+    public class EnquestesListViewModel : SearchListViewModel
     {
         private List<EnquestesItemViewModel> Enquestes_ = new List<EnquestesItemViewModel>();
         public ObservableCollection<EnquestesItemViewModel> Enquestes =>
-            new ObservableCollection<EnquestesItemViewModel>(Enquestes_.Where(enquesta => Normalize(enquesta.Title).Contains(Normalize(Search))));
-
-        private string Search_ = string.Empty;
-        public string Search
-        {
-            get { return Search_; }
-            set
-            {
-                if (Search_ != value)
-                {
-                    Search_ = value;
-                    NotifyPropertyChanged(nameof(Search));
-                    NotifyPropertyChanged(nameof(Enquestes));
-                }
-            }
-        }
+            new ObservableCollection<EnquestesItemViewModel>(Enquestes_.Where(enquesta => Matches(enquesta.Title)));
 
         public Command ReloadCommand { get; set; }
         public Command SelectedCommand { get; set; }
         public Command OnTrackPageCommand => AppearingCommand;
 
-        public EnquestesListViewModel()
+        public EnquestesListViewModel() : base(nameof(Enquestes))
         {
             ReloadCommand = new Command(Load);
             SelectedCommand = new Command(obj => ServiceFactory.ExternalBrowserService.OpenLink(((EnquestesItemViewModel)obj).Link));
             Load();
         }
-
-        private static string Normalize(string text) => (text ?? string.Empty).ToLower().RemoveAccents();
 
         private async void Load()
         {

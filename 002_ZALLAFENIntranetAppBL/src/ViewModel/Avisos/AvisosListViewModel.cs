@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Constant;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.Utils;
@@ -12,47 +11,18 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Avisos
 {
     /// <summary>
     /// The user's notices, filtered by Search on every read of Avisos; deleting, reading all or
-    /// deleting all reloads the list and the menu's unread count.
+    /// deleting all reloads the list and the menu's unread count. A notice still waiting to be
+    /// accepted can't be deleted.
     /// </summary>
-    public class AvisosListViewModel : ContentPageViewModel
+    public class AvisosListViewModel : MissatgesListViewModel
     {
         private List<AvisosItemViewModel> Avisos_ = new List<AvisosItemViewModel>();
         public ObservableCollection<AvisosItemViewModel> Avisos =>
-            new ObservableCollection<AvisosItemViewModel>(Avisos_.Where(avis => Normalize(avis.Title).Contains(Normalize(Search))));
+            new ObservableCollection<AvisosItemViewModel>(Avisos_.Where(avis => Matches(avis.Title)));
 
-        private string Search_ = string.Empty;
-        public string Search
+        public AvisosListViewModel() : base(nameof(Avisos), Messages.ERROR_LLEGIR_AVISOS, Messages.ERROR_ESBORRAR_AVISOS)
         {
-            get { return Search_; }
-            set
-            {
-                if (Search_ != value)
-                {
-                    Search_ = value;
-                    NotifyPropertyChanged(nameof(Search));
-                    NotifyPropertyChanged(nameof(Avisos));
-                }
-            }
         }
-
-        public Command SelectedCommand { get; set; }
-        public Command ReloadCommand { get; set; }
-        public Command DeleteCommand { get; set; }
-        public Command ReadAllCommand { get; set; }
-        public Command DeleteAllCommand { get; set; }
-        public Command OnTrackPageCommand => AppearingCommand;
-
-        public AvisosListViewModel()
-        {
-            SelectedCommand = new Command(OnSelected);
-            ReloadCommand = new Command(async () => await Run(Load, Messages.ERROR_RECUPERAR_DADES));
-            DeleteCommand = new Command(OnDelete);
-            ReadAllCommand = new Command(async () => await Run(async () => { await ManagerFactory.AvisosManager.ReadAllAvisos(); await Load(); }, Messages.ERROR_LLEGIR_AVISOS));
-            DeleteAllCommand = new Command(OnDeleteAll);
-            ReloadCommand.Execute(null);
-        }
-
-        private static string Normalize(string text) => (text ?? string.Empty).ToLower().RemoveAccents();
 
         /// <summary>
         /// A notice still waiting to be accepted is one of the pending ids kept at start.
@@ -60,7 +30,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Avisos
         private bool IsPending(AvisosItemViewModel avis) =>
             !avis.Accepted && (ServiceFactory.InternalStorageService.PendingAvisos ?? new Guid[0]).Contains(avis.Id);
 
-        private async Task Load()
+        protected override async Task Load()
         {
             var avisos = await ManagerFactory.AvisosManager.GetList();
             Avisos_ = avisos.Select(avis => new AvisosItemViewModel { Id = avis.Id, Title = avis.Title, Data = TextUtility.DateToString(avis.Data), Read = avis.Read, Accepted = avis.Accepted }).ToList();
@@ -68,53 +38,41 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Avisos
             ServiceFactory.AvisService.UpdateAvisCount(await ManagerFactory.AvisosManager.Count());
         }
 
-        private void OnSelected(object obj)
+        protected override Task ReadAll() => ManagerFactory.AvisosManager.ReadAllAvisos();
+
+        protected override Task<bool> Delete(object item) => ManagerFactory.AvisosManager.DeleteAvis(((AvisosItemViewModel)item).Id);
+
+        protected override Task DeleteAll() => ManagerFactory.AvisosManager.DeleteAllAvisos();
+
+        protected override void OnSelected(object obj)
         {
             var avis = (AvisosItemViewModel)obj;
             ServiceFactory.NavigationService.NavigateToPage(Constants.DetallAvis, Constants.Avisos, new AvisDetailOptions { Id = avis.Id, Read = avis.Read });
         }
 
-        private async void OnDelete(object obj)
+        protected override async Task OnDelete(object obj)
         {
-            var avis = (AvisosItemViewModel)obj;
-            if (IsPending(avis))
+            if (IsPending((AvisosItemViewModel)obj))
             {
                 await Notify(Messages.ACCEPTAR_AVIS_ABANS_ESBORRAR);
                 return;
             }
-            await Run(async () =>
-            {
-                if (await ManagerFactory.AvisosManager.DeleteAvis(avis.Id)) await Load();
-                else await Notify(Messages.ERROR_ESBORRAR_AVISOS);
-            }, Messages.ERROR_ESBORRAR_AVISOS);
+            await base.OnDelete(obj);
         }
 
-        private async void OnDeleteAll()
+        protected override async Task OnDeleteAll()
         {
             if (Avisos_.Any(IsPending))
             {
                 await Notify(Messages.ACCEPTAR_AVIS_ABANS_ESBORRAR);
                 return;
             }
-            await Run(async () => { await ManagerFactory.AvisosManager.DeleteAllAvisos(); await Load(); }, Messages.ERROR_ESBORRAR_AVISOS);
+            await base.OnDeleteAll();
         }
 
         protected override void OnAppearing(object obj)
         {
             TrackPage(Constant.App.Page.AvisosLlista);
-        }
-
-        protected override void OnDisappearing(object obj)
-        {
-        }
-
-        protected override void OnDeviceRotated(object obj)
-        {
-        }
-
-        protected override void OnBack(object obj)
-        {
-            ServiceFactory.NavigationService.NavigateToMainPage(Constants.Noticies);
         }
     }
 }
