@@ -1,10 +1,7 @@
-using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Model;
 using System;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 {
@@ -12,69 +9,14 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
     /// The current courses of the user, as instructor or as trainee; tapping one opens its
     /// practices.
     /// </summary>
-    public class CercarCursosViewModel : ContentPageViewModel
+    public class CercarCursosViewModel : CursosListViewModel<CercaCursosItemViewModel>
     {
-        private ObservableCollection<CercaCursosItemViewModel> Cursos_;
-        public ObservableCollection<CercaCursosItemViewModel> Cursos
+        protected override async Task<IEnumerable<CercaCursosItemViewModel>> GetCursos()
         {
-            get { return Cursos_; }
-            set
-            {
-                if (Cursos_ != value)
-                {
-                    Cursos_ = value;
-                    NotifyPropertyChanged("Cursos");
-                }
-            }
+            var cursos = await ManagerFactory.SeguimentPractiquesManager.GetCursList();
+            return cursos.Select(curs => new CercaCursosItemViewModel(curs));
         }
 
-        public Command LoadCommand { get; set; }
-        public Command CursoSelectedCommand { get; set; }
-
-        public CercarCursosViewModel()
-        {
-            LoadCommand = new Command(Load);
-            CursoSelectedCommand = new Command(CursoSelected);
-
-            // The list loads as the page is built; the toolbar reloads it.
-            LoadCommand.Execute(null);
-        }
-
-        private async void Load(object obj)
-        {
-            await Load();
-        }
-
-        private async Task Load()
-        {
-            await Run(async () =>
-            {
-                var cursos = await ManagerFactory.SeguimentPractiquesManager.GetCursList();
-                Cursos = new ObservableCollection<CercaCursosItemViewModel>(cursos.Select(curs => new CercaCursosItemViewModel(curs)));
-            }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
-        }
-
-        private void CursoSelected(object obj)
-        {
-            var curs = (CercaCursosItemViewModel)obj;
-            ServiceFactory.NavigationService.NavigateToPage(Constants.Practiques, Constants.Cursos, new SeguimentPractiquesFilter() { CursId = curs.Id });
-        }
-
-        protected override void OnAppearing(object obj)
-        {
-        }
-
-        protected override void OnDisappearing(object obj)
-        {
-        }
-
-        protected override void OnDeviceRotated(object obj)
-        {
-        }
-
-        protected override void OnBack(object obj)
-        {
-            ServiceFactory.NavigationService.NavigateToMainPage("Notícies");
-        }
+        protected override Guid CursId(CercaCursosItemViewModel curs) => curs.Id;
     }
 }

@@ -1,10 +1,7 @@
-using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Model;
 using System;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
 {
@@ -12,69 +9,14 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
     /// The finished courses of the user, as instructor or as trainee; tapping one opens its
     /// practices.
     /// </summary>
-    public class HistoricCursosViewModel : ContentPageViewModel
+    public class HistoricCursosViewModel : CursosListViewModel<HistoricCursosItemViewModel>
     {
-        private ObservableCollection<HistoricCursosItemViewModel> Cursos_;
-        public ObservableCollection<HistoricCursosItemViewModel> Cursos
+        protected override async Task<IEnumerable<HistoricCursosItemViewModel>> GetCursos()
         {
-            get { return Cursos_; }
-            set
-            {
-                if (Cursos_ != value)
-                {
-                    Cursos_ = value;
-                    NotifyPropertyChanged("Cursos");
-                }
-            }
+            var cursos = await ManagerFactory.SeguimentPractiquesManager.GetCursHistList(string.Empty);
+            return cursos.Select(curs => new HistoricCursosItemViewModel(curs));
         }
 
-        public Command LoadCommand { get; set; }
-        public Command CursoSelectedCommand { get; set; }
-
-        public HistoricCursosViewModel()
-        {
-            LoadCommand = new Command(Load);
-            CursoSelectedCommand = new Command(CursoSelected);
-
-            // The list loads as the page is built; the toolbar reloads it.
-            LoadCommand.Execute(null);
-        }
-
-        private async void Load(object obj)
-        {
-            await Load();
-        }
-
-        private async Task Load()
-        {
-            await Run(async () =>
-            {
-                var cursos = await ManagerFactory.SeguimentPractiquesManager.GetCursHistList(string.Empty);
-                Cursos = new ObservableCollection<HistoricCursosItemViewModel>(cursos.Select(curs => new HistoricCursosItemViewModel(curs)));
-            }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
-        }
-
-        private void CursoSelected(object obj)
-        {
-            var curs = (HistoricCursosItemViewModel)obj;
-            ServiceFactory.NavigationService.NavigateToPage(Constants.Practiques, Constants.Cursos, new SeguimentPractiquesFilter() { CursId = curs.Id });
-        }
-
-        protected override void OnAppearing(object obj)
-        {
-        }
-
-        protected override void OnDisappearing(object obj)
-        {
-        }
-
-        protected override void OnDeviceRotated(object obj)
-        {
-        }
-
-        protected override void OnBack(object obj)
-        {
-            ServiceFactory.NavigationService.NavigateToMainPage("Notícies");
-        }
+        protected override Guid CursId(HistoricCursosItemViewModel curs) => curs.Id;
     }
 }
