@@ -15,35 +15,22 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
     /// and observations, sent to the instructor for validation. A practice still to come can only
     /// be cancelled.
     /// </summary>
-    public class EvaluaPracticaViewModel : ContentPageViewModel
+    public class EvaluaPracticaViewModel : PracticaFormViewModel
     {
         SeguimentPractiquesFilter Filter { get; set; }
 
         Guid Id { get { return Filter.PractidaId; } }
 
-        Guid CursId { get; set; }
+        DateTime Dia_;
+        protected override DateTime Dia => Dia_;
 
-        DateTime Dia { get; set; }
+        protected override Guid? PracticaId => Id;
 
         List<InstructorItemViewModel> Instructors_;
         public List<InstructorItemViewModel> Instructors
         {
             get { return Instructors_; }
             set { Instructors_ = value; NotifyPropertyChanged("Instructors"); }
-        }
-
-        InstructorItemViewModel Instructor_;
-        public InstructorItemViewModel Instructor
-        {
-            get { return Instructor_; }
-            set
-            {
-                if (Instructor_ != value)
-                {
-                    Instructor_ = value;
-                    NotifyPropertyChanged("Instructor");
-                }
-            }
         }
 
         string Data_;
@@ -56,34 +43,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                 {
                     Data_ = value;
                     NotifyPropertyChanged("Data");
-                }
-            }
-        }
-
-        TimeSpan HoraInici_;
-        public TimeSpan HoraInici
-        {
-            get { return HoraInici_; }
-            set
-            {
-                if (HoraInici_ != value)
-                {
-                    HoraInici_ = value;
-                    NotifyPropertyChanged("HoraInici");
-                }
-            }
-        }
-
-        TimeSpan HoraFi_;
-        public TimeSpan HoraFi
-        {
-            get { return HoraFi_; }
-            set
-            {
-                if (HoraFi_ != value)
-                {
-                    HoraFi_ = value;
-                    NotifyPropertyChanged("HoraFi");
                 }
             }
         }
@@ -139,7 +98,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
         public string ColorEnviarButtonTitle { get { return NoEsFutura ? Colors.ColorButtonTitleEnabled : Colors.ColorButtonTitleDisabled; } }
 
         public Command AnularCommand { get; set; }
-        public Command EnviarCommand { get; set; }
         public Command InitCommand { get; set; }
 
         public EvaluaPracticaViewModel(SeguimentPractiquesFilter filter)
@@ -147,7 +105,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             Filter = filter;
 
             AnularCommand = new Command(Anular);
-            EnviarCommand = new Command(Enviar);
             InitCommand = new Command(Init);
 
             InitCommand.Execute(null);
@@ -169,7 +126,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                 PracticaEntry practica = await ManagerFactory.SeguimentPractiquesManager.GetPractica(Id);
 
                 CursId = practica.CursId;
-                Dia = practica.DataIniciPrevista.Date;
+                Dia_ = practica.DataIniciPrevista.Date;
                 Data = Dia.ToString("dd/MM/yyyy");
                 HoraInici = practica.DataIniciPrevista.TimeOfDay;
                 HoraFi = practica.DataFiPrevista.TimeOfDay;
@@ -183,45 +140,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             }, Messages.ERROR_RECUPERAR_DADES, "Pràctica");
         }
 
+        protected override Task<bool> Save(DateTime inici, DateTime fi) =>
+            ManagerFactory.SeguimentPractiquesManager.EnviarPractica(Id, Instructor.Id, inici, fi, Tasques, Observacions);
+
         void Anular(object obj)
         {
             ServiceFactory.NavigationService.NavigateToPage(Constants.AnularPractica, Constants.EvaluaPractica, Filter, null);
-        }
-
-        async void Enviar(object obj)
-        {
-            if (Instructor == null)
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_SENSE_INSTRUCTOR);
-            }
-            else if (HoraInici >= HoraFi)
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INICI_MENOR_FI);
-            }
-            else
-            {
-                await Run(async () =>
-                {
-                    var manager = ManagerFactory.SeguimentPractiquesManager;
-                    DateTime inici = Dia + HoraInici, fi = Dia + HoraFi;
-                    if (await manager.CheckInstructorLliure(CursId, Instructor.Id, inici, fi, Id, Instructor.Torn) != true)
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INSTRUCTOR_NO_LLIURE);
-                    }
-                    else if (await manager.CheckHoraPracticaNoRepetidaCurs(CursId, Instructor.Id, inici, fi, Id) != true)
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_HORA_REPETIDA);
-                    }
-                    else if (await manager.EnviarPractica(Id, Instructor.Id, inici, fi, Tasques, Observacions))
-                    {
-                        ServiceFactory.NavigationService.Back();
-                    }
-                    else
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
-                    }
-                }, Messages.ERROR_ENVIAR_PRACTICA, "Pràctica");
-            }
         }
 
         protected override void OnAppearing(object obj)

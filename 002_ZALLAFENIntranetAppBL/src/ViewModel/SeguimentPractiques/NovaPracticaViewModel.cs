@@ -12,10 +12,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
     /// Plans a new practice of a course: a day, an instructor with a shift that day, and the start
     /// and end hours inside that shift.
     /// </summary>
-    public class NovaPracticaViewModel : ContentPageViewModel
+    public class NovaPracticaViewModel : PracticaFormViewModel
     {
-        Guid CursId { get; set; }
-
         DateTime Data_;
         public DateTime Data
         {
@@ -49,20 +47,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
         public bool InstructorVisible { get { return Instructors != null && Instructors.Count > 0; } }
         public bool InstructorNoVisible { get { return !InstructorVisible; } }
 
-        InstructorItemViewModel Instructor_;
-        public InstructorItemViewModel Instructor
-        {
-            get { return Instructor_; }
-            set
-            {
-                if (Instructor_ != value)
-                {
-                    Instructor_ = value;
-                    NotifyPropertyChanged("Instructor");
-                }
-            }
-        }
-
         string Torn_;
         public string Torn
         {
@@ -77,43 +61,17 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             }
         }
 
-        TimeSpan HoraInici_;
-        public TimeSpan HoraInici
-        {
-            get { return HoraInici_; }
-            set
-            {
-                if (HoraInici_ != value)
-                {
-                    HoraInici_ = value;
-                    NotifyPropertyChanged("HoraInici");
-                }
-            }
-        }
-
-        TimeSpan HoraFi_;
-        public TimeSpan HoraFi
-        {
-            get { return HoraFi_; }
-            set
-            {
-                if (HoraFi_ != value)
-                {
-                    HoraFi_ = value;
-                    NotifyPropertyChanged("HoraFi");
-                }
-            }
-        }
-
-        public Command EnviarCommand { get; set; }
         public Command InitCommand { get; set; }
+
+        protected override DateTime Dia => Data.Date;
+
+        protected override Guid? PracticaId => null;
 
         public NovaPracticaViewModel(Guid cursId)
         {
             CursId = cursId;
             Data = DateTime.Today;
 
-            EnviarCommand = new Command(Enviar);
             InitCommand = new Command(Init);
 
             InitCommand.Execute(null);
@@ -158,45 +116,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             await LoadInstructors();
         }
 
-        async void Enviar(object obj)
-        {
-            if (Instructor == null)
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_SENSE_INSTRUCTOR);
-            }
-            else if (HoraInici >= HoraFi)
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INICI_MENOR_FI);
-            }
-            else if (!Instructor.DinsTorn(HoraInici) || !Instructor.DinsTorn(HoraFi))
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_FORA_TORN);
-            }
-            else
-            {
-                await Run(async () =>
-                {
-                    var manager = ManagerFactory.SeguimentPractiquesManager;
-                    DateTime inici = Data.Date + HoraInici, fi = Data.Date + HoraFi;
-                    if (await manager.CheckInstructorLliure(CursId, Instructor.Id, inici, fi, null, Instructor.Torn) != true)
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_INSTRUCTOR_NO_LLIURE);
-                    }
-                    else if (await manager.CheckHoraPracticaNoRepetidaCurs(CursId, Instructor.Id, inici, fi, null) != true)
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_HORA_REPETIDA);
-                    }
-                    else if (await manager.NovaPractica(CursId, Instructor.Id, inici, fi))
-                    {
-                        ServiceFactory.NavigationService.Back();
-                    }
-                    else
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Pràctica", Messages.ERROR_ENVIAR_PRACTICA);
-                    }
-                }, Messages.ERROR_ENVIAR_PRACTICA, "Pràctica");
-            }
-        }
+        protected override string Check() =>
+            !Instructor.DinsTorn(HoraInici) || !Instructor.DinsTorn(HoraFi) ? Messages.ERROR_FORA_TORN : null;
+
+        protected override Task<bool> Save(DateTime inici, DateTime fi) =>
+            ManagerFactory.SeguimentPractiquesManager.NovaPractica(CursId, Instructor.Id, inici, fi);
 
         protected override void OnAppearing(object obj)
         {
