@@ -1,6 +1,13 @@
+using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using Plugin.Connectivity;
 using Xamarin.Forms;
+using ZALLAFEN.Intranet.App.BL.Constant;
+using ZALLAFEN.Intranet.App.BL.Exceptions;
+using ZALLAFEN.Intranet.App.BL.Service.Permissions;
+using ZALLAFEN.Intranet.App.BL.Utils;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
@@ -45,6 +52,60 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>
+        /// Runs work with the busy flag on, only when online (else the no-connection alert): an
+        /// expired session signs out and any other failure shows error. Both alerts bear title.
+        /// </summary>
+        protected async Task Run(Func<Task> work, string error = Messages.ERROR_RECUPERAR_DADES, string title = "Notificació")
+        {
+            if (CrossConnectivity.Current.IsConnected)
+            {
+                IsBusy = true;
+                try
+                {
+                    await work();
+                }
+                catch (ExceptionUnauthorized)
+                {
+                    ServiceFactory.NavigationService.SignOut();
+                }
+                catch (Exception)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert(title, error);
+                }
+                IsBusy = false;
+            }
+            else
+            {
+                await ServiceFactory.DialogService.DisplayAlert(title, Messages.ERROR_NO_INTERNET);
+            }
+        }
+
+        /// <summary>
+        /// Saves and shows a downloaded file, once storage may be used. A null answer means the
+        /// file is gone (HTTP 410).
+        /// </summary>
+        protected async Task ShowDocument(string fileName, Func<Task<byte[]>> getDocument)
+        {
+            if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
+            {
+                var document = await getDocument();
+                if (document == null)
+                {
+                    await Notify(Messages.ERROR_RECUPERAR_DADES);
+                }
+                else
+                {
+                    ServiceFactory.FileService.Save(fileName, document);
+                    ServiceFactory.FileService.Show(fileName);
+                }
+            }
+            else
+            {
+                await Notify(Messages.ERROR_ACCES_FITXERS);
+            }
+        }
+
         protected abstract void OnAppearing(object obj);
         protected abstract void OnDisappearing(object obj);
         protected abstract void OnDeviceRotated(object obj);
@@ -84,5 +145,38 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         {
             ShowFilterCommand = new Command(() => ShowFilter = !ShowFilter);
         }
+    }
+
+    /// <summary>
+    /// A content page whose list, the property named listName, shows only the rows whose text
+    /// holds Search, in lower case and without accents.
+    /// </summary>
+    public abstract class SearchListViewModel : ContentPageViewModel
+    {
+        private readonly string ListName;
+
+        private string Search_ = string.Empty;
+        public string Search
+        {
+            get { return Search_; }
+            set
+            {
+                if (Search_ != value)
+                {
+                    Search_ = value;
+                    NotifyPropertyChanged(nameof(Search));
+                    NotifyPropertyChanged(ListName);
+                }
+            }
+        }
+
+        protected SearchListViewModel(string listName)
+        {
+            ListName = listName;
+        }
+
+        protected bool Matches(string text) => Normalize(text).Contains(Normalize(Search));
+
+        private static string Normalize(string text) => (text ?? string.Empty).ToLower().RemoveAccents();
     }
 }
