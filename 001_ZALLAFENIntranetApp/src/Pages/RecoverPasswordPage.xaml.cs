@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using ZALLAFEN.Intranet.App.BL;
 using Plugin.Messaging;
 using ZALLAFEN.Intranet.App.Control;
+using ZALLAFEN.Intranet.App.Data.Services;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
@@ -81,6 +82,10 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         }
 
+        /// <summary>
+        /// Both service checks are started before the base call every time the page appears,
+        /// including when it is navigated back to.
+        /// </summary>
         protected override void OnAppearing()
         {
             var viewModel = RecoverPasswordViewModel;
@@ -88,6 +93,8 @@ namespace ZALLAFEN.Intranet.App.Pages
             {   
                 viewModel.OnTrackPageCommand.Execute(null);
             }
+            AuthorizationService.Instance.CheckAppRequiredUpdateVersion();
+            AuthorizationService.Instance.CheckAccessTokenUpdate();
             base.OnAppearing();
         }
 
