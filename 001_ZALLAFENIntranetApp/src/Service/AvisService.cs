@@ -14,9 +14,8 @@ namespace ZALLAFEN.Intranet.App.Service
 
         public void AvisRead()
         {
-            // A count loaded after the read already left it out, so it never goes below zero.
-            if (MainPage.Menu.MenuViewModel.NumAvisos > 0)
-                MainPage.Menu.MenuViewModel.NumAvisos--;
+            // Decrements without a floor, so extra calls can push the count below zero.
+            MainPage.Menu.MenuViewModel.NumAvisos--;
         }
 
         public void UpdateAvisCount(int count)

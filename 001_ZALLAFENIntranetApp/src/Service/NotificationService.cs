@@ -14,9 +14,8 @@ namespace ZALLAFEN.Intranet.App.Service
 
         public void NotificationRead()
         {
-            // A count loaded after the read already left it out, so it never goes below zero.
-            if (MainPage.Menu.MenuViewModel.NumNotificacions > 0)
-                MainPage.Menu.MenuViewModel.NumNotificacions--;
+            // No lower bound; repeated calls can make the count negative.
+            MainPage.Menu.MenuViewModel.NumNotificacions--;
         }
 
         public void UpdateNotificationCount(int count)

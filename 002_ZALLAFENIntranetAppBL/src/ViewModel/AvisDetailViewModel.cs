@@ -86,11 +86,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             var notificationMetadata = string.IsNullOrEmpty(metadata) ? null : JsonConvert.DeserializeObject<NotificationMetadata>(metadata);
             AvisReferencia = notificationMetadata?.Tipus == NotificationType.Relator && Guid.TryParse(notificationMetadata.Relator?.AvisReferencia, out Guid referencia) ? referencia : (Guid?)null;
             NotifyPropertyChanged(null);
-            // Only a notice still unread when it was opened lowers the menu's count, once.
-            if (!Options.Read)
+            // A notice that the service still held as unread is read now: the menu takes the
+            // service's count again, since the count it loaded at start may already leave it out.
+            if (!avis.Read)
             {
-                Options.Read = true;
-                ServiceFactory.AvisService.AvisRead();
+                ServiceFactory.AvisService.UpdateAvisCount(await ManagerFactory.AvisosManager.Count());
             }
         }
 
