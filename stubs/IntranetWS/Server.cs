@@ -135,9 +135,10 @@ public sealed partial class Server
     IResult OAuthError(string error, string key) =>
         Text(new JsonObject { ["error"] = error, ["error_description"] = M(key) }, 400);
 
-    object Issue(JsonObject u)
+    /// <summary>A new access token; a refresh grant keeps the session's refresh token.</summary>
+    object Issue(JsonObject u, string refreshToken = null)
     {
-        var s = new Session(u, Random(32), Random(32), DateTime.Now.AddSeconds(I(Data["TokenSegons"])));
+        var s = new Session(u, Random(32), refreshToken ?? Random(32), DateTime.Now.AddSeconds(I(Data["TokenSegons"])));
         access[s.Access] = s; refresh[s.Refresh] = s;
         var v = S(Data["MinVersion"]).Split('.');
         return new JsonObject
@@ -152,7 +153,11 @@ public sealed partial class Server
         };
     }
 
-    void EndSession(Session s) { access.Remove(s.Access); refresh.Remove(s.Refresh); }
+    void EndSession(Session s)
+    {
+        foreach (var a in access.Where(p => p.Value.Refresh == s.Refresh).Select(p => p.Key).ToList()) access.Remove(a);
+        refresh.Remove(s.Refresh);
+    }
 
     object Token(Req q)
     {
@@ -170,8 +175,7 @@ public sealed partial class Server
                 return Issue(u);
             case "refresh_token":
                 if (!refresh.TryGetValue(f["refresh_token"].ToString(), out var s)) return OAuthError("invalid_grant", "SessioCaducada");
-                EndSession(s);
-                return Issue(s.User);
+                return Issue(s.User, s.Refresh);
             default:
                 return OAuthError("unsupported_grant_type", "PeticioIncorrecta");
         }

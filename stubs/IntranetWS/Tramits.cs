@@ -33,10 +33,20 @@ public sealed partial class Server
             if (key is not ("TramitIDValue" or "EstatTramit" or "ComentarisAprovador" or "DocumentsAdjunts" or "DocumentsAdjuntsMedics"))
                 t[key] = value?.DeepClone();
         t["Estat"] = estat;
-        var docs = Objs(r["DocumentsAdjunts"]).Concat(Objs(r["DocumentsAdjuntsMedics"])).Select(d => new JsonObject
+        var stored = Objs(t["DocumentsAdjunts"]).Concat(Objs(t["DocumentsAdjuntsMedic"])).ToList();
+        var docs = Objs(r["DocumentsAdjunts"]).Concat(Objs(r["DocumentsAdjuntsMedics"])).Select(d =>
         {
-            ["IdDocument"] = S(d["Id"]) is { Length: > 0 } id ? id : NewId(), ["NomDocument"] = S(d["NomDocument"]),
-            ["Document"] = S(d["Document"]), ["Medic"] = I(d["TipusDocument"]) is 3 or 4
+            var doc = new JsonObject
+            {
+                ["IdDocument"] = S(d["Id"]) is { Length: > 0 } id ? id : NewId(), ["NomDocument"] = S(d["NomDocument"]),
+                ["Document"] = S(d["Document"]), ["Medic"] = I(d["TipusDocument"]) is 3 or 4
+            };
+            // A document saved before comes back with its id only: it keeps what was stored.
+            if (string.IsNullOrEmpty(S(d["Document"])) && stored.FirstOrDefault(o => Eq(o["IdDocument"], S(d["Id"]))) is JsonObject old)
+            {
+                doc["Document"] = S(old["Document"]); doc["Linies"] = old["Linies"]?.DeepClone();
+            }
+            return doc;
         }).ToList();
         t["DocumentsAdjunts"] = ToArray(docs.Where(d => !B(d["Medic"])));
         t["DocumentsAdjuntsMedic"] = ToArray(docs.Where(d => B(d["Medic"])));
@@ -249,6 +259,8 @@ public sealed partial class Server
             Data["Practiques"].AsArray().Add(new JsonObject
             {
                 ["Id"] = NewId(), ["CursId"] = S(c["Id"]), ["DataIniciPrevista"] = Iso(D(r["DataInici"])), ["DataFiPrevista"] = Iso(D(r["DataFi"])),
+                // Until it is done, its real dates are the planned ones.
+                ["DataIniciReal"] = Iso(D(r["DataInici"])), ["DataFiReal"] = Iso(D(r["DataFi"])),
                 ["AgentInstructorId"] = S(r["InstructorId"]), ["Estat"] = 1
             });
             return true;

@@ -249,13 +249,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
                     Instructor = result.NomInstructor;
                     TornInstructor = result.TornInstructor;
                     Alumne = result.NomAlumne;
-                    // The date and both times come from the real start and end values, or the
-                    // planned ones while the real ones hold the default date (not done yet); HoraFi
-                    // shows just HH:mm, so a session past midnight still shows one day.
-                    var inici = result.DataIniciReal == default(DateTime) ? result.DataIniciPrevista : result.DataIniciReal;
-                    Data = inici.ToString("dd/MM/yyyy");
-                    HoraInici = string.Format("{0:HH:mm}", inici);
-                    HoraFi = string.Format("{0:HH:mm}", result.DataFiReal == default(DateTime) ? result.DataFiPrevista : result.DataFiReal);
+                    // The date and both times come from the real start and end values; HoraFi is
+                    // taken from DataFiReal only, so a session past midnight still shows just
+                    // HH:mm.
+                    Data = result.DataIniciReal.ToString("dd/MM/yyyy");
+                    HoraInici = string.Format("{0:HH:mm}", result.DataIniciReal);
+                    HoraFi = string.Format("{0:HH:mm}", result.DataFiReal);
                     Tasques = result.Tasques;
                     Observacions = result.Observacions;
                     Comentaris = result.Comentaris;

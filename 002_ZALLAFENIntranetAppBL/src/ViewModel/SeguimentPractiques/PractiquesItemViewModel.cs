@@ -105,12 +105,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
         public PractiquesItemViewModel(PracticaSummary practica)
         {
             Id = practica.Id;
-            // Until a practice is done its real dates hold the default date: the planned ones are shown.
-            var inici = practica.DataIniciReal == default(DateTime) ? practica.DataIniciPrevista : practica.DataIniciReal;
-            var fi = practica.DataFiReal == default(DateTime) ? practica.DataFiPrevista : practica.DataFiReal;
-            Name = "Pràctica " + inici.ToString("dd/MM/yyyy HH:mm") + " a " + fi.ToString("HH:mm");
-            DateInici = inici.ToString("dd/MM/yyyy HH:mm");
-            DateFins = fi.ToString("dd/MM/yyyy HH:mm");
+            Name = "Pràctica " + practica.DataIniciReal.ToString("dd/MM/yyyy HH:mm") + " a " + practica.DataFiReal.ToString("HH:mm");
+            DateInici = practica.DataIniciReal.ToString("dd/MM/yyyy HH:mm");
+            DateFins = practica.DataFiReal.ToString("dd/MM/yyyy HH:mm");
             NomInstructor = practica.NomInstructor;
             TornInstructor = "Torn: " + practica.TornInstructor;
             Color = Color.White;
