@@ -11,6 +11,7 @@ namespace ZALLAFEN.Intranet.App.Tests
         {
             Assert.Contains("== LoginPage ==", Start());
             SignInAsJordi();
+            Store.AccessToken = "caducat";
             Assert.Contains("== NOTÍCIES ==", Start());
             Assert.Contains("== NOTIFICACIONS ==", Start("--push", "notification"));
             Assert.Contains("== AVISOS ==", Start("--push", "avis"));
@@ -35,6 +36,7 @@ namespace ZALLAFEN.Intranet.App.Tests
             Start("--version", "0.1");
             Assert.Contains("[alert Notificació] Hi ha una nova versió de l'app.", SignIn("jmarti", "Primavera24"));
             Assert.Contains("[open url] https://apps.intranet.example/", Run("answer Acceptar"));
+            Assert.Contains("[alert Notificació] Hi ha una nova versió de l'app.", Run("tap He oblidat la meva contrasenya"));
 
             Start();
             Assert.Contains("Cal introduir un usuari i un contrasenya", Run("tap ENTRAR"));
@@ -60,6 +62,7 @@ namespace ZALLAFEN.Intranet.App.Tests
         {
             Start("--tablet");
             Assert.Contains("== DETALL D'AVÍS ==", SignIn("jmarti", "Primavera24"));
+            Assert.Contains("| Avisos | 1", Run("menu Notícies", "menu"));
             var page = Run("toggle HE LLEGIT I ACCEPTO", "answer OK", "menu Directori telefònic");
             Assert.Contains("== DIRECTORI TELEFÒNIC ==", page);
             Assert.DoesNotContain("[crash]", page);

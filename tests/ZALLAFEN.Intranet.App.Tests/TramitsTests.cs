@@ -172,6 +172,7 @@ namespace ZALLAFEN.Intranet.App.Tests
             var detail = Run("tap Tràmits pendents", "item TramitsListView 0");
             Assert.Contains("DOCUMENTS MÈDICS\n[list]\n  #0 [image ic_document_gris.png] | tramits-test-foto.jpg", detail);
             Assert.Contains("ÀREA | Recursos Humans | ESTAT | Pendent d'aprovació", detail);
+            Assert.Contains("tramits-test-foto.jpg (9 bytes)", Run("tap tramits-test-foto.jpg"));
         }
 
         [Fact]
