@@ -1,11 +1,9 @@
 using Plugin.Connectivity;
 using ZALLAFEN.Intranet.App.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DirectoriDetailPage : ContentPage
 	{
 		public DirectoriDetailViewModel DirectoriDetailViewModel

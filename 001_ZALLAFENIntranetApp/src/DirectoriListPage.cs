@@ -11,11 +11,9 @@ using ZALLAFEN.Intranet.App.BL.Services;
 using Plugin.Connectivity;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DirectoriListPage : ContentPage
 	{
 		public DirectoriViewModel DirectoriViewModel

@@ -1,11 +1,9 @@
 using ZALLAFEN.Intranet.App.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using System;
 
 namespace ZALLAFEN.Intranet.App
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewsListPage : ContentPage
     {
         public NewsViewModel NewsViewModel

@@ -2,11 +2,9 @@ using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitsPage : ContentPage
     {
         /// <summary>

@@ -1,11 +1,9 @@
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AvisDetailPage : BaseContentPage<AvisDetailViewModel>
 	{
 		public AvisDetailPage (AvisDetailOptions options) : base(new AvisDetailViewModel (options))

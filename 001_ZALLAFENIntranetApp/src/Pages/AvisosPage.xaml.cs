@@ -1,11 +1,9 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Avisos;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AvisosPage : ContentPage
 	{
         public AvisosListViewModel AvisosListViewModel

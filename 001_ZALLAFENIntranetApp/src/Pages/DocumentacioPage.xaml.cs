@@ -1,12 +1,10 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 
 
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DocumentacioPage : BaseContentPage<DocumentacioListViewModel>
     {
         public DocumentacioPage()

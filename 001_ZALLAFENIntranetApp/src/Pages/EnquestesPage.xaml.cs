@@ -1,10 +1,8 @@
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EnquestesPage : ContentPage
     {
         public EnquestesListViewModel EnquestesListViewModel

@@ -3,14 +3,12 @@ using ZALLAFEN.Intranet.App.Models;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.BL.Model;
 using Plugin.Connectivity;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class GuardiesListPage : BaseContentPage<GuardiesListViewModel>
     {
         private string Area

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.BL.Services;
 using Plugin.Connectivity;
@@ -9,7 +8,6 @@ using System.Linq;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HoresTreballadesPage : BaseContentPage<HoresTreballadesViewModel>
     {
         /// <summary>

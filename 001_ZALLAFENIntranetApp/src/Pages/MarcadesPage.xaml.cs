@@ -2,11 +2,9 @@ using System;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Models;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MarcadesPage : BaseFilteredContentPage<MarcadesViewModel>
 	{
 		DateTime DesdeDate

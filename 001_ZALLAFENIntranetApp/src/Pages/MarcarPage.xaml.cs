@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarcarPage : BaseContentPage<MarcarViewModel>
     {
         private List<Motiu> Motius { get; set; }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.ViewModels;
@@ -9,7 +8,6 @@ using ZALLAFEN.Intranet.App.BL.Services;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NominesPage : ContentPage
     {
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Notificacions;
 
 namespace ZALLAFEN.Intranet.App.Pages
@@ -9,7 +8,6 @@ namespace ZALLAFEN.Intranet.App.Pages
     /// The notifications list, twin of AvisosPage: search, open, delete one, read all and delete
     /// all.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotificacionsPage : ContentPage
     {
         public NotificacionsListViewModel NotificacionsListViewModel

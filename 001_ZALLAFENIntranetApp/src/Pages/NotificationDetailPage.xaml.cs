@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotificationDetailPage : ContentPage
     {
         public NotificationDetailViewModel NotificationDetailViewModel

@@ -1,14 +1,12 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.BL.Model;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TornsPage : ContentPage
     {
         /// <summary>

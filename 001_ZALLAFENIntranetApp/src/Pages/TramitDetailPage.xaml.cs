@@ -1,14 +1,12 @@
 using System;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Utils;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitDetailPage : BaseContentPage<TramitDetailViewModel>
     {
         /// <summary>

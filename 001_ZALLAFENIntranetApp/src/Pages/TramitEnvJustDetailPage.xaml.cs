@@ -1,11 +1,9 @@
 using System;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TramitEnvJustDetailPage : TramitDetailBaseContentPage<BL.ViewModel.TramitEnvJustDetailViewModel>
 	{
 		public TramitEnvJustDetailPage (Guid id, string fromPage) : base(new BL.ViewModel.TramitEnvJustDetailViewModel(id, fromPage))

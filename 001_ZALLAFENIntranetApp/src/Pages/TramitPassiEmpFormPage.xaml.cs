@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitPassiEmpFormPage : TramitFormBaseContentPage<TramitsPassiEmpFormViewModel>
     {
         private Dictionary<string, TipusPassi> TipusPassi_ { get; set; }

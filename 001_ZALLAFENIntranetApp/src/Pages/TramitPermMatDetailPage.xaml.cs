@@ -2,11 +2,9 @@ using System;
 using ZALLAFEN.Intranet.App.BL;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.Utils;
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TramitPermMatDetailPage : TramitDetailBaseContentPage<TramitPermMatDetailViewModel>
 	{
 		public TramitPermMatDetailPage (Guid id, string fromPage): base(new TramitPermMatDetailViewModel (id, fromPage))

@@ -1,12 +1,10 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Utils;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TramitsHistoricPage : ContentPage
     {
         public TramitsHistoricViewModel TramitsHistoricViewModel => CastUtility.SafeCast<TramitsHistoricViewModel>(BindingContext);

@@ -1,11 +1,9 @@
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Utils;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TramitsPendentsPage : ContentPage
 	{
         public TramitsPendentsViewModel TramitsPendentsViewModel => CastUtility.SafeCast<TramitsPendentsViewModel>(BindingContext);

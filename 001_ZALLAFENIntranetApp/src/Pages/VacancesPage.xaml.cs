@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using System.Globalization;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class VacancesPage : BaseFilteredContentPage<VacancesViewModel>
 	{
         IEnumerable<string> Years { get { return ViewModel.Years.Select(year => year.ToString()); } }

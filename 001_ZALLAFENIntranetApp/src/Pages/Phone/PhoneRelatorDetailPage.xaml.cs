@@ -1,11 +1,9 @@
 using System;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Relator;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages.Phone
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PhoneRelatorDetailPage : ContentPage
     {
         public PhoneRelatorDetailPage(Guid referencia, string fromPage)

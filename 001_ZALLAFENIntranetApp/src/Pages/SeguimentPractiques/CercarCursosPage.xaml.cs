@@ -1,10 +1,8 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques;
 
 namespace ZALLAFEN.Intranet.App.Pages.SeguimentPractiques
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CercarCursosPage: BaseContentPage<CercarCursosViewModel>
     {
         /// <summary>

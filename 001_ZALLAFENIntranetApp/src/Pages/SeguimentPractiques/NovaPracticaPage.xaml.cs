@@ -4,11 +4,9 @@ using System.Runtime.CompilerServices;
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages.SeguimentPractiques
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NovaPracticaPage : BaseContentPage<NovaPracticaViewModel>
     {
         /// <summary>

@@ -1,11 +1,9 @@
 using ZALLAFEN.Intranet.App.BL.Model;
 using ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages.SeguimentPractiques
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ValidaPracticaPage : BaseContentPage<ValidaPracticaViewModel>
 	{
 		/// <summary>

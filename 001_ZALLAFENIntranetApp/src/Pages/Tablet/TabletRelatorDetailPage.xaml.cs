@@ -1,11 +1,9 @@
 using ZALLAFEN.Intranet.App.BL.ViewModel.Relator;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ZALLAFEN.Intranet.App.Pages.Tablet
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TabletRelatorDetailPage : ContentPage
     {
         #region Properties

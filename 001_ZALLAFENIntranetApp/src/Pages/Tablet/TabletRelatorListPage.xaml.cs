@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 using ZALLAFEN.Intranet.App.Models.Relator;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Relator;
 using ZALLAFEN.Intranet.App.BL.Services;
@@ -10,7 +9,6 @@ using Plugin.Connectivity;
 
 namespace ZALLAFEN.Intranet.App.Pages.Tablet
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TabletRelatorListPage : ContentPage
     {
         public RelatorListViewModel RelatorListViewModel
