@@ -153,10 +153,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     ShowMessage = true;
 
                 }
-                catch (ExceptionUnauthorized)
+                catch (ExceptionUnauthorized exp)
                 {
-                    // Signed out here: thrown after an await, it would not reach Execute's catch.
-                    ServiceFactory.NavigationService.SignOut();
+                    // Rethrown so the Execute wrapper can deal with unauthorized responses; "throw
+                    // exp" resets the stack trace.
+                    throw exp;
                 }
                 catch (Exception exp)
                 {
