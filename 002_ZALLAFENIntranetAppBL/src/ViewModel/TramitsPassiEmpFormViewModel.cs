@@ -185,7 +185,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             // or blank reason hides it.
             this.HasMotiuAprovacioDenegacio = !string.IsNullOrWhiteSpace(tramitPassi.MotiuAprovacioDenegacio);
             this.MotiuAprovacioDenegacio = tramitPassi.MotiuAprovacioDenegacio;
-            // A request with no stored reason is shown as Alta.
+            // A request with no stored reason leaves it null, so no reason is selected.
             this.MotiuSolicitud = tramitPassi.MotiuSolicitud?.GetName();
             // A request with no stored pass type is shown as Empleat, which also keeps the family
             // fields hidden.

@@ -105,7 +105,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             this.HasMotiuAprovacioDenegacio = !string.IsNullOrWhiteSpace(tramitUlleres.MotiuAprovacioDenegacio);
             this.MotiuAprovacioDenegacio = tramitUlleres.MotiuAprovacioDenegacio;
             this.MotiuSolicitud = tramitUlleres.MotiuSolicitud;
-            // A request with no stored permit type is shown as ConduirAmbVidreRecte.
+            // A request with no stored permit type leaves it null, so no permit type is selected.
             this.TipusPermis = tramitUlleres.TipusPermis?.ToString();
             // With no stored date the form shows the device's current local time, so the shown
             // date can differ between two openings of the same request.
