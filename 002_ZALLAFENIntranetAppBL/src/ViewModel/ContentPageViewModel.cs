@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -12,10 +13,10 @@ using ZALLAFEN.Intranet.App.BL.Utils;
 namespace ZALLAFEN.Intranet.App.BL.ViewModel
 {
     /// <summary>
-    /// Base for the view models of the content pages: change notification, the busy flag and the
-    /// page's appearing, disappearing, rotation and back hooks, reached through commands.
+    /// Base for the view models bound to a view: change notification, the busy flag and the
+    /// wrappers of the work they ask of the service.
     /// </summary>
-    public abstract class ContentPageViewModel : BaseViewModel, INotifyPropertyChanged
+    public abstract class BindableViewModel : BaseViewModel, INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -29,27 +30,24 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 {
                     IsBusy_ = value;
                     NotifyPropertyChanged(nameof(IsBusy));
+                    NotifyPropertyChanged(nameof(IsNotBusy));
                 }
             }
         }
-
-        public Command AppearingCommand { get; }
-        public Command DisappearingCommand { get; }
-        public Command DeviceRotatedCommand { get; }
-        public Command BackCommand { get; }
-        public Command OnBackCommand => BackCommand;
-
-        protected ContentPageViewModel()
-        {
-            AppearingCommand = new Command(OnAppearing);
-            DisappearingCommand = new Command(OnDisappearing);
-            DeviceRotatedCommand = new Command(OnDeviceRotated);
-            BackCommand = new Command(OnBack);
-        }
+        public bool IsNotBusy => !IsBusy;
 
         protected void NotifyPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        protected void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (!EqualityComparer<T>.Default.Equals(field, value))
+            {
+                field = value;
+                NotifyPropertyChanged(propertyName);
+            }
         }
 
         /// <summary>
@@ -104,6 +102,27 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             {
                 await Notify(Messages.ERROR_ACCES_FITXERS);
             }
+        }
+    }
+
+    /// <summary>
+    /// Base for the view models of the content pages: the page's appearing, disappearing, rotation
+    /// and back hooks, reached through commands.
+    /// </summary>
+    public abstract class ContentPageViewModel : BindableViewModel
+    {
+        public Command AppearingCommand { get; }
+        public Command DisappearingCommand { get; }
+        public Command DeviceRotatedCommand { get; }
+        public Command BackCommand { get; }
+        public Command OnBackCommand => BackCommand;
+
+        protected ContentPageViewModel()
+        {
+            AppearingCommand = new Command(OnAppearing);
+            DisappearingCommand = new Command(OnDisappearing);
+            DeviceRotatedCommand = new Command(OnDeviceRotated);
+            BackCommand = new Command(OnBack);
         }
 
         protected abstract void OnAppearing(object obj);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using ZALLAFEN.Intranet.App.BL.Manager;
@@ -144,15 +143,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 await LoadTramit((Guid)obj);
                 OnLoadEventHandler?.Invoke(this, EventArgs.Empty);
             });
-        }
-
-        private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (!EqualityComparer<T>.Default.Equals(field, value))
-            {
-                field = value;
-                NotifyPropertyChanged(propertyName);
-            }
         }
     }
 }

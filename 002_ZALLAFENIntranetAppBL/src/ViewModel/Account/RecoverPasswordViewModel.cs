@@ -174,7 +174,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.RecoverPassword
                 nameof(ShowGuardarContrasenya), nameof(GuardarContrasenyaEnabled), nameof(ColorButtonEnviarPin), nameof(ColorButtonTitleEnviarPin),
                 nameof(ColorButtonVerificarPin), nameof(ColorButtonTitleVerificarPin), nameof(ColorButtonGuardarContrasenya), nameof(ColorButtonTitleGuardarContrasenya) })
             {
-                OnPropertyChanged(name);
+                NotifyPropertyChanged(name);
             }
         }
 

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -8,15 +7,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Relator
     /// What a Relator card shows of a notice: the line, the last phase and one flag per line code
     /// found in Linia or DetallLinia, which shows that line's icon.
     /// </summary>
-    public class RelatorAvisViewModel : BaseViewModel, INotifyPropertyChanged
+    public class RelatorAvisViewModel : BindableViewModel
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void NotifyPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
         private string[] Linies_ = new string[0];
 
         public string LiniaIcon { get; protected set; }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Plugin.Connectivity;
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 
 namespace ZALLAFEN.Intranet.App.BL.ViewModel.Relator
 {
@@ -29,22 +26,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Relator
 
         public string Title => Constants.DetallRelator;
 
-        private bool IsBusy_;
-        public bool IsBusy
-        {
-            get { return IsBusy_; }
-            set
-            {
-                if (IsBusy_ != value)
-                {
-                    IsBusy_ = value;
-                    NotifyPropertyChanged(nameof(IsBusy));
-                    NotifyPropertyChanged(nameof(IsNotBusy));
-                }
-            }
-        }
-        public bool IsNotBusy => !IsBusy;
-
         public List<FaseItemViewModel> Fases { get; private set; } = new List<FaseItemViewModel>();
 
         public Command ReloadCommand { get; }
@@ -61,37 +42,20 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.Relator
 
         private async void Load()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
-                try
-                {
-                    var avis = await ManagerFactory.RelatorManager.GetAvis(Referencia);
-                    var fases = (avis.FaseList ?? Enumerable.Empty<Models.Relator.FaseAvisEntry>()).ToList();
-                    SetLinia(avis.Linia, avis.DetallLinia);
-                    LiniaIcon = avis.LiniaIcon;
-                    Titol = avis.Titol;
-                    // The head shows the last phase, as a list card does; the phases follow.
-                    FaseName = fases.LastOrDefault()?.Nom;
-                    Data = fases.LastOrDefault()?.Data;
-                    FaseDescription = avis.Descripcio;
-                    Fases = fases.Select(fase => new FaseItemViewModel { FaseName = fase.Nom, Data = fase.Data, FaseDescription = fase.Descripcio }).ToList();
-                    NotifyPropertyChanged(null);
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+                var avis = await ManagerFactory.RelatorManager.GetAvis(Referencia);
+                var fases = (avis.FaseList ?? Enumerable.Empty<Models.Relator.FaseAvisEntry>()).ToList();
+                SetLinia(avis.Linia, avis.DetallLinia);
+                LiniaIcon = avis.LiniaIcon;
+                Titol = avis.Titol;
+                // The head shows the last phase, as a list card does; the phases follow.
+                FaseName = fases.LastOrDefault()?.Nom;
+                Data = fases.LastOrDefault()?.Data;
+                FaseDescription = avis.Descripcio;
+                Fases = fases.Select(fase => new FaseItemViewModel { FaseName = fase.Nom, Data = fase.Data, FaseDescription = fase.Descripcio }).ToList();
+                NotifyPropertyChanged(null);
+            });
         }
 
         /// <summary>
