@@ -1,8 +1,5 @@
-using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.ViewModel.Marcades;
 using ZALLAFEN.Intranet.App.Models.Teempo;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -87,10 +84,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// </summary>
         private async void Load(object obj)
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
                 DateTime date = (DateTime)obj;
-                IsBusy = true;
                 try
                 {
                     IEnumerable<Marcatge> list = AvuiDemaEnabled
@@ -102,31 +98,23 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                         .OrderByDescending(g => g.Key)
                         .Select(g => new HistoricItemViewModel()
                         {
-                            Dia = Title(g.Key).ToUpper(),
+                            Dia = MarcadesViewModel.Title(g.Key).ToUpper(),
                             Data = g.Key,
-                            Color = GetColor(g.Key),
+                            Color = MarcadesViewModel.GetColor(g.Key),
                             Hores = g.OrderBy(m => m.Temps).Select(m => new HistoricHoraViewModel() { Hora = Hora(m), Color = GetColorCircle(m.TipusMarcatge) }).ToList(),
-                            Width = GetWidth(g.Key),
-                            Padding = new Thickness(14 - GetWidth(g.Key), 0, 0, 0)
+                            Width = MarcadesViewModel.GetWidth(g.Key),
+                            Padding = new Thickness(14 - MarcadesViewModel.GetWidth(g.Key), 0, 0, 0)
                         }));
 
                     ShowMessage = Marcades.Count == 0;
                 }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
                 catch (Exception)
                 {
+                    // A failed load hides the message; Run tells the user.
                     ShowMessage = false;
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
+                    throw;
                 }
-                IsBusy = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+            });
         }
 
         /// <summary>
@@ -141,35 +129,6 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         private Color GetColorCircle(TipusMarcatge tipus)
         {
             return tipus == TipusMarcatge.Entrada ? Color.FromHex("#a0d468") : Color.FromHex("#fd5c62");
-        }
-
-        private int GetWidth(DateTime dateTime)
-        {
-            return IsAvui(dateTime) || IsAhir(dateTime) ? 4 : 0;
-        }
-
-        private Color GetColor(DateTime dateTime)
-        {
-            if (IsAvui(dateTime)) return Color.FromHex("#00a9e0");
-            if (IsAhir(dateTime)) return Color.FromHex("#ffce54");
-            return Color.Transparent;
-        }
-
-        private string Title(DateTime dateTime)
-        {
-            if (IsAvui(dateTime)) return "Avui";
-            if (IsAhir(dateTime)) return "Ahir";
-            return dateTime.ToString("dd/MM/yyyy");
-        }
-
-        private bool IsAvui(DateTime dateTime)
-        {
-            return dateTime.Date == DateTime.Now.Date;
-        }
-
-        private bool IsAhir(DateTime dateTime)
-        {
-            return dateTime.Date == DateTime.Now.Date.AddDays(-1);
         }
 
         protected override void OnAppearing(object obj)

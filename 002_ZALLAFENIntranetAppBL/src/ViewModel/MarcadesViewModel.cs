@@ -182,14 +182,14 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// Stripe width for today or yesterday; the padding of 14 minus this keeps the content
         /// aligned whether or not the stripe shows.
         /// </summary>
-        private int GetWidth(DateTime dateTime)
+        internal static int GetWidth(DateTime dateTime)
         {
             if (IsAvui(dateTime)) return 4;
             if (IsAhir(dateTime)) return 4;
             return 0;
         }
 
-        private Color GetColor(DateTime dateTime)
+        internal static Color GetColor(DateTime dateTime)
         {
             if (IsAvui(dateTime)) return Color.FromHex("#00a9e0");
             if (IsAhir(dateTime)) return Color.FromHex("#ffce54");
@@ -200,7 +200,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// The format "dd/MM/yyy" gives at least three year digits, so a four-digit year prints in
         /// full.
         /// </summary>
-        private string Title(DateTime dateTime)
+        internal static string Title(DateTime dateTime)
         {
             if (IsAvui(dateTime)) return "Avui";
             if (IsAhir(dateTime)) return "Ahir";
@@ -210,11 +210,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// Compared with the device's local clock, so whether a day counts as today moves at local
         /// midnight.
         /// </summary>
-        private bool IsAvui(DateTime dateTime)
+        private static bool IsAvui(DateTime dateTime)
         {
             return dateTime.Date == DateTime.Now.Date;
         }
-        private bool IsAhir(DateTime dateTime)
+        private static bool IsAhir(DateTime dateTime)
         {
             return dateTime.Date == DateTime.Now.Date.AddDays(-1);
         }

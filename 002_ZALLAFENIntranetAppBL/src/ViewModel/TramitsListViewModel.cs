@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
 using ZALLAFEN.Intranet.App.BL.Utils;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
@@ -73,30 +70,21 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         private async Task LoadTramits()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
                 try
                 {
                     var tramits = await GetTramits() ?? new List<TramitEntrySummary>();
                     Tramits_ = tramits.OrderByDescending(tramit => tramit.DataCreacio).Select(tramit => new TramitsItemViewModel(tramit)).ToList();
                 }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
                 catch (Exception)
                 {
+                    // A failed load empties the list; Run tells the user.
                     Tramits_ = new List<TramitsItemViewModel>();
-                    await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_RECUPERAR_DADES);
+                    throw;
                 }
-                NotifyPropertyChanged(nameof(Tramits));
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_NO_INTERNET);
-            }
+            });
+            NotifyPropertyChanged(nameof(Tramits));
         }
 
         private void OnSelected(object obj)

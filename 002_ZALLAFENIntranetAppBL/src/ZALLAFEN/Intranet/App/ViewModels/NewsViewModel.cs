@@ -58,38 +58,21 @@ namespace ZALLAFEN.Intranet.App.ViewModels
 
         private async void LoadNextPage()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
                 Loading_ = true;
-                IsBusy = true;
-                try
+                var news = await ManagerFactory.NewsManager.GetList(Page_ + 1);
+                if (news == null || news.Count == 0)
                 {
-                    var news = await ManagerFactory.NewsManager.GetList(Page_ + 1);
-                    if (news == null || news.Count == 0)
-                    {
-                        LastPage_ = true;
-                    }
-                    else
-                    {
-                        Page_++;
-                        foreach (var item in news) News.Add(new NewsItemViewModel(item));
-                    }
+                    LastPage_ = true;
                 }
-                catch (ExceptionUnauthorized)
+                else
                 {
-                    ServiceFactory.NavigationService.SignOut();
+                    Page_++;
+                    foreach (var item in news) News.Add(new NewsItemViewModel(item));
                 }
-                catch (Exception)
-                {
-                    await Notify(Messages.ERROR_RECUPERAR_DADES);
-                }
-                IsBusy = false;
-                Loading_ = false;
-            }
-            else
-            {
-                await NotifyNoConnection();
-            }
+            });
+            Loading_ = false;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 namespace ZALLAFEN.Intranet.App.ViewModels
 {
     using System;
-    using System.ComponentModel;
     using System.Threading.Tasks;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -13,7 +12,6 @@ namespace ZALLAFEN.Intranet.App.ViewModels
     using ZALLAFEN.Intranet.App.BL.Service.Permissions;
     using ZALLAFEN.Intranet.App.Models;
     using Xamarin.Forms;
-    using Plugin.Connectivity;
 
     /// <summary>
     /// One payslip or tax-withholding certificate of the chosen year.
@@ -40,23 +38,8 @@ namespace ZALLAFEN.Intranet.App.ViewModels
     /// Lists the payslips of the year picked on the page and downloads, saves and opens the one
     /// tapped.
     /// </summary>
-    public class NominesViewModel : BaseViewModel, INotifyPropertyChanged
+    public class NominesViewModel : BindableViewModel
     {
-        private bool IsBusy_ { get; set; }
-
-        public bool IsBusy
-        {
-            get { return this.IsBusy_; }
-            set
-            {
-                if (this.IsBusy_ != value)
-                {
-                    this.IsBusy_ = value;
-                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsBusy"));
-                }
-            }
-        }
-
         private ObservableCollection<NominaItemViewModel> Nomines_;
         public ObservableCollection<NominaItemViewModel> Nomines
         {
@@ -66,12 +49,10 @@ namespace ZALLAFEN.Intranet.App.ViewModels
                 if (this.Nomines_ != value)
                 {
                     this.Nomines_ = value;
-                    this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Nomines"));
+                    this.NotifyPropertyChanged("Nomines");
                 }
             }
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public Command YearSelectedCommand { get; set; }
 
@@ -107,28 +88,11 @@ namespace ZALLAFEN.Intranet.App.ViewModels
 
         private async Task LoadNomines(int any)
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await this.Run(async () =>
             {
-                this.IsBusy = true;
-                try
-                {
-                    var nomines = await ManagerFactory.DadesManager.GetNomines(any);
-                    this.Nomines = new ObservableCollection<NominaItemViewModel>((nomines ?? new List<Nomina>()).Select(nomina => new NominaItemViewModel(nomina)));
-                }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_RECUPERAR_DADES);
-                }
-                this.IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_NO_INTERNET);
-            }
+                var nomines = await ManagerFactory.DadesManager.GetNomines(any);
+                this.Nomines = new ObservableCollection<NominaItemViewModel>((nomines ?? new List<Nomina>()).Select(nomina => new NominaItemViewModel(nomina)));
+            });
         }
 
         /// <summary>
@@ -136,40 +100,23 @@ namespace ZALLAFEN.Intranet.App.ViewModels
         /// </summary>
         private async Task DownloadNomina(NominaItemViewModel nomina)
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await this.Run(async () =>
             {
                 this.TrackEvent(GoogleAnalyticsEvent.DescarregarNomina, GoogleAnalyticsEventCategory.Nomines);
-                this.IsBusy = true;
-                try
+                if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
                 {
-                    if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
-                    {
-                        var name = nomina.IsIrpf ? FileName.IRPF : FileName.Nomina;
-                        var content = nomina.IsIrpf
-                            ? await ManagerFactory.DadesManager.GetIRPF(nomina.Any)
-                            : await ManagerFactory.DadesManager.GetNomina(nomina.Mes ?? 0, nomina.Any);
-                        ServiceFactory.FileService.Save(name, content);
-                        ServiceFactory.FileService.Show(name);
-                    }
-                    else
-                    {
-                        await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_ACCES_FITXERS);
-                    }
+                    var name = nomina.IsIrpf ? FileName.IRPF : FileName.Nomina;
+                    var content = nomina.IsIrpf
+                        ? await ManagerFactory.DadesManager.GetIRPF(nomina.Any)
+                        : await ManagerFactory.DadesManager.GetNomina(nomina.Mes ?? 0, nomina.Any);
+                    ServiceFactory.FileService.Save(name, content);
+                    ServiceFactory.FileService.Show(name);
                 }
-                catch (ExceptionUnauthorized)
+                else
                 {
-                    ServiceFactory.NavigationService.SignOut();
+                    await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_ACCES_FITXERS);
                 }
-                catch (Exception)
-                {
-                    await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_RECUPERAR_DADES);
-                }
-                this.IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_NO_INTERNET);
-            }
+            });
         }
     }
 }
