@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.BL.Utils;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
@@ -15,10 +14,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
     /// A list of the user's requests, filtered by Search. A request still being written opens its
     /// form to edit it; any other opens its detail.
     /// </summary>
-    public abstract class TramitsListViewModel : ContentPageViewModel
+    public abstract class TramitsListViewModel : SearchListViewModel
     {
         private List<TramitsItemViewModel> Tramits_ = new List<TramitsItemViewModel>();
-        private string Search_ = string.Empty;
         private readonly string PageName;
         private readonly Constant.App.Page TrackedPage;
 
@@ -30,7 +28,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// pageName is the navigation option of the list, handed to the pages it opens so they come
         /// back to it.
         /// </summary>
-        protected TramitsListViewModel(string pageName, Constant.App.Page trackedPage)
+        protected TramitsListViewModel(string pageName, Constant.App.Page trackedPage) : base(nameof(Tramits))
         {
             PageName = pageName;
             TrackedPage = trackedPage;
@@ -40,31 +38,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             ReloadCommand.Execute(null);
         }
 
-        public string Search
-        {
-            get { return Search_; }
-            set
-            {
-                if (Search_ != value)
-                {
-                    Search_ = value ?? string.Empty;
-                    NotifyPropertyChanged(nameof(Search));
-                    NotifyPropertyChanged(nameof(Tramits));
-                }
-            }
-        }
-
-        /// <summary>
-        /// Matches the request name, in lower case and without accents.
-        /// </summary>
-        public ObservableCollection<TramitsItemViewModel> Tramits
-        {
-            get
-            {
-                var search = Search_.ToLower().RemoveAccents();
-                return new ObservableCollection<TramitsItemViewModel>(Tramits_.Where(tramit => (tramit.Title ?? string.Empty).ToLower().RemoveAccents().Contains(search)));
-            }
-        }
+        public ObservableCollection<TramitsItemViewModel> Tramits =>
+            new ObservableCollection<TramitsItemViewModel>(Tramits_.Where(tramit => Matches(tramit.Title)));
 
         protected abstract Task<List<TramitEntrySummary>> GetTramits();
 
