@@ -14,6 +14,8 @@ using System.Reflection;
 using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ZALLAFEN.Intranet.App;
+using IntranetApp = ZALLAFEN.Intranet.App.App;
 
 namespace Phone
 {
@@ -21,7 +23,6 @@ namespace Phone
     {
         public bool Tablet, Verbose;
         public string Push, Script;
-        public string Platform = Device.Android;
         public string Version = Environment.GetEnvironmentVariable("PHONE_APP_VERSION") ?? "1.0.0";
         public string DataDir = Environment.GetEnvironmentVariable("PHONE_DATA_DIR") ?? Path.Combine(Path.GetTempPath(), "phone-stand-in");
         public string SettingsFile;
@@ -86,21 +87,17 @@ namespace Phone
 
         PhoneHost(PhoneOptions options) { Options = options; }
 
-        /// <summary>Starts the app as a phone would launch it. <paramref name="createApp"/> makes the
-        /// Application (the real app when not given).</summary>
-        public static PhoneHost Start(string[] args, Func<PhoneOptions, Application> createApp = null) =>
-            Start(PhoneOptions.Parse(args ?? Array.Empty<string>()), createApp);
-
-        public static PhoneHost Start(PhoneOptions options, Func<PhoneOptions, Application> createApp = null)
+        /// <summary>Starts the app as a phone would launch it.</summary>
+        public static PhoneHost Start(string[] args)
         {
             current?.Dispose();
-            var host = new PhoneHost(options);
+            var host = new PhoneHost(PhoneOptions.Parse(args ?? Array.Empty<string>()));
             current = host;
-            host.Boot(createApp ?? CreateApp);
+            host.Boot();
             return host;
         }
 
-        void Boot(Func<PhoneOptions, Application> createApp)
+        void Boot()
         {
             Directory.CreateDirectory(Options.DataDir);
             Ui = new UiThread { Idle = SyncPages, Crash = e => Print("[crash] " + (Options.Verbose ? e.ToString() : e.GetType().Name + ": " + e.Message)) };
@@ -120,7 +117,8 @@ namespace Phone
             {
                 try
                 {
-                    App = createApp(Options);
+                    // As the phone's launcher does: App(), or App(PushOrigin) for --push.
+                    App = Options.Push == null ? new IntranetApp() : new IntranetApp((PushOrigin)Enum.Parse(typeof(PushOrigin), Options.Push, true));
                     App.SendStart();
                     SyncPages();
                 }

@@ -21,7 +21,7 @@ namespace Phone
 
         UiThread Ui => host.Ui;
         public bool IsInvokeRequired => !Ui.IsCurrent;
-        public string RuntimePlatform => host.Options.Platform;
+        public string RuntimePlatform => Device.Android;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
         public void BeginInvokeOnMainThread(Action action) => Ui.Enqueue(action);

@@ -36,17 +36,6 @@ namespace Phone
             Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
             Plugin.Geolocator.CrossGeolocator.Current.Position = new Plugin.Geolocator.Abstractions.Position(41.39, 2.17);
         }
-
-        /// <summary>Makes the real app, as the phone's launcher does: App(), or App(PushOrigin) for --push.</summary>
-        static Application CreateApp(PhoneOptions options)
-        {
-            var type = Type.GetType("ZALLAFEN.Intranet.App.App, ZALLAFEN.Intranet.App")
-                ?? throw new InvalidOperationException("the app's class ZALLAFEN.Intranet.App.App is not built yet");
-            if (options.Push == null) return (Application)Activator.CreateInstance(type);
-            var ctor = type.GetConstructors().First(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsEnum);
-            var origin = Enum.Parse(ctor.GetParameters()[0].ParameterType, options.Push, ignoreCase: true);
-            return (Application)ctor.Invoke(new[] { origin });
-        }
     }
 
     sealed class PhoneDialogs : IPlatformDialogService
@@ -81,7 +70,7 @@ namespace Phone
 
     sealed class PhoneDevice : IDeviceService
     {
-        public Platform Platform => PhoneHost.Current.Options.Platform == Device.iOS ? Platform.iOS : Platform.Android;
+        public Platform Platform => Platform.Android;
 
         /// <summary>The device's id for notifications: made once and kept in the phone's data folder.</summary>
         public string NotificationsId
