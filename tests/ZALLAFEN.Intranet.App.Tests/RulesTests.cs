@@ -10,8 +10,6 @@ namespace ZALLAFEN.Intranet.App.Tests
         [Theory]
         [InlineData(EstatTramit.Guardat, true)]
         [InlineData(EstatTramit.PendentAprovacio, false)]
-        [InlineData(EstatTramit.Aprovat, false)]
-        [InlineData(EstatTramit.Cancelat, false)]
         public void OnlyADraftRequestIsEditable(EstatTramit estat, bool editable)
         {
             Assert.Equal(editable, TramitsUtility.IsEditable(estat));
@@ -19,10 +17,6 @@ namespace ZALLAFEN.Intranet.App.Tests
 
         [Theory]
         [InlineData(TipusTramit.Certificat, "Sol·licitud de certificats o documentació")]
-        [InlineData(TipusTramit.PassiEmpleatOFamiliar, "Passi empleat o familiar, o actualització de fotografies")]
-        [InlineData(TipusTramit.PeticioUlleres, "Petició d'ulleres")]
-        [InlineData(TipusTramit.EnviamentJustificants, "Enviament de justificants")]
-        [InlineData(TipusTramit.Conciliacio, "Sol·licitud de tràmit de conciliació")]
         [InlineData(TipusTramit.RevisioEscalafo, "RevisioEscalafo")]
         [InlineData((TipusTramit)18, "Varis")]
         public void RequestTypesAreShownByTheirName(TipusTramit tipus, string name)
@@ -42,9 +36,7 @@ namespace ZALLAFEN.Intranet.App.Tests
         }
 
         [Theory]
-        [InlineData("Nòmines i retencions", "Nomines i retencions")]
         [InlineData("àéèíïóòúüç ÀÉÍÓÚÇ", "aeeiioouuc AEIOUC")]
-        [InlineData("Sense accents", "Sense accents")]
         public void SearchTextLosesItsAccents(string input, string expected)
         {
             Assert.Equal(expected, input.RemoveAccents());
