@@ -133,11 +133,12 @@ namespace ZALLAFEN.Intranet.App.Tests
         [Fact]
         public void TheTimeWorkedCountsFromTheOpenEntryAndClockingInWantsAWorkType()
         {
-            Clocks.Add(new JsonObject { ["TipusMarcatge"] = 1, ["Temps"] = Iso(DateTime.Today) });
+            var today = DateTime.Today;
+            Clocks.Add(new JsonObject { ["TipusMarcatge"] = 1, ["Temps"] = Iso(today) });
             SignInAsJordi();
-            var before = DateTime.Now - DateTime.Today;
+            var before = DateTime.Now - today;
             var screen = Run("menu " + Tools, "menu Temps");
-            var after = DateTime.Now - DateTime.Today;
+            var after = DateTime.Now - today;
             Assert.Contains(new[] { before, after }.Select(t => $"{(int)t.TotalHours} h {t.Minutes:00} min"), screen.Contains);
             Assert.Contains("[button MARCAR SORTIDA]", screen);
             Clocks.Add(new JsonObject { ["TipusMarcatge"] = 2, ["Temps"] = Iso(DateTime.Now), ["Motiu"] = "Fi de jornada" });
@@ -245,10 +246,11 @@ namespace ZALLAFEN.Intranet.App.Tests
         [Fact]
         public void ANewPracticeNeedsAnInstructorFreeInShiftAndAFreeHourOfTheCourse()
         {
+            var today = DateTime.Today;
             Server.Data["Practiques"].AsArray().Add(new JsonObject
             {
                 ["Id"] = Guid.NewGuid().ToString(), ["CursId"] = "c0000000-0000-4000-8000-000000000001", ["AgentInstructorId"] = "1a000000-0000-4000-8000-000000000002",
-                ["DataIniciPrevista"] = Iso(DateTime.Today.AddDays(8).AddHours(10)), ["DataFiPrevista"] = Iso(DateTime.Today.AddDays(8).AddHours(12)), ["Estat"] = 1
+                ["DataIniciPrevista"] = Iso(today.AddDays(8).AddHours(10)), ["DataFiPrevista"] = Iso(today.AddDays(8).AddHours(12)), ["Estat"] = 1
             });
             Open(Tools, "Seguiment pràctiques");
             Run("tap Habilitació de conducció", "tap Nova pràctica");
@@ -256,8 +258,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("sense l'instructor", Send());
             Assert.Contains("hora de inici menor o igual", Send("answer OK", "pick Instructor Maria Serra Vidal", "date HoraInici 12:00", "date HoraFi 10:00"));
             Assert.Contains("fora del torn", Send("answer OK", "date HoraInici 13:00", "date HoraFi 15:00"));
-            Assert.Contains("l'instructor té un altra pràctica", Send("answer OK", "date Data " + Day(2, "yyyy-MM-dd"), "pick Instructor Maria Serra Vidal", "date HoraInici 08:00", "date HoraFi 10:00"));
-            Assert.Contains("ja hi ha una pràctica en aquesta data i hora", Send("answer OK", "date Data " + Day(8, "yyyy-MM-dd"), "pick Instructor Maria Serra Vidal", "date HoraInici 11:00", "date HoraFi 13:00"));
+            Assert.Contains("l'instructor té un altra pràctica", Send("answer OK", "date Data " + today.AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "pick Instructor Maria Serra Vidal", "date HoraInici 08:00", "date HoraFi 10:00"));
+            Assert.Contains("ja hi ha una pràctica en aquesta data i hora", Send("answer OK", "date Data " + today.AddDays(8).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), "pick Instructor Maria Serra Vidal", "date HoraInici 11:00", "date HoraFi 13:00"));
             Assert.Equal(12, Server.Data["Practiques"].AsArray().Count);
         }
 
