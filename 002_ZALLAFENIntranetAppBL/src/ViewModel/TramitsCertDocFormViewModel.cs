@@ -71,8 +71,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             this.HasMotiuAprovacioDenegacio = !string.IsNullOrWhiteSpace(tramitCertDoc.MotiuAprovacioDenegacio);
             this.MotiuAprovacioDenegacio = tramitCertDoc.MotiuAprovacioDenegacio;
             this.MotiuSolicitud = tramitCertDoc.MotiuSolicitud;
-            // A request with no stored type leaves it null, so no type is selected; the display
-            // text comes from GetName rather than ToString.
+            // A request with no stored type leaves it null (no type selected); the display text
+            // comes from GetName rather than ToString.
             this.TipusSolicitud = tramitCertDoc.TipusSolicitud?.GetName();
 
             // Null lists yield null here and are replaced by an empty list on the next line.
