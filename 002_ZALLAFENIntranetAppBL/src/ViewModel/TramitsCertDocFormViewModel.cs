@@ -71,7 +71,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             this.HasMotiuAprovacioDenegacio = !string.IsNullOrWhiteSpace(tramitCertDoc.MotiuAprovacioDenegacio);
             this.MotiuAprovacioDenegacio = tramitCertDoc.MotiuAprovacioDenegacio;
             this.MotiuSolicitud = tramitCertDoc.MotiuSolicitud;
-            // A request with no stored type is shown as CertificatAmbDescNums; the display text
+            // A request with no stored type leaves it null (no type selected); the display text
             // comes from GetName rather than ToString.
             this.TipusSolicitud = tramitCertDoc.TipusSolicitud?.GetName();
 

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.Connectivity;
 using Xamarin.Forms;
-using ZALLAFEN.Intranet.App.BL.Constant;
-using ZALLAFEN.Intranet.App.BL.Exceptions;
-using ZALLAFEN.Intranet.App.BL.Utils;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
@@ -18,10 +14,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
     /// A list of the user's requests, filtered by Search. A request still being written opens its
     /// form to edit it; any other opens its detail.
     /// </summary>
-    public abstract class TramitsListViewModel : ContentPageViewModel
+    public abstract class TramitsListViewModel : SearchListViewModel
     {
         private List<TramitsItemViewModel> Tramits_ = new List<TramitsItemViewModel>();
-        private string Search_ = string.Empty;
         private readonly string PageName;
         private readonly Constant.App.Page TrackedPage;
 
@@ -33,7 +28,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// pageName is the navigation option of the list, handed to the pages it opens so they come
         /// back to it.
         /// </summary>
-        protected TramitsListViewModel(string pageName, Constant.App.Page trackedPage)
+        protected TramitsListViewModel(string pageName, Constant.App.Page trackedPage) : base(nameof(Tramits))
         {
             PageName = pageName;
             TrackedPage = trackedPage;
@@ -43,60 +38,28 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             ReloadCommand.Execute(null);
         }
 
-        public string Search
-        {
-            get { return Search_; }
-            set
-            {
-                if (Search_ != value)
-                {
-                    Search_ = value ?? string.Empty;
-                    NotifyPropertyChanged(nameof(Search));
-                    NotifyPropertyChanged(nameof(Tramits));
-                }
-            }
-        }
-
-        /// <summary>
-        /// Matches the request name, in lower case and without accents.
-        /// </summary>
-        public ObservableCollection<TramitsItemViewModel> Tramits
-        {
-            get
-            {
-                var search = Search_.ToLower().RemoveAccents();
-                return new ObservableCollection<TramitsItemViewModel>(Tramits_.Where(tramit => (tramit.Title ?? string.Empty).ToLower().RemoveAccents().Contains(search)));
-            }
-        }
+        public ObservableCollection<TramitsItemViewModel> Tramits =>
+            new ObservableCollection<TramitsItemViewModel>(Tramits_.Where(tramit => Matches(tramit.Title)));
 
         protected abstract Task<List<TramitEntrySummary>> GetTramits();
 
         private async Task LoadTramits()
         {
-            if (CrossConnectivity.Current.IsConnected)
+            await Run(async () =>
             {
-                IsBusy = true;
                 try
                 {
                     var tramits = await GetTramits() ?? new List<TramitEntrySummary>();
                     Tramits_ = tramits.OrderByDescending(tramit => tramit.DataCreacio).Select(tramit => new TramitsItemViewModel(tramit)).ToList();
                 }
-                catch (ExceptionUnauthorized)
-                {
-                    ServiceFactory.NavigationService.SignOut();
-                }
                 catch (Exception)
                 {
+                    // A failed load empties the list; Run tells the user.
                     Tramits_ = new List<TramitsItemViewModel>();
-                    await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_RECUPERAR_DADES);
+                    throw;
                 }
-                NotifyPropertyChanged(nameof(Tramits));
-                IsBusy = false;
-            }
-            else
-            {
-                await ServiceFactory.DialogService.DisplayAlert("Notificació", Messages.ERROR_NO_INTERNET);
-            }
+            });
+            NotifyPropertyChanged(nameof(Tramits));
         }
 
         private void OnSelected(object obj)
