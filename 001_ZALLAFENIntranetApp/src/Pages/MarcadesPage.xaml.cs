@@ -1,6 +1,7 @@
 using System;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Models;
+using Plugin.Settings;
 using Xamarin.Forms;
 
 namespace ZALLAFEN.Intranet.App.Pages

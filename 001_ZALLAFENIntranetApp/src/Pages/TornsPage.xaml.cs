@@ -14,6 +14,8 @@ namespace ZALLAFEN.Intranet.App.Pages
         /// </summary>
         public TornsViewModel TornsViewModel => (TornsViewModel)BindingContext;
 
+        public GenericMasterDetailPage MainPage => (GenericMasterDetailPage)Application.Current.MainPage;
+
         /// <summary>
         /// Null while nothing is selected, which OnSelectedIndexChanged uses to skip fetching.
         /// </summary>

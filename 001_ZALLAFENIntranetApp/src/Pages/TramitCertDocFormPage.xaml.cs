@@ -3,6 +3,7 @@ using ZALLAFEN.Intranet.App.BL.Services;
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.Tramits;
 using ZALLAFEN.Intranet.App.Utils;
+using Plugin.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,6 +2,7 @@ using System;
 using ZALLAFEN.Intranet.App.BL.ViewModel;
 using ZALLAFEN.Intranet.App.Control;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace ZALLAFEN.Intranet.App.Pages
 {

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using ImageCircle.Forms.Plugin.Abstractions;
 using ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques;
 
 namespace ZALLAFEN.Intranet.App.Pages.SeguimentPractiques
