@@ -127,10 +127,11 @@ namespace ZALLAFEN.Intranet.App.BL
                 response = await DependencyService.Get<ISimpleHttpClient>().DownloadFileStream(Url, requestUri, Token);
             }
 
-            // The status of the retried response is not checked, so an error body is returned as
-            // file bytes.
+            // Any other error status, or a second 401, throws, so an error body is never returned
+            // as file bytes.
             if (response != null)
             {
+                response.EnsureSuccessStatusCode();
                 using (var stream = await response.Content.ReadAsStreamAsync())
                 {
                     //We create an instance of memory stream and use the provided stream.
@@ -174,7 +175,8 @@ namespace ZALLAFEN.Intranet.App.BL
                 return default(T);
             }
 
-            // Only one retry is made; a second 401 is deserialised as if it were the reply body.
+            // Only one retry is made; a second 401, like any other error status, throws instead of
+            // being deserialised as if it were the reply body.
             if (await TokenRefreshed(response))
             {
                 response = await DependencyService.Get<ISimpleHttpClient>().SendRequest(Url, requestUri, Token);
@@ -182,6 +184,7 @@ namespace ZALLAFEN.Intranet.App.BL
 
             if (response != null)
             {
+                response.EnsureSuccessStatusCode();
                 string body = response.Content.ReadAsStringAsync().Result;
                 return DeserializeObject<T>(body);
             }
@@ -208,6 +211,7 @@ namespace ZALLAFEN.Intranet.App.BL
 
             if (response != null)
             {
+                response.EnsureSuccessStatusCode();
                 string body = response.Content.ReadAsStringAsync().Result;
                 return DeserializeObject<R>(body);
             }
@@ -231,6 +235,7 @@ namespace ZALLAFEN.Intranet.App.BL
 
             if (response != null)
             {
+                response.EnsureSuccessStatusCode();
                 string body = response.Content.ReadAsStringAsync().Result;
                 return DeserializeObject<R>(body);
             }
@@ -239,10 +244,9 @@ namespace ZALLAFEN.Intranet.App.BL
         }
              
         /// <summary>
-        /// Because this is async void, the caller cannot await it or catch its exceptions, and the
-        /// response is thrown away.
+        /// The caller awaits it and catches its exceptions; the response is thrown away.
         /// </summary>
-        protected async void Post<T>(string requestUri, string parameterName, T[] obj)
+        protected async Task Post<T>(string requestUri, string parameterName, T[] obj)
         {
             var response = await DependencyService.Get<ISimpleHttpClient>().SendPostRequest(Url, requestUri, SerializeObject(obj), Token);
 
@@ -257,7 +261,7 @@ namespace ZALLAFEN.Intranet.App.BL
             }
         }
 
-        protected async void Post<T>(string requestUri, string parameterName, T obj)
+        protected async Task Post<T>(string requestUri, string parameterName, T obj)
         {
             var response = await DependencyService.Get<ISimpleHttpClient>().SendPostRequest(Url, requestUri, SerializeObject(obj), Token);
 

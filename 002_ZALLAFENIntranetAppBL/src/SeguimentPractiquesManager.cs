@@ -45,9 +45,8 @@ namespace ZALLAFEN.Intranet.App.BL
         /// <returns></returns>
         public async Task<List<CursSummary>> GetCursHistList(string search)
         {
-            // The search text goes into the query string as is, with no URL encoding, so a search
-            // holding '&' or '#' changes the query.
-            return await GetList<CursSummary>(string.Format(requestUriCursList + "?actuals=false&search={0}", search));
+            // The search text is URL-encoded, so a search holding '&' or '#' stays one value.
+            return await GetList<CursSummary>(string.Format(requestUriCursList + "?actuals=false&search={0}", Uri.EscapeDataString(search)));
         }
 
         /// <summary>

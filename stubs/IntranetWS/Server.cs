@@ -24,7 +24,8 @@ public sealed partial class Server
     sealed class Req
     {
         public HttpContext Http; public JsonObject User; public Session Session; public JsonNode Body; public IFormCollection Form;
-        public string Q(string name) => Http.Request.Query[name].ToString();
+        /// <summary>A query value, or a field of the posted JSON object (passwords are posted, not put in the address).</summary>
+        public string Q(string name) => Body is JsonObject b ? S(b[name]) ?? "" : Http.Request.Query[name].ToString();
         public int QI(string name) => int.TryParse(Q(name), out var i) ? i : 0;
     }
 
@@ -217,7 +218,7 @@ public sealed partial class Server
         Get("App/Menu", q => q.User["MenuOcult"] ?? new JsonArray());
 
         Get("User/IsChangePasswordRequired", q => B(q.User["MustChangePassword"]));
-        Get("User/ChangePassword", q =>
+        Post("User/ChangePassword", q =>
         {
             if (S(q.User["Password"]) != q.Q("oldPassword") || PasswordProblem(q.Q("newPassword")) != null) return false;
             q.User["Password"] = q.Q("newPassword"); q.User["MustChangePassword"] = false;
@@ -235,7 +236,7 @@ public sealed partial class Server
         Get("User/RecoverPass", SendPin, true);
         Get("Pin/Send", SendPin, true);
         Get("Pin/Check", q => PinOk(q, out _), true);
-        Get("Pin/Set", q =>
+        Add("POST", "Pin/Set", q =>
         {
             if (!PinOk(q, out var u)) return new JsonObject { ["Success"] = false, ["Message"] = M("PinIncorrecte") };
             if (PasswordProblem(q.Q("password")) is string problem) return new JsonObject { ["Success"] = false, ["Message"] = problem };

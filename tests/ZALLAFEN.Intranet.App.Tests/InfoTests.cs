@@ -167,6 +167,7 @@ namespace ZALLAFEN.Intranet.App.Tests
             var today = Eines("Guàrdies");
             Assert.Contains("Castelló Oñate, Xavier", today);
             Assert.DoesNotContain("Beltrán", today);
+            Assert.True(today.IndexOf("Castelló") < today.IndexOf("Roig"), today);
             Assert.DoesNotContain("Roig", Run("pick AreaPicker Sistemes"));
             var later = Run("date DiaPicker " + Day(8));
             Assert.Contains("Beltrán Ibáñez, Núria", later);

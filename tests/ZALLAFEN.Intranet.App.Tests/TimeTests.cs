@@ -68,6 +68,8 @@ namespace ZALLAFEN.Intranet.App.Tests
                 Assert.Contains("Jordi Martí Puig", SavedPdf(screen));
             }
             Assert.Contains("[alert Notificació] El teus resultats de l'estudi de la COVID-19 encara no estan disponibles.", Run("menu Resultats COVID-19"));
+            Jordi.Remove("Info"); // no personal data: the document still opens
+            Assert.Contains("[show file] ", Run("answer OK", "menu Formació"));
         }
 
         [Fact]
@@ -82,6 +84,9 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("#1 Nòmina de desembre de 2024", screen);
             Assert.DoesNotContain("2025 |", screen);
             Assert.Contains("Retencions practicades: 5.352,00", SavedPdf(Run("tap ic_irpf.png")));
+            Server.Data["TokenSegons"] = 0; // the refreshed token is refused too: no error body is saved as the payslip
+            Store.AccessToken = "caducat";
+            Assert.Contains("[alert Notificació] No s'ha pogut recuperar les dades", Run("tap ic_irpf.png"));
         }
 
         [Fact]

@@ -191,9 +191,12 @@ namespace ZALLAFEN.Intranet.App.Tests
         [Fact]
         public void ConciliacioDetailShowsItsApprovalStepsAndOpensTheirMedicalAndApproverDocuments()
         {
+            // A first group of the same name without the request's subtype
+            Server.Data["Subtramits"].AsArray().Insert(0, new JsonObject { ["Id"] = "5a000000-0000-4000-8000-000000000009", ["Descripcio"] = "Reducció de jornada", ["Subtipus"] = new JsonArray() });
             SignInAsJordi();
             var detail = Run("menu Tràmits", "tap Històric de tràmits", "type SearchEntry concilia", "item TramitsListView 0");
             Assert.Contains("ÀREA | Comandament directe | ESTAT | Aprovat | MOTIU | D'acord amb el servei.", detail);
+            Assert.DoesNotContain("[alert", detail);
             Assert.Contains("/files/Vistiplau.pdf", Run("tap Vistiplau.pdf"));
             var medic = Run("back", "type SearchEntry concilia", "item TramitsListView 1");
             Assert.Contains("/files/Informe mèdic.pdf", Run("tap Informe mèdic.pdf"));

@@ -1,6 +1,7 @@
 using ZALLAFEN.Intranet.App.Models.Contrasenya;
 using ZALLAFEN.Intranet.App.Models.User;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace ZALLAFEN.Intranet.App.BL.Manager
@@ -29,7 +30,7 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
 
         public async Task<SetPasswordResult> SetPassword(string pin, string domain, string user, string password, string deviceId)
         {
-            return await GetSingle<SetPasswordResult>(string.Format("{0}?domain={1}&user={2}&pin={3}&password={4}&deviceId={5}", requestUriSet, Encode(domain.Trim()), Encode(user.Trim()), Encode(pin.Trim()), Encode(password.Trim()), Encode(deviceId)));
+            return await Post<Dictionary<string, string>, SetPasswordResult>(requestUriSet, "request", new Dictionary<string, string> { ["domain"] = domain.Trim(), ["user"] = user.Trim(), ["pin"] = pin.Trim(), ["password"] = password.Trim(), ["deviceId"] = deviceId });
         }
 
         private static string Encode(string value)

@@ -1,4 +1,5 @@
 using ZALLAFEN.Intranet.App.Models;
+using ZALLAFEN.Intranet.App.BL.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -94,6 +95,10 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
             try
             {
                 return await GetSingle<TramitEntryConciliacio>(string.Format("{0}?id={1}", requestUriItemConciliacio, id));
+            }
+            catch (ExceptionUnauthorized)
+            {
+                throw;
             }
             catch (Exception)
             {

@@ -1,6 +1,7 @@
 using ZALLAFEN.Intranet.App.Models;
 using ZALLAFEN.Intranet.App.Models.User;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace ZALLAFEN.Intranet.App.BL.Manager
@@ -47,7 +48,7 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
 
         public async Task<bool> SetPassword(string oldPassword, string newPassword)
         {
-            return await Get<bool>(string.Format("{0}?oldPassword={1}&newPassword={2}", requestUriChangePassword, Encode(oldPassword), Encode(newPassword)));
+            return await Post<Dictionary<string, string>, bool>(requestUriChangePassword, "request", new Dictionary<string, string> { ["oldPassword"] = oldPassword, ["newPassword"] = newPassword });
         }
 
         private static string Encode(string value)

@@ -483,8 +483,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
                 try
                 {
-                    // A null myInfo leaves every text field empty instead of keeping values from
-                    // an earlier load.
+                    // A null myInfo leaves every text field and the family list empty instead of
+                    // keeping values from an earlier load.
                     MyInfo myInfo = await ManagerFactory.DadesManager.GetMyInfo();
 
                     // Builds the name in the form "PrimerCognom SegonCognom, Nom", with the
@@ -505,7 +505,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     BancIban = myInfo != null ? myInfo.BancariesIBAN : string.Empty;
 
                     var familiars = new RangeEnabledObservableCollection<Familiar>();
-                    foreach (var familiar in myInfo.Familiars)
+                    foreach (var familiar in myInfo?.Familiars ?? new Familiar[0])
                     {
                         // Upper-cases Parentiu in place, which changes the Familiar objects
                         // returned by the manager.

@@ -115,9 +115,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                         guardies = new List<GuardiaEntrySummary>();
                     }
 
-                    // Entries are ordered by CognomsINom from Z to A before wrapping, so the list
-                    // shows the reverse of alphabetical order.
-                    Guardies = new ObservableCollection<GuardiesItemViewModel>(guardies.OrderByDescending(guardia => guardia.CognomsINom).Select(guardia => new GuardiesItemViewModel
+                    // Entries are ordered by CognomsINom from A to Z before wrapping.
+                    Guardies = new ObservableCollection<GuardiesItemViewModel>(guardies.OrderBy(guardia => guardia.CognomsINom).Select(guardia => new GuardiesItemViewModel
                     {
                         Id = guardia.Id,
                         CognomsINom = guardia.CognomsINom,

@@ -157,8 +157,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 try
                 {
                     var years = await ManagerFactory.HoresTreballadesManager.GetYears();
-                    // Returning here skips the IsBusy reset below, so a successful load leaves
-                    // IsBusy set to true.
+                    IsBusy = false;
                     return years;
                 }
                 catch (ExceptionUnauthorized exp)

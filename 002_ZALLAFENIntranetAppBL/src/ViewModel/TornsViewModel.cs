@@ -39,6 +39,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 try
                 {
                     lines = await ManagerFactory.TornsManager.GetLines();
+                    IsBusy = false;
                     return lines;
                 }
                 catch (ExceptionUnauthorized)

@@ -56,10 +56,10 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// request loaded by id.
         /// </summary>
         public TramitAvaNomFormViewModel(Guid id, string fromPage)
-            : base(id, fromPage, "Sol·licitud de certificats o documentació", Models.Tramits.TipusTramit.AvancamentNomina) { }
+            : base(id, fromPage, "Avançament de nòmina", Models.Tramits.TipusTramit.AvancamentNomina) { }
 
         public TramitAvaNomFormViewModel(string fromPage)
-            : base(fromPage, "Sol·licitud de certificats o documentació", Models.Tramits.TipusTramit.AvancamentNomina) { }
+            : base(fromPage, "Avançament de nòmina", Models.Tramits.TipusTramit.AvancamentNomina) { }
         protected override void OnAppearing(object obj)
         {
             TrackPage(Constant.App.Page.TramitNou);

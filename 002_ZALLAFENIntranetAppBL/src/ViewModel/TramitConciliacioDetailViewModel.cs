@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using ZALLAFEN.Intranet.App.BL.Constant.App;
@@ -449,17 +450,17 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             if (tramit.DataIniciConciliacio != null)
             {
                 // Fixed day/month/year pattern, for example 5 March 2024 shows as "05/03/2024".
-                DataInici = tramit.DataIniciConciliacio.Value.ToString("dd/MM/yyyy");
+                DataInici = tramit.DataIniciConciliacio.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
 
             if (tramit.DataFinalConciliacio != null)
             {
-                DataFi = tramit.DataFinalConciliacio.Value.ToString("dd/MM/yyyy");
+                DataFi = tramit.DataFinalConciliacio.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
 
             if (tramit.DataNaixementMenors != null)
             {
-                DataNaixement = tramit.DataNaixementMenors.Value.ToString("dd/MM/yyyy");
+                DataNaixement = tramit.DataNaixementMenors.Value.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
             }
 
             // A missing attachment list becomes an empty collection, so bindings always get a
@@ -527,12 +528,12 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         /// <summary>
         /// The group is found by description, not by id, so two groups with the same description
-        /// resolve to the first one. If no group matches, every visibility flag keeps its previous
-        /// value.
+        /// resolve to the first one that holds the subtype. If no group matches, every visibility
+        /// flag keeps its previous value.
         /// </summary>
         private void MostrarTramit()
         {
-            var subtramit = llistatSubtramits.Where(o => o.Descripcio == TramitDescripcio).FirstOrDefault();
+            var subtramit = llistatSubtramits.Where(o => o.Descripcio == TramitDescripcio && o.Subtipus.Any(s => s.Descripcio == SubTramitDescripcio)).FirstOrDefault();
 
             if (subtramit != null)
             {

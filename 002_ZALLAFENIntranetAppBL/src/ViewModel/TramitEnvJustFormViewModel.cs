@@ -71,11 +71,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 		/// Opens an existing request by id; the other constructor passes no id.
 		/// </summary>
 		public TramitEnvJustFormViewModel(Guid id, string fromPage)
-			: base(id, fromPage, "Passi empleat o familiar", Models.Tramits.TipusTramit.EnviamentJustificants)
+			: base(id, fromPage, "Enviament de justificants", Models.Tramits.TipusTramit.EnviamentJustificants)
 		{ }
 
 		public TramitEnvJustFormViewModel(String fromPage)
-			: base(fromPage, "Passi empleat o familiar", Models.Tramits.TipusTramit.EnviamentJustificants)
+			: base(fromPage, "Enviament de justificants", Models.Tramits.TipusTramit.EnviamentJustificants)
 		{ }
 
 		#endregion

@@ -49,11 +49,11 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 		/// Opens an existing request by id; the other constructor passes no id.
 		/// </summary>
 		public TramitPermMatFormViewModel(Guid id, string fromPage)
-			: base(id, fromPage, "Sol·licitud de certificats o documentació", Models.Tramits.TipusTramit.PermisMatrimonial)
+			: base(id, fromPage, "Permís matrimonial", Models.Tramits.TipusTramit.PermisMatrimonial)
 		{ }
 
 		public TramitPermMatFormViewModel(String fromPage)
-			: base(fromPage, "Sol·licitud de certificats o documentació", Models.Tramits.TipusTramit.PermisMatrimonial)
+			: base(fromPage, "Permís matrimonial", Models.Tramits.TipusTramit.PermisMatrimonial)
 		{ }
 
 		#endregion
