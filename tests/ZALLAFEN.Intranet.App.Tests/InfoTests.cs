@@ -174,6 +174,9 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.DoesNotContain("Beltrán", Run("pick EquipoPicker Sistemes"));
             Assert.Contains("Telefonia i xarxa", Run("pick EquipoPicker Comunicacions", "item GuardiesListView 0"));
             Assert.Contains("[dial] 63552", Run("tap ic_phone.png"));
+            Server.Data["Guardies"][1]["Area"] = null; // an entry with no area: the areas fail to load
+            Assert.Contains("No s'ha pogut recuperar les dades", Run("menu Guàrdies", "tap Refresh"));
+            Assert.Contains("Castelló Oñate, Xavier", Run("answer OK", "date DiaPicker " + Day(0), "pick EquipoPicker Catenària"));
         }
 
         [Fact]

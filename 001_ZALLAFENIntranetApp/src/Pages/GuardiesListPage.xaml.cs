@@ -153,6 +153,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                 }
                 catch (System.Exception)
                 {
+                    this.IsLoading = false;
                     await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha pogut recuperar les dades");
                 }
 
