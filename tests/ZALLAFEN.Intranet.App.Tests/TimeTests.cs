@@ -122,7 +122,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("[button MARCAR SORTIDA]", screen);
             var entry = Clocks.Last();
             Assert.Equal(("41.5", "2.25", true), ((string)entry["Latitude"], (string)entry["Longitude"], (bool)entry["Nocturn"]));
-            Assert.Contains("[button MARCAR ENTRADA]", Run("pick MotiuPicker Visita mèdica", "tap MARCAR SORTIDA"));
+            Server.Data["Teempo"]["TipusTreball"].AsArray().Clear(); // clocking out wants no work type
+            Assert.Contains("[button MARCAR ENTRADA]", Run("tap Refresh", "pick MotiuPicker Visita mèdica", "tap MARCAR SORTIDA"));
             screen = Run("tap HISTÒRIC", "tap Refresh");
             Assert.Matches(@"#0 AVUI \| \[list HoresRepeaterView\] \| #0 Entrada \d\d:\d\d:\d\d \| .*#1 Sortida \d\d:\d\d:\d\d \(Visita mèdica\)", screen);
             Assert.Contains("#1 AHIR", screen);

@@ -184,11 +184,11 @@ namespace ZALLAFEN.Intranet.App.Pages
             {
                 // Picker index 0 is the prompt, so subtract one to reach the TipusTreball list;
                 // when nothing is chosen (only allowed while EsDins is true) the first work type
-                // is sent.
+                // is sent, or 0 when there is none, since clocking out does not read it.
                 int indexTipusTreball = TipusTreballPicker.SelectedIndex - 1 < 0 ? 0 : TipusTreballPicker.SelectedIndex - 1;
                 // Motius is indexed directly because the motiu picker has no prompt entry; index 0
                 // is preselected on load.
-                await ViewModel.MarcarEntradaSortida(Motius[MotiuPicker.SelectedIndex].Id, TipusTreball[indexTipusTreball].Id, checkBox.IsChecked);
+                await ViewModel.MarcarEntradaSortida(Motius[MotiuPicker.SelectedIndex].Id, TipusTreball.Count > 0 ? TipusTreball[indexTipusTreball].Id : 0, checkBox.IsChecked);
 
                 // After clocking out the group's work type is fetched again so the picker returns
                 // to its default for the next entry.
