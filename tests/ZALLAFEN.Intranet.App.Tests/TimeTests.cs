@@ -165,6 +165,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("distribucio_hores_Febrer_2025.pdf", screen);
             Assert.Contains("Distribució d'hores: Febrer 2025", SavedPdf(screen));
             Assert.Contains("[picker MonthPicker: Desembre | Desembre]", Run("pick YearPicker 2024"));
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Assert.Contains("[alert Notificació] No s'ha pogut recuperar les dades", Run("pick YearPicker 2025"));
         }
 
         [Fact]
@@ -176,6 +178,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("seguiment_no_presencial_Abril_Juny_2025.pdf", screen);
             Assert.Contains("Hores: 112,5", SavedPdf(screen));
             Assert.Contains("TrimPicker: 4t trimestre Octubre-Desembre |", Run("pick YearPicker 2024"));
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Assert.Contains("[alert Notificació] No s'ha pogut recuperar les dades", Run("pick YearPicker 2025"));
         }
 
         [Fact]

@@ -37,15 +37,23 @@ namespace ZALLAFEN.Intranet.App.Pages
             // and this check skips that call.
             if (YearPicker.SelectedItem != null && YearPicker.SelectedItem.ToString() != "")
             {
-                // The year items are the decimal strings of the years written by UpdatePicker, so
-                // parsing them back gives the year that was loaded.
-                var mesos = (await DistribucioHoresViewModel.GetMesos(int.Parse(YearPicker.SelectedItem.ToString()))).ToList();
-                
-                UpdateMes(mesos);
+                try
+                {
+                    // The year items are the decimal strings of the years written by UpdatePicker, so
+                    // parsing them back gives the year that was loaded.
+                    var mesos = (await DistribucioHoresViewModel.GetMesos(int.Parse(YearPicker.SelectedItem.ToString()))).ToList();
+                    
+                    UpdateMes(mesos);
 
-                // Replacing the month items leaves no selection, so index 0 picks the first month
-                // in descending order; this throws if the year has no months.
-                MonthPicker.SelectedIndex = 0;
+                    // Replacing the month items leaves no selection, so index 0 picks the first month
+                    // in descending order; this throws if the year has no months.
+                    MonthPicker.SelectedIndex = 0;
+                }
+                catch (System.Exception ex)
+                {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                    await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha pogut recuperar les dades");
+                }
             }
         }
 

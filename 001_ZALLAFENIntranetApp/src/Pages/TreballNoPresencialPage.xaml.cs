@@ -34,13 +34,20 @@ namespace ZALLAFEN.Intranet.App.Pages
             // skips.
             if (YearPicker.SelectedItem != null && YearPicker.SelectedItem.ToString() != "")
             {
-                // int.Parse is fine here because every item was added from an int in UpdatePicker.
-                var trimestres = (await TreballNoPresencialViewModel.GetTrimestre(int.Parse(YearPicker.SelectedItem.ToString()))).ToList();
-                UpdateTrimestre(trimestres);
+                try
+                {
+                    // int.Parse is fine here because every item was added from an int in UpdatePicker.
+                    var trimestres = (await TreballNoPresencialViewModel.GetTrimestre(int.Parse(YearPicker.SelectedItem.ToString()))).ToList();
+                    UpdateTrimestre(trimestres);
 
-                // Throws if the service returned no quarters, since index 0 is out of range on an
-                // empty list.
-                TrimPicker.SelectedIndex = 0;
+                    // Throws if the service returned no quarters, since index 0 is out of range on an
+                    // empty list.
+                    TrimPicker.SelectedIndex = 0;
+                }
+                catch (Exception ex)
+                {
+                    await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha pogut recuperar les dades");
+                }
             }
         }
 
