@@ -55,7 +55,9 @@ namespace ZALLAFEN.Intranet.App
 
 		void OnSearchButtonClicked(object sender, EventArgs args)
 		{
-		    DirectoriViewModel.Search = SearchEntry.Text;
+			if (DirectoriViewModel != null) {
+			    DirectoriViewModel.Search = SearchEntry.Text;
+			}
 		}
 
 		// #region ListView
@@ -83,6 +85,7 @@ namespace ZALLAFEN.Intranet.App
 				}catch (ExceptionUnauthorized) {
 					new ServiceFactory().NavigationService.SignOut();
 				} catch (Exception) {
+					await new ServiceFactory().DialogService.DisplayAlert ("Notificació", "No s'ha pogut recuperar les dades");
 				}
 
 				// This runs after both catch blocks, so the overlay is hidden even when loading
@@ -131,9 +134,14 @@ namespace ZALLAFEN.Intranet.App
 
 		protected override bool OnBackButtonPressed ()
 		{
-			DirectoriViewModel.OnBackCommand.Execute (null);
+			if (DirectoriViewModel != null) {
+				DirectoriViewModel.OnBackCommand.Execute (null);
+			} else {
+				new ServiceFactory().NavigationService.NavigateToMainPage ("Notícies");
+			}
 			// Returning true stops the platform's default back navigation; the view model's back
-			// command decides what happens.
+			// command decides what happens, and with no view model yet (offline, or a failed first
+			// load) the news opens, as that command would.
 			return true;
 		}
 	}

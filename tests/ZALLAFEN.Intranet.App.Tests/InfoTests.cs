@@ -190,6 +190,7 @@ namespace ZALLAFEN.Intranet.App.Tests
                 Run("answer OK");
             }
             Assert.Contains("Dispositiu sense connexió a internet", Eines("Documentació"));
+            Assert.Contains("== NOTÍCIES ==", Run("answer OK", "menu Directori telefònic", "answer OK", "back"));
         }
 
         [Fact]
