@@ -132,7 +132,8 @@ namespace ZALLAFEN.Intranet.App.Tests
         {
             NewRequest(4);
             Assert.Contains("No s'ha seleccionat cap quantitat", Run("type Mobil 612345678", "tap GUARDAR"));
-            Run("answer OK", "type Quantitat 1234,5", "type Observacions Rentadora", "tap GUARDAR", "answer OK");
+            Assert.Contains("No s'ha seleccionat cap quantitat", Run("answer OK", "type Quantitat 12.50", "type Observacions Rentadora", "tap GUARDAR"));
+            Run("answer OK", "type Quantitat 1234,5", "tap GUARDAR", "answer OK");
             var draft = Run("tap Tràmits pendents", "item TramitsListView 0");
             Assert.Contains("[entry Quantitat: 1234,50]", draft);
             Run("tap GUARDAR I ENVIAR", "answer OK");

@@ -86,9 +86,9 @@ namespace ZALLAFEN.Intranet.App.Pages
                 return false;
             }
 
-            // Only blank text is rejected here; the numeric format is left to the entry control
-            // and the parse in CreateTramit.
-            if (string.IsNullOrWhiteSpace(this.Quantitat.Text))
+            // Blank text, or text that the parse in CreateTramit would refuse in the shared number
+            // format, counts as no amount.
+            if (string.IsNullOrWhiteSpace(this.Quantitat.Text) || !Decimal.TryParse(this.Quantitat.Text, System.Globalization.NumberStyles.Number, FormatUtility.NumberFormatInfo, out _))
             {
                 await this.ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'ha seleccionat cap quantitat");
                 return false;
