@@ -128,6 +128,8 @@ namespace ZALLAFEN.Intranet.App.Pages
                         // Setting index 0 raises SelectedIndexChanged, which loads that line's
                         // dates, so the date picker follows the first line without a user action.
                         LinePicker.SelectedIndex = 0;
+                        // That load clears IsBusy once the dates are in.
+                        return;
                     }
                 }
                 catch (Exception ex)

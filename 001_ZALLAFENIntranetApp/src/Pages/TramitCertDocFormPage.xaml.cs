@@ -112,8 +112,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                 return false;
             }
 
-            // Only null is rejected, so an empty or whitespace reason is still accepted.
-            if (Observacions.Text == null)
+            if (string.IsNullOrWhiteSpace(Observacions.Text))
             {
                 await ServiceFactory.DialogService.DisplayAlert("Notificació", "No s'han introduït un motiu de la sol·licitud");
                 return false;

@@ -70,7 +70,7 @@ namespace ZALLAFEN.Intranet.App.Service
                 Page page = this.Page(option, fromPage, parameter, parameter2);
                 if (page != null)
                 {
-                    PushNavigationState(option, fromPage, parameter);
+                    PushNavigationState(option, fromPage, parameter, parameter2);
                     DiscardPopOverIfTablet(option);
                     MainPage.NavigateTo(page);
                 }
@@ -81,12 +81,13 @@ namespace ZALLAFEN.Intranet.App.Service
             }
         }
 
-        private void PushNavigationState(string option, string fromPage, object parameter)
+        private void PushNavigationState(string option, string fromPage, object parameter, string parameter2 = null)
         {
             NavigationState state = new NavigationState();
             state.Option = option;
             state.From = fromPage;
             state.Parameter = parameter;
+            state.Parameter2 = parameter2;
             NavigationStack.Push(state);
         }
 
@@ -127,14 +128,17 @@ namespace ZALLAFEN.Intranet.App.Service
             {
                 // Drops the current page's state. The next Pop takes the previous state, and
                 // NavigateToPage pushes it again, so after Back the stack top is once more the
-                // page shown.
+                // page shown. Back on an empty or single-entry history does nothing and leaves it
+                // as it is.
+                if (NavigationStack.Count < 2)
+                {
+                    return;
+                }
                 NavigationStack.Pop();
-                // With fewer than two entries this throws InvalidOperationException, which is
-                // caught, so Back on an empty or single-entry history does nothing.
                 NavigationState state = NavigationStack.Pop();
                 if (state != null)
                 {
-                    NavigateToPage(state.Option, state.From, state.Parameter);
+                    NavigateToPage(state.Option, state.From, state.Parameter, state.Parameter2);
                 }
             }
             catch (Exception)
@@ -161,7 +165,7 @@ namespace ZALLAFEN.Intranet.App.Service
                 NavigationState state = NavigationStack.Pop();
                 if (state != null)
                 {
-                    NavigateToPage(state.Option, state.From, state.Parameter);
+                    NavigateToPage(state.Option, state.From, state.Parameter, state.Parameter2);
                 }
             }
             catch (Exception)

@@ -1,8 +1,8 @@
 namespace ZALLAFEN.Intranet.App.Service
 {
     /// <summary>
-    /// Plain holder describing a navigation request: the option, its origin and an optional
-    /// parameter.
+    /// Plain holder describing a navigation request: the option, its origin and two optional
+    /// parameters.
     /// </summary>
     public class NavigationState
     {
@@ -11,5 +11,7 @@ namespace ZALLAFEN.Intranet.App.Service
         public string From { get; set; }
 
         public object Parameter { get; set; }
+
+        public string Parameter2 { get; set; }
     }
 }
