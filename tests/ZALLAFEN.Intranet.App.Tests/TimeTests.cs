@@ -127,7 +127,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("[button MARCAR SORTIDA]", screen);
             var entry = Clocks.Last();
             Assert.Equal(("41.5", "2.25", true), ((string)entry["Latitude"], (string)entry["Longitude"], (bool)entry["Nocturn"]));
-            Assert.Contains("[button MARCAR ENTRADA]", Run("pick MotiuPicker Visita mèdica", "tap MARCAR SORTIDA"));
+            Server.Data["Teempo"]["TipusTreball"].AsArray().Clear(); // clocking out wants no work type
+            Assert.Contains("[button MARCAR ENTRADA]", Run("tap Refresh", "pick MotiuPicker Visita mèdica", "tap MARCAR SORTIDA"));
             screen = Run("tap HISTÒRIC", "tap Refresh");
             Assert.Matches(@"#0 AVUI \| \[list HoresRepeaterView\] \| #0 Entrada \d\d:\d\d:\d\d \| .*#1 Sortida \d\d:\d\d:\d\d \(Visita mèdica\)", screen);
             Assert.Contains("#1 AHIR", screen);
@@ -169,6 +170,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("distribucio_hores_Febrer_2025.pdf", screen);
             Assert.Contains("Distribució d'hores: Febrer 2025", SavedPdf(screen));
             Assert.Contains("[picker MonthPicker: Desembre | Desembre]", Run("pick YearPicker 2024"));
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Assert.Contains("[alert Notificació] No s'ha pogut recuperar les dades", Run("pick YearPicker 2025"));
         }
 
         [Fact]
@@ -180,6 +183,8 @@ namespace ZALLAFEN.Intranet.App.Tests
             Assert.Contains("seguiment_no_presencial_Abril_Juny_2025.pdf", screen);
             Assert.Contains("Hores: 112,5", SavedPdf(screen));
             Assert.Contains("TrimPicker: 4t trimestre Octubre-Desembre |", Run("pick YearPicker 2024"));
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Assert.Contains("[alert Notificació] No s'ha pogut recuperar les dades", Run("pick YearPicker 2025"));
         }
 
         [Fact]
