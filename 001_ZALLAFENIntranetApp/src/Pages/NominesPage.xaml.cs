@@ -23,10 +23,6 @@ namespace ZALLAFEN.Intranet.App.Pages
             ServiceFactory = new ServiceFactory();
 
             this.InitializeComponent();
-            // Load runs before the SelectedIndexChanged handler is attached, so setting
-            // SelectedIndex inside Load only reaches the view model if the awaited call finishes
-            // after the constructor returns.
-            Load();
 
             YearPicker.SelectedIndexChanged += (sender, args) =>
             {
@@ -40,6 +36,10 @@ namespace ZALLAFEN.Intranet.App.Pages
                 }
 
             };
+            // Load runs after the SelectedIndexChanged handler is attached, so setting
+            // SelectedIndex inside Load reaches the view model even when the years come back
+            // before the constructor returns.
+            Load();
 
             this.ToolbarItems.Add(new ToolbarItem("Refresh", "ic_refresh.png", () => 
             {
