@@ -40,6 +40,7 @@ namespace ZALLAFEN.Intranet.App.Tests
 
             Start();
             Assert.Contains("Cal introduir un usuari i un contrasenya", Run("tap ENTRAR"));
+            Run("answer OK"); // an alert left open would let the phone settle before the next alert, which opens off the UI thread
             Assert.Contains("[alert Notificació] Usuari o contrasenya incorrectes.", SignIn("jmarti", "Estiu"));
             Run("answer OK", "offline");
             Assert.Contains("Dispositiu sense connexió a internet", Run("tap ENTRAR"));
