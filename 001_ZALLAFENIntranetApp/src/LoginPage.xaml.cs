@@ -46,8 +46,7 @@ namespace ZALLAFEN.Intranet.App
 
         private async Task InitFormValues(LoginViewModel model)
         {
-            string[] domainList = await model.ListDominios();
-            this.AppDomains = domainList;
+            this.AppDomains = await model.ListDominios();
 
             foreach (string domain in this.AppDomains)
             {

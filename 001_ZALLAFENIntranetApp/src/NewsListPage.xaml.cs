@@ -40,7 +40,7 @@ namespace ZALLAFEN.Intranet.App
 
 			// With uneven rows, iOS does not re-measure the cell after expanding, so its size is
 			// forced and the item scrolled back into view.
-			if (Device.RuntimePlatform == "iOS")
+			if (Device.RuntimePlatform == Device.iOS)
 			{
 				cell.ForceUpdateSize();
 				(cell.Parent as ListView).ScrollTo(cell.BindingContext, ScrollToPosition.MakeVisible, true);

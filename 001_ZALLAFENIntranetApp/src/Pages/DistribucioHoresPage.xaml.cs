@@ -106,9 +106,9 @@ namespace ZALLAFEN.Intranet.App.Pages
                 YearPicker.Items.Clear();
             }
 
-            foreach (var i in anys.OrderByDescending(any => any))
+            foreach (var any in anys.OrderByDescending(any => any))
             {
-                YearPicker.Items.Add(i.ToString());
+                YearPicker.Items.Add(any.ToString());
             }
         }
 
@@ -121,9 +121,9 @@ namespace ZALLAFEN.Intranet.App.Pages
 
             // The months are sorted as strings, so the order is alphabetical and not calendar
             // order.
-            foreach (var i in mesos.OrderByDescending(any => any))
+            foreach (var mes in mesos.OrderByDescending(mes => mes))
             {
-                MonthPicker.Items.Add(i.ToString());
+                MonthPicker.Items.Add(mes.ToString());
             }
         }
 

@@ -78,7 +78,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             {
                 // Years are listed in ascending order, so index 0 selected by LoadYears is the
                 // earliest year.
-                foreach (var year in years.OrderBy(area => area))
+                foreach (var year in years.OrderBy(year => year))
                 {
                     YearPicker.Items.Add(year.ToString());
                 }

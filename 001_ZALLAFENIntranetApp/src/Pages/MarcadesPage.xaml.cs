@@ -34,7 +34,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 		  {
 			  ViewModel.LoadCommand.Execute(DesdeDate);
 
-		  }, 0, 0));
+		  }, ToolbarItemOrder.Default, 0));
 
 			// The initial load runs before the DateSelected handler is attached.
 			ViewModel.LoadCommand.Execute(DesdeDate);

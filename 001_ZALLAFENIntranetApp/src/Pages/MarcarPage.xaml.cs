@@ -23,19 +23,11 @@ namespace ZALLAFEN.Intranet.App.Pages
             ServiceFactory = new BL.Services.ServiceFactory();
             this.InitializeComponent();
 
-            var action = new Action
-            (
-                delegate ()
-                {
-                    Initialize();
-                }
-            );
-            var item = new ToolbarItem("Refresh", "ic_refresh.png", action);
-            ToolbarItems.Add(item);
+            ToolbarItems.Add(new ToolbarItem("Refresh", "ic_refresh.png", Initialize));
 
             // On iOS OnAppearing does not cover returning from background, so data is also
             // reloaded on the OnResume message.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 MessagingCenter.Subscribe<object>(this, "OnResume", (o) =>
                 {

@@ -26,12 +26,12 @@ namespace ZALLAFEN.Intranet.App.Pages
 
             YearPicker.SelectedIndexChanged += (sender, args) =>
             {
-                var s = sender as Picker;
+                var picker = sender as Picker;
                 // Clearing the items resets the index to -1, so this guard skips the parse during
                 // a refresh.
-                if (s.SelectedIndex != -1)
+                if (picker.SelectedIndex != -1)
                 {
-                    var selected = int.Parse(s.Items[s.SelectedIndex]);
+                    var selected = int.Parse(picker.Items[picker.SelectedIndex]);
                     NominesViewModel?.YearSelectedCommand.Execute(selected);
                 }
 

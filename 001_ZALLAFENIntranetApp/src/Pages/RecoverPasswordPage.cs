@@ -60,8 +60,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         async Task InitFormValues(RecoverPasswordViewModel model)
         {
-            var domains = await model.ListDominios();
-            AppDomains = domains;
+            AppDomains = await model.ListDominios();
             foreach(var domain in AppDomains)
             {
                 DominiPicker.Items.Add(domain);

@@ -153,7 +153,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                 LinePicker.Items.Clear();
             }
 
-            foreach (var line in lines.OrderBy(area => area))
+            foreach (var line in lines.OrderBy(line => line))
             {
                 LinePicker.Items.Add(line.ToString());
             }
@@ -168,9 +168,9 @@ namespace ZALLAFEN.Intranet.App.Pages
 
             // Dates arrive as day.month.year text split on '.', so "03.11.2016" orders as 3
             // November 2016, not as a string; an entry without three numeric parts throws here.
-            foreach (var line in dates.OrderBy(raw => new DateTime(int.Parse(raw.Split('.')[2]), int.Parse(raw.Split('.')[1]), int.Parse(raw.Split('.')[0]))))
+            foreach (var date in dates.OrderBy(raw => new DateTime(int.Parse(raw.Split('.')[2]), int.Parse(raw.Split('.')[1]), int.Parse(raw.Split('.')[0]))))
             {
-                DatesPicker.Items.Add(line.ToString());
+                DatesPicker.Items.Add(date.ToString());
             }
         }
 

@@ -349,8 +349,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             AttachmentsRepeaterView.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             AttachmentsRepeaterView.SetBinding(VisualElement.IsVisibleProperty, "ShowAttachments");
             AttachmentsRepeaterView.SetValue(StackLayout.SpacingProperty, 10d);
-            var attachmentsTemplate = CreateAttachmentItemTemplate();
-            AttachmentsRepeaterView.SetValue(RepeaterView.ItemTemplateProperty, attachmentsTemplate);
+            AttachmentsRepeaterView.SetValue(RepeaterView.ItemTemplateProperty, CreateAttachmentItemTemplate());
             StackAttachmentsListView.Children.Add(AttachmentsRepeaterView);
             contentStack.Children.Add(StackAttachmentsListView);
 
@@ -379,8 +378,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             AttachmentsMedicListView.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             AttachmentsMedicListView.SetBinding(VisualElement.IsVisibleProperty, "ShowAttachmentsMedic");
             AttachmentsMedicListView.SetValue(StackLayout.SpacingProperty, 10d);
-            var attachmentsMedicTemplate = CreateAttachmentTemplate();
-            AttachmentsMedicListView.SetValue(RepeaterView.ItemTemplateProperty, attachmentsMedicTemplate);
+            AttachmentsMedicListView.SetValue(RepeaterView.ItemTemplateProperty, CreateAttachmentMedicTemplate());
             StackAttachmentsMedicListView.Children.Add(AttachmentsMedicListView);
             contentStack.Children.Add(StackAttachmentsMedicListView);
 
@@ -397,8 +395,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             ValidacionsListView.SetBinding(RepeaterView.ItemsSourceProperty, "Validacions");
             ValidacionsListView.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             ValidacionsListView.SetValue(StackLayout.SpacingProperty, 10d);
-            var validacionsTemplate = CreateValidacioTemplate();
-            ValidacionsListView.SetValue(RepeaterView.ItemTemplateProperty, validacionsTemplate);
+            ValidacionsListView.SetValue(RepeaterView.ItemTemplateProperty, CreateValidacioTemplate());
             validacionsStack.Children.Add(ValidacionsListView);
             contentStack.Children.Add(validacionsStack);
 
@@ -494,7 +491,7 @@ namespace ZALLAFEN.Intranet.App.Pages
             });
         }
 
-		private DataTemplate CreateAttachmentTemplate ()
+		private DataTemplate CreateAttachmentMedicTemplate ()
 		{
 			return new DataTemplate (() => {
 				var grid = new Grid {
@@ -730,7 +727,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 				HorizontalOptions=LayoutOptions.FillAndExpand,
 				TextColor = Color.Black,
 				Font = (Font)(new FontTypeConverter().ConvertFromInvariantString("Big")),
-				YAlign = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center")
+				YAlign = TextAlignment.Center
 			};
 			label.SetBinding(Label.TextProperty, new Binding {Path="FileName" });
 

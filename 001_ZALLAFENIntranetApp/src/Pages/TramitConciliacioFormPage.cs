@@ -242,7 +242,7 @@ namespace ZALLAFEN.Intranet.App.Pages
 
         protected override TramitRequest CreateTramit(EstatTramit estat)
         {
-            var descripcio = ViewModel.llistatSubtramits.Where(o => o.Descripcio == TipusPermis.SelectedItem.ToString()).FirstOrDefault();
+            var subtramit = ViewModel.llistatSubtramits.Where(o => o.Descripcio == TipusPermis.SelectedItem.ToString()).FirstOrDefault();
             Models.Subtramit_ConfiguracioCasEntry configuracioCas;
 
             var tramitRequest = new TramitRequest
@@ -268,7 +268,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                     {
                         Id = attach.Id,
                         NomDocument = attach.FileName,
-                        TipusDocument = 4,
+                        TipusDocument = (int)TipusDocument.DocumentUsuariMedic,
                         Document = attach.Data != null ? attach.Data.DataArray.BytesToBase64String() : null
                     };
 
@@ -279,14 +279,14 @@ namespace ZALLAFEN.Intranet.App.Pages
 
             // With a single subtype, that subtype is used whatever the subtype picker shows.
             // Otherwise the subtype is taken from the picker's current selection.
-            if (descripcio.Subtipus.Count == 1)
+            if (subtramit.Subtipus.Count == 1)
             {
-                tramitRequest.Subtramit_ConfiguracioCas = new Guid(descripcio.Subtipus.First().Id);
-                configuracioCas = descripcio.Subtipus.Where(o => o.Descripcio == descripcio.Subtipus.First().Descripcio).FirstOrDefault();
+                tramitRequest.Subtramit_ConfiguracioCas = new Guid(subtramit.Subtipus.First().Id);
+                configuracioCas = subtramit.Subtipus.Where(o => o.Descripcio == subtramit.Subtipus.First().Descripcio).FirstOrDefault();
             }
             else
             {
-                configuracioCas = descripcio.Subtipus.Where(o => o.Descripcio == SupTipusPermis.SelectedItem.ToString()).FirstOrDefault();
+                configuracioCas = subtramit.Subtipus.Where(o => o.Descripcio == SupTipusPermis.SelectedItem.ToString()).FirstOrDefault();
                 tramitRequest.Subtramit_ConfiguracioCas = new Guid(configuracioCas.Id);
             }
 
@@ -576,7 +576,7 @@ namespace ZALLAFEN.Intranet.App.Pages
                 RowHeight = 60,
                 SeparatorColor = Color.Transparent,
                 HasUnevenRows = true,
-                ItemTemplate = CreateAttachmentDocumentTemplate()
+                ItemTemplate = CreateAttachmentMedicTemplate()
             };
             AttachmentsMedicListView.SetBinding(ListView.ItemsSourceProperty, "AttachmentsMedic");
             AttachmentsMedicListView.SetBinding(VisualElement.IsVisibleProperty, "ShowAttachmentsMedic");
@@ -864,7 +864,7 @@ namespace ZALLAFEN.Intranet.App.Pages
         /// Builds each attachment row: a 60-unit icon column, a star-width file name column and a
         /// 60-unit remove column, above a 1-unit separator row.
         /// </summary>
-        private DataTemplate CreateAttachmentDocumentTemplate()
+        private DataTemplate CreateAttachmentMedicTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -17,15 +17,15 @@ namespace ZALLAFEN.Intranet.App.Pages
             {
                 // Only a non-null selection is passed on; a null SelectedItem reaches this handler
                 // when the selection is cleared.
-                if (e.SelectedItem != null) ((TramitsListViewModel)this.TramitsHistoricViewModel).SelectedCommand.Execute(e.SelectedItem);
+                if (e.SelectedItem != null) this.TramitsHistoricViewModel.SelectedCommand.Execute(e.SelectedItem);
             };
 
-            ToolbarItems.Add(new ToolbarItem("Refresh", "ic_refresh.png", () => ((TramitsListViewModel)this.TramitsHistoricViewModel).ReloadCommand.Execute(null), 0, 0));
+            ToolbarItems.Add(new ToolbarItem("Refresh", "ic_refresh.png", () => this.TramitsHistoricViewModel.ReloadCommand.Execute(null), ToolbarItemOrder.Default, 0));
         }
 
         protected override bool OnBackButtonPressed()
         {
-            ((TramitsListViewModel)this.TramitsHistoricViewModel).BackCommand.Execute(null);
+            this.TramitsHistoricViewModel.BackCommand.Execute(null);
             // Returning true tells the platform the press is handled, so the page is not popped
             // automatically; leaving the page is up to BackCommand.
             return true;

@@ -111,9 +111,9 @@ namespace ZALLAFEN.Intranet.App.Pages
             }
 
             // Sorted as strings, so the order is alphabetical, not numeric.
-            foreach (var any in trimestres.OrderByDescending(any => any))
+            foreach (var trimestre in trimestres.OrderByDescending(trimestre => trimestre))
             {
-                TrimPicker.Items.Add(any.ToString());
+                TrimPicker.Items.Add(trimestre.ToString());
             }
         }
 

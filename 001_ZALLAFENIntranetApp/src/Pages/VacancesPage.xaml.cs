@@ -70,22 +70,22 @@ namespace ZALLAFEN.Intranet.App.Pages
             return first + word.Substring(1).ToLower();
         }
 
-        void UpdateMonthPicker(IEnumerable<string> linies)
+        void UpdateMonthPicker(IEnumerable<string> mesos)
         {
             if (MonthPicker.Items != null)
                 MonthPicker.Items.Clear();
             //omplim el picker
-            foreach (var linia in linies)
-                MonthPicker.Items.Add(linia);
+            foreach (var mes in mesos)
+                MonthPicker.Items.Add(mes);
         }
 
-        void UpdateYearPicker(IEnumerable<string> linies)
+        void UpdateYearPicker(IEnumerable<string> anys)
         {
             if (YearPicker.Items != null)
                 YearPicker.Items.Clear();
             //omplim el picker
-            foreach (var linia in linies)
-                YearPicker.Items.Add(linia);
+            foreach (var any in anys)
+                YearPicker.Items.Add(any);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace ZALLAFEN.Intranet.App.Service
                 // On iOS, a notice detail requested while one is already the current option, and
                 // not from a page, is ignored, so no second copy of the same detail is pushed on
                 // top of the first.
-                if ((Device.RuntimePlatform == "iOS") && option == "Detall de avís" && CurrentOption == "Detall de avís" && fromPage == null)
+                if ((Device.RuntimePlatform == Device.iOS) && option == "Detall de avís" && CurrentOption == "Detall de avís" && fromPage == null)
                 {
                     return;
                 }
@@ -315,8 +315,7 @@ namespace ZALLAFEN.Intranet.App.Service
             {
                 // The same option builds a different page type for tablets and for phones. Any
                 // other idiom gets the phone page.
-                TargetIdiom targetIdiom = Device.Idiom;
-                if (targetIdiom == TargetIdiom.Tablet)
+                if (Device.Idiom == TargetIdiom.Tablet)
                 {
                     return new TabletRelatorDetailPage((Guid)parameter, fromPage);
                 }
