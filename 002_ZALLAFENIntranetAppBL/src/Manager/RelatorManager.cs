@@ -28,9 +28,9 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
             return await GetList<AvisSummary>(requestUriAvisosActuals);
         }
 
-        public async Task<IEnumerable<AvisSummary>> GetAvisosHistorics(AvisosFilter tramit)
+        public async Task<IEnumerable<AvisSummary>> GetAvisosHistorics(AvisosFilter filter)
         {
-            return await Post<AvisosFilter, IEnumerable<AvisSummary>>(requestUriAvisosHistoric, "filter", tramit);
+            return await Post<AvisosFilter, IEnumerable<AvisSummary>>(requestUriAvisosHistoric, "filter", filter);
         }
 
         public async Task<AvisEntry> GetAvis(Guid reference)

@@ -313,8 +313,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     // When permission is denied, the user gets an alert and no request is made.
                     if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
                     {
-                        var b = await ManagerFactory.DadesManager.GetFormacio();
-                        ServiceFactory.FileService.Save("FORMACIO.pdf", b);
+                        var document = await ManagerFactory.DadesManager.GetFormacio();
+                        ServiceFactory.FileService.Save("FORMACIO.pdf", document);
                         ServiceFactory.FileService.Show("FORMACIO.pdf");
                     }
                     else
@@ -346,8 +346,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 {
                     if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
                     {
-                        var b = await ManagerFactory.DadesManager.GetConfirmacioIRPF();
-                        ServiceFactory.FileService.Save("CONFIRMACIO DADES IRPF.pdf", b);
+                        var document = await ManagerFactory.DadesManager.GetConfirmacioIRPF();
+                        ServiceFactory.FileService.Save("CONFIRMACIO DADES IRPF.pdf", document);
                         ServiceFactory.FileService.Show("CONFIRMACIO DADES IRPF.pdf");
                     }
                     else
@@ -377,8 +377,8 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 {
                     if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
                     {
-                        var b = await ManagerFactory.DadesManager.GetCertificatDesplacament();
-                        ServiceFactory.FileService.Save("CERTIFICAT DESPLACAMENT.pdf", b);
+                        var document = await ManagerFactory.DadesManager.GetCertificatDesplacament();
+                        ServiceFactory.FileService.Save("CERTIFICAT DESPLACAMENT.pdf", document);
                         ServiceFactory.FileService.Show("CERTIFICAT DESPLACAMENT.pdf");
                     }
                     else
@@ -409,16 +409,16 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 {
                     if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
                     {
-                        var b = await ManagerFactory.DadesManager.GetResultatsCOVID19();
+                        var document = await ManagerFactory.DadesManager.GetResultatsCOVID19();
 
                         // A null result is reported to the user instead of saving an empty file.
-                        if(b == null)
+                        if(document == null)
                         {
                             await ServiceFactory.DialogService.DisplayAlert("Notificació", "El teus resultats de l'estudi de la COVID-19 encara no estan disponibles.");
                         }
                         else
                         {
-                            ServiceFactory.FileService.Save("RESULTATS CODIV-19.pdf", b);
+                            ServiceFactory.FileService.Save("RESULTATS CODIV-19.pdf", document);
                             ServiceFactory.FileService.Show("RESULTATS CODIV-19.pdf");
                         }
                     }
@@ -449,15 +449,15 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 {
                     if (await ServiceFactory.PermissionsService.CheckPermission(Permission.Storage))
                     {
-                        var b = await ManagerFactory.DadesManager.GetAlbaraUniformitat();
+                        var document = await ManagerFactory.DadesManager.GetAlbaraUniformitat();
 
-                        if (b == null)
+                        if (document == null)
                         {
                             await ServiceFactory.DialogService.DisplayAlert("Notificació", "Sense dades.");
                         }
                         else
                         {
-                            ServiceFactory.FileService.Save("ALBARA UNIFORMITAT.pdf", b);
+                            ServiceFactory.FileService.Save("ALBARA UNIFORMITAT.pdf", document);
                             ServiceFactory.FileService.Show("ALBARA UNIFORMITAT.pdf");
                         }
                     }

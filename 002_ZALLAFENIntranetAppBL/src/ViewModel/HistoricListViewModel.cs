@@ -45,28 +45,28 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             }
         }
 
-        public string AvuiDemaText
+        public string AvuiAhirText
         {
-            get { return AvuiDemaEnabled ? "Avui i ahir".ToUpper() : "Selecció de dia".ToUpper(); }
+            get { return AvuiAhirEnabled ? "Avui i ahir".ToUpper() : "Selecció de dia".ToUpper(); }
         }
 
-        public bool AvuiDemaDisabled
+        public bool AvuiAhirDisabled
         {
-            get { return !AvuiDemaEnabled; }
+            get { return !AvuiAhirEnabled; }
         }
 
-        private bool AvuiDemaEnabled_ { get; set; }
-        public bool AvuiDemaEnabled
+        private bool AvuiAhirEnabled_ { get; set; }
+        public bool AvuiAhirEnabled
         {
-            get { return AvuiDemaEnabled_; }
+            get { return AvuiAhirEnabled_; }
             set
             {
-                if (AvuiDemaEnabled_ != value)
+                if (AvuiAhirEnabled_ != value)
                 {
-                    AvuiDemaEnabled_ = value;
-                    NotifyPropertyChanged("AvuiDemaEnabled");
-                    NotifyPropertyChanged("AvuiDemaDisabled");
-                    NotifyPropertyChanged("AvuiDemaText");
+                    AvuiAhirEnabled_ = value;
+                    NotifyPropertyChanged("AvuiAhirEnabled");
+                    NotifyPropertyChanged("AvuiAhirDisabled");
+                    NotifyPropertyChanged("AvuiAhirText");
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         public HistoricListViewModel()
         {
-            AvuiDemaEnabled = true;
+            AvuiAhirEnabled = true;
             LoadCommand = new Command(Load);
         }
 
@@ -89,7 +89,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 DateTime date = (DateTime)obj;
                 try
                 {
-                    IEnumerable<Marcatge> list = AvuiDemaEnabled
+                    IEnumerable<Marcatge> list = AvuiAhirEnabled
                         ? await ManagerFactory.TeempoManager.GetMarcadesToday()
                         : await ManagerFactory.TeempoManager.GetMarcadesDay(date);
 

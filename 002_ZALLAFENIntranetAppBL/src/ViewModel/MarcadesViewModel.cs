@@ -58,14 +58,14 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         }
 
         /// <summary>
-        /// Label for the current mode; it changes only through AvuiDemaEnabled, which raises its
+        /// Label for the current mode; it changes only through AvuiAhirEnabled, which raises its
         /// change notification.
         /// </summary>
-        public string AvuiDemaText
+        public string AvuiAhirText
         {
             get
             {
-                if (AvuiDemaEnabled)
+                if (AvuiAhirEnabled)
                 {
                     return "Avui i ahir".ToUpper();
                 }
@@ -76,23 +76,23 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
             }
         }
 
-        public bool AvuiDemaDisabled
+        public bool AvuiAhirDisabled
         {
-            get { return !AvuiDemaEnabled; }
+            get { return !AvuiAhirEnabled; }
         }
 
-        private bool AvuiDemaEnabled_ { get; set; }
-        public bool AvuiDemaEnabled
+        private bool AvuiAhirEnabled_ { get; set; }
+        public bool AvuiAhirEnabled
         {
-            get { return AvuiDemaEnabled_;  }
+            get { return AvuiAhirEnabled_;  }
             set
             {
-                if (AvuiDemaEnabled_ != value)
+                if (AvuiAhirEnabled_ != value)
                 {
-                    AvuiDemaEnabled_ = value;
-                    NotifyPropertyChanged("AvuiDemaEnabled");
-                    NotifyPropertyChanged("AvuiDemaDisabled");
-                    NotifyPropertyChanged("AvuiDemaText");
+                    AvuiAhirEnabled_ = value;
+                    NotifyPropertyChanged("AvuiAhirEnabled");
+                    NotifyPropertyChanged("AvuiAhirDisabled");
+                    NotifyPropertyChanged("AvuiAhirText");
                 }
             }
         }
@@ -101,7 +101,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
 
         public MarcadesViewModel()
         {
-            AvuiDemaEnabled = true;
+            AvuiAhirEnabled = true;
             NoMarcades = true;
             ShowMessage = false;
             LoadCommand = new Command(Load);
@@ -121,7 +121,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                 try
                 {
                     IEnumerable<DateTime> list = new List<DateTime>();
-                    if (AvuiDemaEnabled)
+                    if (AvuiAhirEnabled)
                     {
                         list = await ManagerFactory.MarcadesManager.GetMarcadesToday();
                     }
@@ -140,7 +140,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                     Marcades = new ObservableCollection<MarcadesItemViewModel>(groups.Select(g => 
                         new MarcadesItemViewModel()
                         {
-                            Dia = AvuiDemaEnabled ? Title(g.First()).ToUpper() : g.First().ToString("dd/MM/yyy").ToUpper(),
+                            Dia = AvuiAhirEnabled ? Title(g.First()).ToUpper() : g.First().ToString("dd/MM/yyy").ToUpper(),
                             Data = g.First(),
                             Color = GetColor(g.First()),
                             Hores = g.OrderBy(m => m).Select((s, i) => new HistoricHoraViewModel() { Hora = s.ToString("HH:mm:ss"), Color = GetColorCircle(i) }),
