@@ -278,21 +278,17 @@ namespace ZALLAFEN.Intranet.App.BL
 
         private string SerializeObject<T>(T obj)
         {
-            string body = JsonConvert.SerializeObject(obj);
-
-            return body;
+            return JsonConvert.SerializeObject(obj);
         }
 
         protected T DeserializeObject <T>(string json)
         {
             // Properties in the JSON that the target type lacks are ignored, so the server can add
             // fields without breaking the client.
-            var model = JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings()
+            return JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings()
             {
                 MissingMemberHandling = MissingMemberHandling.Ignore
             });
-
-            return model;
         }
     }
 

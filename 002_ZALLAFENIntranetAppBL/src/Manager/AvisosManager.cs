@@ -62,21 +62,13 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
 
         public async Task<bool> DeleteAvis(Guid id)
         {
-            bool deleted;
-
             // The server's bool answer is returned as is.
-            deleted = await GetSingle<bool>(string.Format("{0}?id={1}", requestUriDelete, id));
-
-            return deleted;
+            return await GetSingle<bool>(string.Format("{0}?id={1}", requestUriDelete, id));
         }
 
         public async Task<bool> AcceptAvis(Guid id)
         {
-            bool accepted;
-
-            accepted = await GetSingle<bool>(string.Format("{0}?id={1}", requestUriAccept, id));
-
-            return accepted;
+            return await GetSingle<bool>(string.Format("{0}?id={1}", requestUriAccept, id));
         }
 
         /// <summary>

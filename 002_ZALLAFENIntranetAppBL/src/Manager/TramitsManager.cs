@@ -154,7 +154,7 @@ namespace ZALLAFEN.Intranet.App.BL.Manager
             }
             catch
             {
-                return 1;
+                return (int)Models.Tramits.TipusTramit.Varis;
             }
         }
     }

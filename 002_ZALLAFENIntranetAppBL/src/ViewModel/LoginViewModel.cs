@@ -75,10 +75,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         }
         public async Task<string[]> ListDominios()
         {
-
-            string[] result = await ManagerFactory.AppManager.GetAppDominios();
-
-            return result;
+            return await ManagerFactory.AppManager.GetAppDominios();
         }
 
         private void OnTrackPage(object obj)
@@ -89,8 +86,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         private void OnDominiSelected(object obj)
         {
             // The command parameter must be a string or null. Any other type throws here.
-            var domini = (string)obj;
-            Domain = domini;
+            Domain = (string)obj;
         }
 
         private void OnRecoverPassword(object obj)
@@ -131,7 +127,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
                         {
                             // Runs on a worker thread. Any exception it throws surfaces through
                             // the await into the catches below.
-                            Models.AuthenticationResult authentication = await Task.Run(() => ManagerFactory.AccountManager.Login(Domain, UserName, Password, Version.ToString(), ServiceFactory.DeviceService.NotificationsId));
+                            Models.AuthenticationResult authentication = await Task.Run(() => ManagerFactory.AccountManager.Login(Domain, UserName, Password, Version, ServiceFactory.DeviceService.NotificationsId));
                             if (!string.IsNullOrEmpty(authentication.access_token))
                             {
                                 bool isChangePasswordRequired = false;

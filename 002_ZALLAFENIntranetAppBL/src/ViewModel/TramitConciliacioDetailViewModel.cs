@@ -421,10 +421,7 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel
         /// </summary>
         protected override async Task LoadTramit(Guid id)
         {
-            TramitEntryConciliacio tramit = null;
-
-            var tramitConciliacio = await TramitsManager.GetTramitConciliacio(id);
-            tramit = tramitConciliacio;
+            TramitEntryConciliacio tramit = await TramitsManager.GetTramitConciliacio(id);
 
             Usuari = ServiceFactory.InternalStorageService.Name;
 

@@ -18,9 +18,9 @@ namespace ZALLAFEN.Intranet.App.BL.Service.Gps
         public async Task<Location> GetLocationAsync()
         {
             IGeolocator locator = CrossGeolocator.Current;
-            locator.DesiredAccuracy = 50;
+            locator.DesiredAccuracy = Constants.GPS_DESIRED_ACCURACY;
 
-            Position position = await locator.GetPositionAsync(TimeSpan.FromSeconds(5));
+            Position position = await locator.GetPositionAsync(TimeSpan.FromSeconds(Constants.GPS_TIME_OUT));
 
             return new Location(position.Latitude, position.Longitude);
         }

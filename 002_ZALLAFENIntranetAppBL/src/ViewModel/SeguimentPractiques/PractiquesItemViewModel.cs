@@ -111,9 +111,9 @@ namespace ZALLAFEN.Intranet.App.BL.ViewModel.SeguimentPractiques
             NomInstructor = practica.NomInstructor;
             TornInstructor = "Torn: " + practica.TornInstructor;
             Color = Color.White;
-            // The summary state is cast through int, so it must share numeric values with
-            // EstatPractica; an unknown number gives no icon and a white colour.
-            Estat = (EstatPractica)(int)practica.Estat;
+            // The summary state is cast to EstatPractica, so it must share numeric values with
+            // it; an unknown number gives no icon and a white colour.
+            Estat = (EstatPractica)practica.Estat;
             Propera = practica.Propera;
             Futura = practica.Futura;
             SocInstructor = practica.SocInstructor;
